@@ -1,0 +1,1180 @@
+using System;
+using System.Collections.Generic;
+
+using Boo.Lang.Runtime;
+using UnityEngine;
+using UnityScript.Lang;
+using Array = UnityScript.Lang.Array;
+[Serializable]
+public class PinManager : MonoBehaviour
+{
+	public List<PinRelation> pinRelations;
+
+	public List<GameObject> pinsToMake;
+
+	public int selectedPinIndex;
+
+	public List<PinRelation> otherHighlightedPins;
+
+	public bool showGoTo;
+
+	private ReferenceManager refMan;
+
+	public bool pinsOn;
+
+	public List<GameObject> enabledAnatomy;
+
+	private List<PinRelation> activePins;
+
+	private string Type_Origin;
+
+	private string Type_Insertion;
+
+	private float idealZoomDistance;
+
+	public GUISkin skinStyle;
+
+	private bool waitingForPinBackout;
+
+	private GameObject zoomingPin;
+
+	public Texture2D originSelectedMap;
+
+	public Texture2D insertionSelectedMap;
+
+	public bool pickedAPin;
+
+	private int pCounter;
+
+	public PinManager()
+	{
+		Type_Origin = "ORIGIN";
+		Type_Insertion = "INSERTION";
+		idealZoomDistance = 7f;
+	}
+
+	public virtual void Awake()
+	{
+		refMan = (ReferenceManager)GameObject.Find("RefMan").GetComponent("ReferenceManager");
+		skinStyle = (GUISkin)Resources.Load("PinStyles");
+		pinRelations = new List<PinRelation>();
+		pinsToMake = new List<GameObject>();
+		selectedPinIndex = -1;
+		otherHighlightedPins = null;
+		showGoTo = true;
+		enabledAnatomy = new List<GameObject>();
+		pinsOn = false;
+		zoomingPin = null;
+		activePins = new List<PinRelation>();
+		pickedAPin = false;
+		pCounter = 0;
+	}
+
+	public virtual string getAnatomyWithPinsOn()
+	{
+		string text = string.Empty;
+		for (int i = 0; i < enabledAnatomy.Count; i++)
+		{
+			text = text + "[" + enabledAnatomy[i].name + "]";
+		}
+		return text;
+	}
+
+	/// <summary>
+	/// Parses the "[a][b]" string made by getAnatomyWithPinsOn. After splitting on "]" each piece
+	/// loses its leading "[", and the empty last piece is skipped.
+	/// </summary>
+	public virtual void runAnatomyWithPinsString(string input)
+	{
+		if (input != null && input != string.Empty)
+		{
+			char c = "]"[0];
+			Array array = (Array)input.Split(c);
+			string text = null;
+			for (int i = 0; i < array.length; i++)
+			{
+				text = (array[i] as string);
+				if (text.IndexOf("[") == 0)
+				{
+					text = text.Substring(1, text.Length - 1);
+				}
+				Debug.Log("Muscle: " + text);
+				if (text != string.Empty)
+				{
+					showAllPinsForSpecificMuscle(text);
+				}
+			}
+		}
+	}
+
+	public virtual bool areAllPinsOff()
+	{
+		bool result = true;
+		if (activePins.Count > 0)
+		{
+			result = false;
+		}
+		return result;
+	}
+
+	public virtual bool pinsAreOn()
+	{
+		return pinsOn;
+	}
+
+	public virtual void togglePins()
+	{
+		if (pinsOn)
+		{
+			setPins(false);
+		}
+		else
+		{
+			setPins(true);
+		}
+	}
+
+	public virtual void setPins(bool onOrOff)
+	{
+		pinsOn = onOrOff;
+		if (!pinsOn)
+		{
+			hideAllPins();
+		}
+	}
+
+	/// <summary>
+	/// Takes the tapped pin as the main selection, shows it and its muscle and bone, and swaps in
+	/// the selected texture while keeping each material's alpha. A pin that is not in pinRelations
+	/// changes nothing.
+	/// </summary>
+	public virtual void setSelectedPin(GameObject selectedPin)
+	{
+		int num = 0;
+		while (num < pinRelations.Count)
+		{
+			if (pinRelations[num].pin == selectedPin)
+			{
+				selectedPinIndex = num;
+				refMan.visibilityFunctions().showObject(selectedPin);
+				if (pinRelations[num].object1 != null)
+				{
+					refMan.visibilityFunctions().showObjectByID(pinRelations[num].object1.transform.GetInstanceID().ToString());
+				}
+				if (pinRelations[num].object2 != null)
+				{
+					refMan.visibilityFunctions().showObjectByID(pinRelations[num].object2.transform.GetInstanceID().ToString());
+				}
+				if (selectedPin.renderer != null)
+				{
+					int num2 = 0;
+					int length = selectedPin.renderer.materials.Length;
+					while (num2 < length)
+					{
+						// Setting mainTexture must not change the fade level, so the alpha is
+						// saved first and written back afterwards.
+						float a = selectedPin.renderer.materials[num2].color.a;
+						if (pinRelations[selectedPinIndex].type == Type_Insertion)
+						{
+							selectedPin.renderer.materials[num2].mainTexture = insertionSelectedMap;
+						}
+						else if (pinRelations[selectedPinIndex].type == Type_Origin)
+						{
+							selectedPin.renderer.materials[num2].mainTexture = originSelectedMap;
+						}
+						float a2 = a;
+						Color color = selectedPin.renderer.materials[num2].color;
+						float num3;
+						color.a = (num3 = a2);
+						Color color2;
+						selectedPin.renderer.materials[num2].color = (color2 = color);
+						num2++;
+					}
+				}
+				bool flag = false;
+				for (int i = 0; i < pinRelations.Count; i++)
+				{
+					// Go To is only offered when a pin of the opposite type exists for the same
+					// muscle name. object1 of the selected relation must not be null here.
+					if (pinRelations[i].type != pinRelations[num].type && pinRelations[i].object1 != null && pinRelations[i].object1.name == pinRelations[num].object1.name)
+					{
+						flag = true;
+					}
+				}
+				showGoTo = flag;
+				break;
+			}
+			num++;
+		}
+	}
+
+	/// <summary>
+	/// The previous selection is restored before the new one is set, and extra pins are chosen
+	/// afterwards because selectExtraPins reads selectedPinIndex.
+	/// </summary>
+	public virtual void selectPinEvent(GameObject pinObject)
+	{
+		if (selectedPinIndex >= 0)
+		{
+			deselectPins();
+		}
+		setSelectedPin(pinObject);
+		selectExtraPins();
+	}
+
+	/// <summary>
+	/// Highlights every active pin with the same type and the same muscle name as the selection,
+	/// including the selected pin itself. It needs selectedPinIndex &gt;= 0.
+	/// </summary>
+	public virtual void selectExtraPins()
+	{
+		otherHighlightedPins = null;
+		otherHighlightedPins = new List<PinRelation>();
+		string text = string.Empty;
+		PinRelation pinRelation = pinRelations[selectedPinIndex];
+		if (pinRelation.object1 != null)
+		{
+			text = pinRelation.object1.name;
+		}
+		else
+		{
+			text = null;
+		}
+		int i = 0;
+		while (i < activePins.Count)
+		{
+			if (activePins[i].type == pinRelation.type && activePins[i].object1 != null && activePins[i].object1.name == text)
+			{
+				otherHighlightedPins.Add(activePins[i]);
+				if (activePins[i].pin.renderer != null)
+				{
+					refMan.visibilityFunctions().showObject(activePins[i].pin);
+					int num = 0;
+					int length = activePins[i].pin.renderer.materials.Length;
+					while (num < length)
+					{
+						float a = activePins[i].pin.renderer.materials[num].color.a;
+						if (activePins[i].type == Type_Insertion)
+						{
+							activePins[i].pin.renderer.materials[num].mainTexture = insertionSelectedMap;
+						}
+						else if (activePins[i].type == Type_Origin)
+						{
+							activePins[i].pin.renderer.materials[num].mainTexture = originSelectedMap;
+						}
+						float a2 = a;
+						Color color = activePins[i].pin.renderer.materials[num].color;
+						float num2;
+						color.a = (num2 = a2);
+						Color color2;
+						activePins[i].pin.renderer.materials[num].color = (color2 = color);
+						num++;
+					}
+				}
+			}
+			i++;
+		}
+	}
+
+	/// <summary>
+	/// The index is cleared before the colours are restored. Restoring reads _OrigColor and
+	/// _OrigTex from the material, which the pin shader must define.
+	/// </summary>
+	public virtual void deselectMainPin(bool restoreColor)
+	{
+		bool flag = true;
+		if (selectedPinIndex >= 0)
+		{
+			GameObject pin = pinRelations[selectedPinIndex].pin;
+			selectedPinIndex = -1;
+			if (restoreColor == flag && pin.renderer != null)
+			{
+				int num = 0;
+				int length = pin.renderer.materials.Length;
+				while (num < length)
+				{
+					float a = pin.renderer.materials[num].color.a;
+					pin.renderer.materials[num].color = pin.renderer.materials[num].GetColor("_OrigColor");
+					pin.renderer.materials[num].mainTexture = pin.renderer.materials[num].GetTexture("_OrigTex");
+					float a2 = a;
+					Color color = pin.renderer.materials[num].color;
+					float num2;
+					color.a = (num2 = a2);
+					Color color2;
+					pin.renderer.materials[num].color = (color2 = color);
+					num++;
+				}
+			}
+		}
+	}
+
+	public virtual void deselectExtraPins()
+	{
+		GameObject gameObject = null;
+		if (!RuntimeServices.EqualityOperator(otherHighlightedPins, null))
+		{
+			for (int i = 0; i < otherHighlightedPins.Count; i++)
+			{
+				gameObject = otherHighlightedPins[i].pin;
+				if (gameObject.renderer != null)
+				{
+					int num = 0;
+					int length = gameObject.renderer.materials.Length;
+					while (num < length)
+					{
+						float a = gameObject.renderer.materials[num].color.a;
+						gameObject.renderer.materials[num].color = gameObject.renderer.materials[num].GetColor("_OrigColor");
+						gameObject.renderer.materials[num].mainTexture = gameObject.renderer.materials[num].GetTexture("_OrigTex");
+						float a2 = a;
+						Color color = gameObject.renderer.materials[num].color;
+						float num2;
+						color.a = (num2 = a2);
+						Color color2;
+						gameObject.renderer.materials[num].color = (color2 = color);
+						num++;
+					}
+				}
+			}
+		}
+		// Nulling the list (not just emptying it) is what drawPinLabel checks to hide the cycle
+		// button.
+		otherHighlightedPins = null;
+	}
+
+	public virtual void deselectPins()
+	{
+		deselectMainPin(true);
+		deselectExtraPins();
+	}
+
+	public virtual void drawActivePinLabels()
+	{
+		if (selectedPinIndex >= 0)
+		{
+			drawPinLabel(pinRelations[selectedPinIndex]);
+			// When there is no matching pin to go to, or no bone on record, a notice explains that
+			// the attachment is to soft tissue.
+			if (!showGoTo || pinRelations[selectedPinIndex].object2 == null)
+			{
+				if (pinRelations[selectedPinIndex].type == Type_Origin)
+				{
+					string text = refMan.selectionFunctions().lastSelectedObject.name;
+					// These muscles are left out of the origin notice by their exact object names.
+					if (!(text == "Orbicularis oris#~1000298") && !(text == "Orbicularis oculi, R#~1000297") && !(text == "Orbicularis oculi, L#~1000296") && !(text == "Diaphragm#~100097"))
+					{
+						GUI.Label(new Rect((float)(Screen.width - 252), refMan.guiController().topBarHeight + refMan.guiController().breadcrumbHeight * refMan.guiController().breadcrumbRows, 250f, 40f), "Origin is connective tissue or skin.\nSee definition for details.", skinStyle.GetStyle("noticeText"));
+					}
+				}
+				else
+				{
+					GUI.Label(new Rect((float)(Screen.width - 252), refMan.guiController().topBarHeight + refMan.guiController().breadcrumbHeight * refMan.guiController().breadcrumbRows, 250f, 40f), "Insertion is connective tissue or skin.\nSee definition for details.", skinStyle.GetStyle("noticeText"));
+				}
+			}
+		}
+		if (!refMan.telestrater().telestraterIsActive() && !refMan.guiController().showViewlistMenu)
+		{
+			// No more than 300 hit boxes are drawn in one GUI pass.
+			for (int i = 0; i < activePins.Count && i < 300; i++)
+			{
+				drawPinHitBox(activePins[i]);
+			}
+		}
+	}
+
+	public virtual bool areSelectionsPinsOn()
+	{
+		Array selectedObjects = refMan.selectionFunctions().selectedObjects;
+		bool result = false;
+		for (int i = 0; i < selectedObjects.length; i++)
+		{
+			if (enabledAnatomy.Contains(selectedObjects[i] as GameObject))
+			{
+				result = true;
+				return result;
+			}
+		}
+		return result;
+	}
+
+	public virtual void showPinsForObjects(Array selectedOs)
+	{
+		int num = 0;
+		for (int i = 0; i < selectedOs.length; i++)
+		{
+			List<GameObject> anatomyToCheck = enabledAnatomy;
+			object obj = selectedOs[i];
+			if (!(obj is GameObject))
+			{
+				obj = RuntimeServices.Coerce(obj, typeof(GameObject));
+			}
+			if (!anatomyToCheck.Contains((GameObject)obj))
+			{
+				List<GameObject> anatomyToAdd = enabledAnatomy;
+				object obj2 = selectedOs[i];
+				if (!(obj2 is GameObject))
+				{
+					obj2 = RuntimeServices.Coerce(obj2, typeof(GameObject));
+				}
+				anatomyToAdd.Add((GameObject)obj2);
+			}
+			// Objects whose system name contains this id only bring up pins where they are
+			// object1. Everything else matches on either object1 or object2.
+			if (refMan.utilityFunctions().findSystem(selectedOs[i] as GameObject).name.IndexOf("1000276") >= 0)
+			{
+				num = 0;
+				while (num < pinRelations.Count)
+				{
+					if (selectedOs[i] as GameObject == pinRelations[num].object1)
+					{
+						refMan.visibilityFunctions().showObject(pinRelations[num].pin);
+						// activePins holds each relation at most once, however many times its
+						// object is shown.
+						if (!activePins.Contains(pinRelations[num]))
+						{
+							activePins.Add(pinRelations[num]);
+						}
+					}
+					num++;
+				}
+			}
+			else
+			{
+				num = 0;
+				while (num < pinRelations.Count)
+				{
+					if (selectedOs[i] as GameObject == pinRelations[num].object1 || selectedOs[i] as GameObject == pinRelations[num].object2)
+					{
+						refMan.visibilityFunctions().showObject(pinRelations[num].pin);
+						if (!activePins.Contains(pinRelations[num]))
+						{
+							activePins.Add(pinRelations[num]);
+						}
+					}
+					num++;
+				}
+			}
+		}
+	}
+
+	public virtual void showPinsForSelected()
+	{
+		Array selectedObjects = refMan.selectionFunctions().selectedObjects;
+		showPinsForObjects(selectedObjects);
+	}
+
+	public virtual void hidePinsForSelected()
+	{
+		bool flag = true;
+		Array selectedObjects = refMan.selectionFunctions().selectedObjects;
+		for (int i = 0; i < selectedObjects.length; i++)
+		{
+			List<GameObject> anatomyToCheck = enabledAnatomy;
+			object obj = selectedObjects[i];
+			if (!(obj is GameObject))
+			{
+				obj = RuntimeServices.Coerce(obj, typeof(GameObject));
+			}
+			if (anatomyToCheck.Contains((GameObject)obj) == flag)
+			{
+				List<GameObject> anatomyToRemove = enabledAnatomy;
+				object obj2 = selectedObjects[i];
+				if (!(obj2 is GameObject))
+				{
+					obj2 = RuntimeServices.Coerce(obj2, typeof(GameObject));
+				}
+				anatomyToRemove.Remove((GameObject)obj2);
+			}
+		}
+		List<PinRelation> list = new List<PinRelation>();
+		for (int j = 0; j < activePins.Count; j++)
+		{
+			// A pin stays active while either its muscle or its bone is still enabled. Hidden pins
+			// are dropped by building a new list rather than removing items while looping.
+			if (!enabledAnatomy.Contains(activePins[j].object1) && !enabledAnatomy.Contains(activePins[j].object2))
+			{
+				if (selectedPinIndex > -1 && selectedPinIndex < pinRelations.Count && activePins[j].pin == pinRelations[selectedPinIndex].pin)
+				{
+					deselectPins();
+				}
+				refMan.visibilityFunctions().hideObject(activePins[j].pin);
+			}
+			else
+			{
+				list.Add(activePins[j]);
+			}
+		}
+		activePins = null;
+		activePins = list;
+	}
+
+	public virtual void clearAllShownPins()
+	{
+		deselectPins();
+		enabledAnatomy = null;
+		enabledAnatomy = new List<GameObject>();
+		for (int i = 0; i < activePins.Count; i++)
+		{
+			refMan.visibilityFunctions().hideObject(activePins[i].pin);
+		}
+		activePins = null;
+		activePins = new List<PinRelation>();
+	}
+
+	public virtual void drawPinHitBox(PinRelation pinToDraw)
+	{
+		Vector3 vector = refMan.main_VB().mainCamera.camera.WorldToScreenPoint(pinToDraw.pin.transform.position);
+		float num = 25f;
+		// && short-circuits left to right, so the render-and-readback in isPinOnscreen only runs
+		// after a button press that checkTouch does not claim.
+		if (GUI.Button(new Rect(vector.x - num / 2f, (float)Screen.height - (vector.y + num / 2f), num, num), string.Empty, "noBG") && !refMan.guiController().checkTouch(false) && isPinOnscreen(pinToDraw.pin, vector))
+		{
+			pickedAPin = true;
+			selectPinEvent(pinToDraw.pin);
+		}
+	}
+
+	/// <summary>
+	/// A pin counts as visible at a screen point only when the colour-coded render at that pixel
+	/// maps back to this same pin, so pins hidden behind other geometry can't be tapped.
+	/// </summary>
+	public virtual bool isPinOnscreen(GameObject pin, Vector2 coordinates)
+	{
+		bool result = false;
+		Texture2D texture2D = null;
+		texture2D = new Texture2D(1, 1, TextureFormat.RGB24, false);
+		// The camera is re-rendered with the reveal shader on every check, so this costs a full
+		// extra render per tap.
+		refMan.main_VB().mainCamera.camera.RenderWithShader(refMan.main_VB().revealSecretShader, string.Empty);
+		texture2D.ReadPixels(new Rect(coordinates.x, coordinates.y, coordinates.x + 1f, coordinates.y + 1f), 0, 0, false);
+		texture2D.Apply();
+		Color pixel = default(Color);
+		pixel = texture2D.GetPixel(0, 0);
+		UnityEngine.Object.Destroy(texture2D);
+		// The shader renders colours quantised to steps of 15 per channel; snapping the read pixel
+		// back onto that grid rebuilds the colorHash key. For example, a channel of 0.49 gives
+		// 124.95/15 = 8.33, which rounds to 8, so the key channel is 120.
+		Vector3 key = new Vector3(Mathf.Round(pixel.r * 255f / 15f) * 15f, Mathf.Round(pixel.g * 255f / 15f) * 15f, Mathf.Round(pixel.b * 255f / 15f) * 15f);
+		if (RuntimeServices.EqualityOperator(refMan.main_VB().colorHash[key], pin))
+		{
+			result = true;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Steps through the sibling pins from top to bottom. It first looks for the next pin lower
+	/// down in y, and among pins at the same height it takes the nearest one with a larger z. If
+	/// nothing qualifies it wraps round to the highest sibling. It needs a selected pin and a
+	/// non-null otherHighlightedPins.
+	/// </summary>
+	public virtual void cyclePins()
+	{
+		int num = -1;
+		float y = pinRelations[selectedPinIndex].pin.transform.position.y;
+		int num2 = -1;
+		float num3 = -999f;
+		// Starting at -999 means no pin can be below it, so the same-height branch never picks
+		// anything.
+		float num4 = -999f;
+		int num5 = -1;
+		float num6 = -999f;
+		for (int i = 0; i < otherHighlightedPins.Count; i++)
+		{
+			if (otherHighlightedPins[i].pin.transform.position.y == y)
+			{
+				if (otherHighlightedPins[i].pin.transform.position.z > pinRelations[selectedPinIndex].pin.transform.position.z && otherHighlightedPins[i].pin.transform.position.z < num4)
+				{
+					num3 = otherHighlightedPins[i].pin.transform.position.y;
+					num2 = i;
+					num4 = otherHighlightedPins[i].pin.transform.position.z;
+				}
+			}
+			else
+			{
+				if (otherHighlightedPins[i].pin.transform.position.y < y && otherHighlightedPins[i].pin.transform.position.y > num3)
+				{
+					num3 = otherHighlightedPins[i].pin.transform.position.y;
+					num2 = i;
+				}
+			}
+			if (otherHighlightedPins[i].pin.transform.position.y > num6)
+			{
+				num6 = otherHighlightedPins[i].pin.transform.position.y;
+				num5 = i;
+			}
+		}
+		if (num2 > -1)
+		{
+			num = num2;
+			// false leaves the old pin's selected texture in place, because it stays one of the
+			// highlighted siblings.
+			deselectMainPin(false);
+			setSelectedPin(otherHighlightedPins[num].pin);
+			zoomToPin(otherHighlightedPins[num].pin, idealZoomDistance, 1f);
+		}
+		else
+		{
+			if (num5 > -1)
+			{
+				num = num5;
+				deselectMainPin(false);
+				setSelectedPin(otherHighlightedPins[num].pin);
+				zoomToPin(otherHighlightedPins[num].pin, idealZoomDistance, 1f);
+			}
+		}
+	}
+
+	/// <summary>
+	/// The label is centred over the pin when it fits with 60 px spare on the right. Otherwise it
+	/// starts 15 px left of the pin, or ends at the pin if it would overrun the screen.
+	/// </summary>
+	public virtual void drawPinLabel(PinRelation pinToDraw)
+	{
+		string text = filterPinName(pinToDraw.pin.name);
+		Vector2 vector = skinStyle.GetStyle("OriginLabel").CalcSize(new GUIContent(text));
+		Vector3 vector2 = refMan.main_VB().mainCamera.camera.WorldToScreenPoint(pinToDraw.pin.transform.position);
+		float num = vector2.x;
+		float num2 = (float)Screen.height - vector2.y - (vector.y + 15f + 15f);
+		float num4 = 0f;
+		if (vector2.x - vector.x / 2f > 0f && vector2.x + vector.x / 2f + 60f < (float)Screen.width)
+		{
+			num -= vector.x / 2f;
+			num4 = vector2.x - 10f;
+		}
+		else
+		{
+			if (vector2.x + vector.x < (float)Screen.width)
+			{
+				num = vector2.x - 15f;
+				num4 = vector2.x - 10f;
+			}
+			else
+			{
+				num = vector2.x - vector.x;
+				num4 = vector2.x - 10f;
+			}
+		}
+		PinRelation pinRelation = pinRelations[selectedPinIndex];
+		string b = string.Empty;
+		int num5 = 0;
+		int num6 = -1;
+		float num7 = -1f;
+		float num8 = default(float);
+		float num9 = 0f;
+		// With more than one sibling the label is made plural, and a 48 px cycle button pushes the
+		// Go To button to the right.
+		if (!RuntimeServices.EqualityOperator(otherHighlightedPins, null) && otherHighlightedPins.Count > 1)
+		{
+			int num10 = -1;
+			if (text.IndexOf("Origin") > -1)
+			{
+				num10 = text.IndexOf("Origin");
+				// 6 is the length of "Origin" and 9 is the length of "Insertion", so the text
+				// after the word is kept.
+				text = "Origins" + text.Substring(num10 + 6, text.Length - (num10 + 6));
+				if (!refMan.telestrater().telestraterIsActive() && !refMan.guiController().showViewlistMenu)
+				{
+					if (GUI.Button(new Rect(num + vector.x + 13f, num2, 48f, vector.y + 15f), string.Empty, skinStyle.GetStyle("cycleOrigin")))
+					{
+						cyclePins();
+					}
+				}
+				else
+				{
+					GUI.Box(new Rect(num + vector.x + 13f, num2, 48f, vector.y + 15f), string.Empty, skinStyle.GetStyle("cycleOrigin"));
+				}
+				num9 = 48f;
+			}
+			else
+			{
+				if (text.IndexOf("Insertion") > -1)
+				{
+					num10 = text.IndexOf("Insertion");
+					text = "Insertions" + text.Substring(num10 + 9, text.Length - (num10 + 9));
+					if (!refMan.telestrater().telestraterIsActive() && !refMan.guiController().showViewlistMenu)
+					{
+						if (GUI.Button(new Rect(num + vector.x + 13f, num2, 48f, vector.y + 15f), string.Empty, skinStyle.GetStyle("cycleInsertion")))
+						{
+							cyclePins();
+						}
+					}
+					else
+					{
+						GUI.Box(new Rect(num + vector.x + 13f, num2, 48f, vector.y + 15f), string.Empty, skinStyle.GetStyle("cycleInsertion"));
+					}
+					num9 = 48f;
+				}
+			}
+		}
+		Array array = null;
+		if (pinToDraw.type == Type_Insertion)
+		{
+			GUI.Label(new Rect(num, num2, vector.x + 15f, vector.y + 15f), text, skinStyle.GetStyle("InsertionLabel"));
+			GUI.Box(new Rect(num4, (float)Screen.height - (vector2.y + 17f), 20f, 20f), string.Empty, skinStyle.GetStyle("InsertionLabelArrow"));
+			if (showGoTo)
+			{
+				if (!refMan.telestrater().telestraterIsActive() && !refMan.guiController().showViewlistMenu)
+				{
+					// Go To picks the opposite-type pin of the same muscle that lies closest to
+					// the current pin, then zooms out and back in to it.
+					if (GUI.Button(new Rect(num + vector.x + num9 + 13f, num2, 60f, vector.y + 15f), string.Empty, skinStyle.GetStyle("OriginPinSymbol")))
+					{
+						deselectExtraPins();
+						array = new Array();
+						array.Add(pinToDraw.object1);
+						showPinsForObjects(array);
+						if (pinRelation.object1 != null)
+						{
+							b = pinRelation.object1.name;
+						}
+						else
+						{
+							b = null;
+						}
+						num5 = 0;
+						while (num5 < pinRelations.Count)
+						{
+							if (pinRelations[num5].type == Type_Origin && pinRelations[num5].object1 != null && pinRelations[num5].object1.name == b)
+							{
+								num8 = Vector3.Distance(pinRelations[num5].pin.transform.position, pinRelation.pin.transform.position);
+								if (num7 == -1f || num6 == -1 || num8 < num7)
+								{
+									num7 = num8;
+									num6 = num5;
+								}
+							}
+							num5++;
+						}
+						if (num6 >= 0)
+						{
+							deselectMainPin(true);
+							setSelectedPin(pinRelations[num6].pin);
+							twoStepPinZoom(pinRelations[num6].pin, pinRelation.pin);
+						}
+						selectExtraPins();
+					}
+				}
+				else
+				{
+					GUI.Box(new Rect(num + vector.x + num9 + 13f, num2, 60f, vector.y + 15f), string.Empty, skinStyle.GetStyle("OriginPinSymbol"));
+				}
+			}
+		}
+		else
+		{
+			if (pinToDraw.type == Type_Origin)
+			{
+				GUI.Label(new Rect(num, num2, vector.x + 15f, vector.y + 15f), text, skinStyle.GetStyle("OriginLabel"));
+				GUI.Box(new Rect(num4, (float)Screen.height - (vector2.y + 17f), 20f, 20f), string.Empty, skinStyle.GetStyle("OriginLabelArrow"));
+				if (showGoTo)
+				{
+					if (!refMan.telestrater().telestraterIsActive() && !refMan.guiController().showViewlistMenu)
+					{
+						if (GUI.Button(new Rect(num + vector.x + num9 + 13f, num2, 60f, vector.y + 15f), string.Empty, skinStyle.GetStyle("InsertionPinSymbol")))
+						{
+							deselectExtraPins();
+							array = new Array();
+							array.Add(pinToDraw.object1);
+							showPinsForObjects(array);
+							if (pinRelations[selectedPinIndex].object1 != null)
+							{
+								b = pinRelations[selectedPinIndex].object1.name;
+							}
+							else
+							{
+								b = null;
+							}
+							num5 = 0;
+							while (num5 < pinRelations.Count)
+							{
+								if (pinRelations[num5].type == Type_Insertion && pinRelations[num5].object1 != null && pinRelations[num5].object1.name == b)
+								{
+									num8 = Vector3.Distance(pinRelations[num5].pin.transform.position, pinRelation.pin.transform.position);
+									if (num7 == -1f || num6 == -1 || num8 < num7)
+									{
+										num7 = num8;
+										num6 = num5;
+									}
+								}
+								num5++;
+							}
+							if (num6 >= 0)
+							{
+								deselectMainPin(true);
+								setSelectedPin(pinRelations[num6].pin);
+								twoStepPinZoom(pinRelations[num6].pin, pinRelation.pin);
+							}
+							selectExtraPins();
+						}
+					}
+					else
+					{
+						GUI.Box(new Rect(num + vector.x + num9 + 13f, num2, 60f, vector.y + 15f), string.Empty, skinStyle.GetStyle("InsertionPinSymbol"));
+					}
+				}
+			}
+		}
+	}
+
+	public virtual float drawPinActions(Vector2 coordinate)
+	{
+		float result;
+		if (selectedPinIndex >= 0)
+		{
+			float num = 0f;
+			float num2 = 0f;
+			// Vector2 is a struct, so this comparison is never true and the coordinate is always
+			// used.
+			if (!RuntimeServices.EqualityOperator(coordinate, null))
+			{
+				num = coordinate.x;
+				num2 = coordinate.y;
+			}
+			PinRelation pinRelation = pinRelations[selectedPinIndex];
+			if (pinRelation.type == Type_Insertion)
+			{
+				if (GUI.Button(new Rect(num, num2, 120f, 32f), "  Insertion", skinStyle.GetStyle("InsertionHeader")))
+				{
+					zoomToPin(pinRelation.pin, idealZoomDistance, refMan.cameraFunctions().defaultDuration);
+				}
+				GUI.Box(new Rect(num, num2 + 30f, 120f, 170f), string.Empty, skinStyle.GetStyle("InsertionBox"));
+				GUI.Box(new Rect(num + 11f, num2 + 4f, 25f, 25f), string.Empty, skinStyle.GetStyle("InsertionPinSymbol"));
+			}
+			else
+			{
+				if (pinRelation.type == Type_Origin)
+				{
+					if (GUI.Button(new Rect(num, num2, 120f, 32f), " Origin", skinStyle.GetStyle("OriginHeader")))
+					{
+						zoomToPin(pinRelation.pin, idealZoomDistance, refMan.cameraFunctions().defaultDuration);
+					}
+					GUI.Box(new Rect(num, num2 + 30f, 120f, 170f), string.Empty, skinStyle.GetStyle("OriginBox"));
+					GUI.Box(new Rect(num + 13f, num2 + 4f, 25f, 25f), string.Empty, skinStyle.GetStyle("OriginPinSymbol"));
+				}
+			}
+			if (GUI.Button(new Rect(num + 6f, num2 + 30f + 2f, 108f, 32f), "Show Muscle") && pinRelation.object1 != null)
+			{
+				refMan.visibilityFunctions().showObjectByID(pinRelation.object1.transform.GetInstanceID().ToString());
+			}
+			if (GUI.Button(new Rect(num + 6f, num2 + 30f + 34f, 108f, 32f), "Fade Muscle") && pinRelation.object1 != null)
+			{
+				refMan.visibilityFunctions().transparentObjectByID(pinRelation.object1.transform.GetInstanceID().ToString());
+			}
+			if (GUI.Button(new Rect(num + 6f, num2 + 30f + 66f, 108f, 32f), "Hide Muscle") && pinRelation.object1 != null)
+			{
+				refMan.visibilityFunctions().hideObjectByID(pinRelation.object1.transform.GetInstanceID().ToString());
+			}
+			if (pinRelation.type == Type_Insertion)
+			{
+				GUI.Box(new Rect(num + 12f, num2 + 30f + 98f + 9f, 15f, 15f), string.Empty, skinStyle.GetStyle("OriginPinSymbol"));
+			}
+			else
+			{
+				if (pinRelation.type == Type_Origin)
+				{
+					GUI.Box(new Rect(num + 9f, num2 + 30f + 98f + 9f, 15f, 15f), string.Empty, skinStyle.GetStyle("InsertionPinSymbol"));
+				}
+			}
+			if (GUI.Button(new Rect(num + 6f, num2 + 30f + 98f + 32f, 108f, 32f), "View Definition") && pinRelation.object1 != null)
+			{
+				refMan.selectionFunctions().selectObject(pinRelation.object1);
+			}
+			// Returns the y just below the 170 px panel so the caller can stack the next element
+			// under it.
+			result = num2 + 30f + 170f;
+		}
+		else
+		{
+			result = coordinate.y;
+		}
+		return result;
+	}
+
+	public virtual string filterPinName(string pinName)
+	{
+		string text = pinName;
+		// Keeps the text between "Pin" and the first "#". The name must contain "#" after "Pin",
+		// or Substring throws.
+		text = text.Substring(text.IndexOf("Pin") + 3, text.Length - (text.IndexOf("Pin") + 3));
+		text = text.Substring(0, text.IndexOf("#"));
+		return text;
+	}
+
+	/// <summary>
+	/// The camera first backs out to distance 10 around the current pin. Update waits until that
+	/// animation ends, then zooms to the target at idealZoomDistance.
+	/// </summary>
+	public virtual void twoStepPinZoom(GameObject targetPin, GameObject currentPin)
+	{
+		zoomToPin(currentPin, 10f, 1.25f);
+		zoomingPin = targetPin;
+		waitingForPinBackout = true;
+	}
+
+	public virtual void zoomToPin(GameObject pin, float zoomDistance, float duration)
+	{
+		GameObject gameObject = pin;
+		if (gameObject.transform.renderer != null)
+		{
+			float x = default(float);
+			float y = default(float);
+			float num = default(float);
+			Vector3 lookPoint = default(Vector3);
+			float duration2 = default(float);
+			// The camera orbits to face the pin from the front: pitch is the pin's negated x
+			// rotation, and yaw is its y rotation plus 180, wrapped into 0..360.
+			y = gameObject.transform.rotation.eulerAngles.x;
+			y *= -1f;
+			x = 180f + gameObject.transform.rotation.eulerAngles.y;
+			if (x <= 360f)
+			{
+				if (x >= 0f)
+				{
+				}
+				else
+				{
+					x += 360f * (Mathf.Floor(x / 360f) + 1f);
+				}
+			}
+			else
+			{
+				x -= 360f * Mathf.Floor(x / 360f);
+			}
+			Vector2 vector = refMan.objectInspectionCamera();
+			// Yaw and pitch are moved to within 180 degrees of the current camera angles so the
+			// animation takes the short way round. For example, a target of 350 against a current
+			// 10 gives a difference of 340, which becomes -20, so the target becomes -10.
+			float num2 = x - vector.x;
+			if (num2 <= 180f)
+			{
+				if (num2 >= -180f)
+				{
+				}
+				else
+				{
+					num2 = 360f + num2;
+					x = num2 + vector.x;
+				}
+			}
+			else
+			{
+				num2 = (360f - num2) * -1f;
+				x = num2 + vector.x;
+			}
+			float num3 = vector.y;
+			float num4 = y - num3;
+			if (num4 <= 180f)
+			{
+				if (num4 >= -180f)
+				{
+				}
+				else
+				{
+					num4 = 360f + num4;
+					y = num4 + num3;
+				}
+			}
+			else
+			{
+				num4 = (360f - num4) * -1f;
+				y = num4 + num3;
+			}
+			num = zoomDistance;
+			lookPoint = gameObject.transform.renderer.bounds.center;
+			duration2 = duration;
+			refMan.cameraFunctions().doCameraAnimation(x, y, num, lookPoint, duration2, false);
+		}
+	}
+
+	public virtual void Update()
+	{
+		bool flag = true;
+		// Runs once the backout animation has finished, and only once, since the flag is cleared
+		// straight after.
+		if (waitingForPinBackout == flag && !refMan.cameraFunctions().animating)
+		{
+			zoomToPin(zoomingPin, idealZoomDistance, refMan.cameraFunctions().defaultDuration);
+			waitingForPinBackout = false;
+		}
+		// pickedAPin stays set for three frames after a pin tap, so other input handlers in those
+		// frames can tell the tap was consumed.
+		if (pickedAPin)
+		{
+			pCounter++;
+			if (pCounter > 2)
+			{
+				pickedAPin = false;
+				pCounter = 0;
+			}
+		}
+	}
+
+	public virtual void hideAllPins()
+	{
+		for (int i = 0; i < pinRelations.Count; i++)
+		{
+			refMan.visibilityFunctions().hideObject(pinRelations[i].pin);
+		}
+	}
+
+	/// <summary>
+	/// An "~id" suffix is looked up in gameobjectIDHash; without one, the name is found in the
+	/// scene.
+	/// </summary>
+	public virtual void showAllPinsForSpecificMuscle(string muscleNameWithID)
+	{
+		int num = muscleNameWithID.IndexOf("~");
+		string key = null;
+		GameObject gameObject = null;
+		if (num != -1)
+		{
+			key = muscleNameWithID.Substring(num + 1, muscleNameWithID.Length - (num + 1));
+			object obj = refMan.xmlFunctions().gameobjectIDHash[key];
+			if (!(obj is GameObject))
+			{
+				obj = RuntimeServices.Coerce(obj, typeof(GameObject));
+			}
+			gameObject = (GameObject)obj;
+		}
+		else
+		{
+			gameObject = GameObject.Find(muscleNameWithID);
+		}
+		if (gameObject != null)
+		{
+			Array array = new Array();
+			array.Add(gameObject);
+			showPinsForObjects(array);
+		}
+		else
+		{
+			Debug.Log("Show Pin: Couldn't find the muscle!");
+		}
+	}
+
+	public virtual void showAllPinsWithVisibleMuscles()
+	{
+		Array array = new Array();
+		for (int i = 0; i < pinRelations.Count; i++)
+		{
+			if (shouldPinBeShown(pinRelations[i], "MUSCLE"))
+			{
+				array.Add(pinRelations[i].object1);
+			}
+		}
+		if (array.Count > 0)
+		{
+			showPinsForObjects(array);
+		}
+	}
+
+	public virtual void showAllPinsWithVisibleBones()
+	{
+		Array array = new Array();
+		for (int i = 0; i < pinRelations.Count; i++)
+		{
+			if (shouldPinBeShown(pinRelations[i], "BONE"))
+			{
+				array.Add(pinRelations[i].object2);
+			}
+		}
+		if (array.Count > 0)
+		{
+			showPinsForObjects(array);
+		}
+	}
+
+	public virtual bool shouldPinBeShown(PinRelation pin, string checkType)
+	{
+		bool result = false;
+		if (checkType == "MUSCLE")
+		{
+			// Muscles drawn with the transparent shader don't count as visible.
+			if (pin.object1 && pin.object1.renderer && pin.object1.renderer.enabled && pin.object1.renderer.material.shader != refMan.main_VB().transSecretShader)
+			{
+				result = true;
+			}
+		}
+		else
+		{
+			if (checkType == "BONE")
+			{
+				if (pin.object2 && pin.object2.renderer && pin.object2.renderer.enabled)
+				{
+					// Only fully opaque bones count as visible, so faded bones are skipped.
+					if (pin.object2.renderer.materials[0].color.a == 1f)
+					{
+						result = true;
+					}
+				}
+			}
+		}
+		return result;
+	}
+
+	public virtual void addPinToList(GameObject pin)
+	{
+		pinsToMake.Add(pin);
+	}
+
+	public virtual void makePinRelations()
+	{
+		for (int i = 0; i < pinsToMake.Count; i++)
+		{
+			createPinRelation(pinsToMake[i]);
+		}
+	}
+
+	/// <summary>
+	/// Pin names are parsed as "...~&lt;id1&gt;_&lt;id2&gt;": id1 is looked up as object1 (the
+	/// muscle), id2 as object2 (the bone). An id missing from gameobjectIDHash leaves that side
+	/// null, and the relation is still added.
+	/// </summary>
+	public virtual void createPinRelation(GameObject pin)
+	{
+		string text = pin.name;
+		int num = text.IndexOf("~");
+		string text2 = text.Substring(num + 1, text.Length - (num + 1));
+		int num2 = text2.IndexOf("_");
+		// With no "_", the split point becomes the last character, so for "~12345" key is "1234"
+		// and key2 is "" (the final digit is dropped from key).
+		if (num2 <= -1)
+		{
+			num2 = text2.Length - 1;
+		}
+		string key = text2.Substring(0, num2);
+		string key2 = text2.Substring(num2 + 1, text2.Length - (num2 + 1));
+		GameObject gameObject = null;
+		if (refMan.xmlFunctions().gameobjectIDHash.ContainsKey(key))
+		{
+			object obj = refMan.xmlFunctions().gameobjectIDHash[key];
+			if (!(obj is GameObject))
+			{
+				obj = RuntimeServices.Coerce(obj, typeof(GameObject));
+			}
+			gameObject = (GameObject)obj;
+		}
+		GameObject gameObject2 = null;
+		if (refMan.xmlFunctions().gameobjectIDHash.ContainsKey(key2))
+		{
+			object obj2 = refMan.xmlFunctions().gameobjectIDHash[key2];
+			if (!(obj2 is GameObject))
+			{
+				obj2 = RuntimeServices.Coerce(obj2, typeof(GameObject));
+			}
+			gameObject2 = (GameObject)obj2;
+		}
+		string insertion = null;
+		// Any pin name without "Insertion" counts as an origin, so only these two types ever occur
+		// in pinRelations.
+		if (pin.name.IndexOf("Insertion") != -1)
+		{
+			insertion = Type_Insertion;
+		}
+		else
+		{
+			insertion = Type_Origin;
+		}
+		pinRelations.Add(new PinRelation(pin, gameObject, gameObject2, insertion));
+	}
+}
