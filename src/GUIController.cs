@@ -357,6 +357,7 @@ public class GUIController : MonoBehaviour
 	public void setContentWasLoaded()
 	{
 		contentLoaded = true;
+		toggleControls(true);
 		
 		adjustCameraWindowSize();
 	}

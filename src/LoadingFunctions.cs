@@ -66,6 +66,10 @@ public class LoadingFunctions : MonoBehaviour{
 		sceneA = GameObject.Find("Anatomy");
 	}
 	
+	void Start(){
+		StartCoroutine(loadStreamLvl());
+	}
+	
 	
 	// load streamed levels
 	IEnumerator loadStreamLvl(){
@@ -228,6 +232,10 @@ public class LoadingFunctions : MonoBehaviour{
 	
 			// Pins are hidden only after makePinRelations has run.
 			referenceManager.pinManager().hideAllPins();
+			
+			// the body is indexed: the GUI leaves the loading screen
+			mainScriptReference.readyForGUI = true;
+			referenceManager.guiController().setContentWasLoaded();
 		}
 	}
 	
@@ -260,7 +268,7 @@ public class LoadingFunctions : MonoBehaviour{
  	/// registers it in colorHash; a later pass over "xmlObject" tags skips it because the tag
  	/// changes to "secretObject".
  	/// </summary>
- 	void initIndividualColor(GameObject obj){
+ 	public void initIndividualColor(GameObject obj){
  // this initializes each individual object
        	Color temp;
        	// colorCount is shared with initColors and never reset here, so every call takes the next
@@ -385,7 +393,7 @@ public class LoadingFunctions : MonoBehaviour{
 			Destroy(GameObject.Find("Body").GetComponent("Main_VB"));
 			Destroy(GameObject.Find("Body").GetComponent("MovieImageAssetFunctions"));
 			Destroy(GameObject.Find("Body").GetComponent("SelectionFunctions"));
-			Destroy(GameObject.Find("Body").GetComponent("TimelineManagerFunuctions"));
+			Destroy(GameObject.Find("Body").GetComponent("TimelineManagerFunctions"));
 			Destroy(GameObject.Find("Body").GetComponent("UtilityFunctions"));
 			Destroy(GameObject.Find("Body").GetComponent("VisibilityFunctions"));
 			Destroy(GameObject.Find("Body").GetComponent("XMLFunctions"));

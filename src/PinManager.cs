@@ -940,7 +940,7 @@ public class PinManager : MonoBehaviour
 			{
 				x -= 360f * Mathf.Floor(x / 360f);
 			}
-			Vector2 vector = refMan.objectInspectionCamera();
+			Vector2 vector = new Vector2(refMan.objectInspectionCamera().x, refMan.objectInspectionCamera().y);
 			// Yaw and pitch are moved to within 180 degrees of the current camera angles so the
 			// animation takes the short way round. For example, a target of 350 against a current
 			// 10 gives a difference of 340, which becomes -20, so the target becomes -10.

@@ -27,7 +27,7 @@ using UnityEngine;
 	public ViewLoader viewLoaderReference;
 	public ViewSaver viewSaverReference;
 	public SystemLoader systemLoaderReference;
-	public QuickviewMaker quickviewMakerReference;
+	public ActionViewBuilder quickviewMakerReference;
 	public ActionAnimationManager actionAnimationManagerReference;
 	public PronunciationManager pronunciationManagerReference;
 	public VersionChecker versionCheckerReference;
@@ -151,7 +151,7 @@ using UnityEngine;
 		return labelFunctionsReference;
 	}											
 
-	public virtual QuickviewMaker quickviewMaker()
+	public virtual ActionViewBuilder quickviewMaker()
 	{		
 		return quickviewMakerReference;
 	}

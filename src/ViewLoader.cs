@@ -25,7 +25,7 @@ public class ViewLoader : MonoBehaviour
 	public QuickviewObject lastQuickviewsObject = null;
 	bool choseFirstView = false;
 	System.Collections.Generic.List<NavPane> navList;
-	public System.Collections.Generic.List<ViewlistObject> helpMenuList;
+	public System.Collections.Generic.List<ViewlistObject> helpMenuList = new System.Collections.Generic.List<ViewlistObject>();
 	QuickviewObject quickviewMakerStartView;
 	private System.Xml.XmlTextReader textReader;
 	ReferenceManager refMan;

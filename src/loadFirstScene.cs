@@ -39,9 +39,10 @@ public class loadFirstScene : MonoBehaviour
         bool showJSPrompt = true;
         
         // Awake already sets jsStart to true, so this branch loads level 1 on the first frame the
-        // level can be loaded. The else branch runs only if jsStart has been cleared since.
+        // level can be loaded, and clears it so the level loads once.
         if (jsStart == showJSPrompt && Application.CanStreamedLevelBeLoaded(1)) {
         Application.LoadLevel(1);
+        jsStart = false;
         } else if (Application.CanStreamedLevelBeLoaded(1) && !pluginReady) {
             // Set before the external calls so the page is notified once, not every frame.
             pluginReady = true;
