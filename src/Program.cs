@@ -180,6 +180,7 @@ public static class Program
 	{
 		do Frame(); while (GUIHost.ClickPending);
 		Engine.Print(GUIHost.LastClickMessage);
+		Frame();
 	}
 
 	static float F(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
