@@ -115,6 +115,7 @@ public static class Program
 		refMan.objectInspectionScript = mainCamera.GetComponent<ObjectInspectionCamera>();
 		// The touch menu draws in GUIController's place; the other scripts still read GUIController's state.
 		refMan.guiControllerReference = body.AddComponent<GUIController>();
+		refMan.guiControllerReference.standardSkin = (GUISkin)Resources.Load("StandardSkin");
 		if (touch)
 		{
 			refMan.guiControllerReference.enabled = false;

@@ -12,8 +12,8 @@ public class TelestraterManager : MonoBehaviour
 {
 	public bool showCustomCursor = false;
 	
-	public float markerSize = 6;
-	public float eraserSize = 16;
+	private float markerSize = 6;
+	private float eraserSize = 16;
 	
 	private Color markerColor;
 	
