@@ -482,6 +482,7 @@ public class ActionAnimationManager : MonoBehaviour
 			
 			// Every loaded action needs at least one subview from actions_view_versions, since
 			// subview 0 is read here and below.
+			currentFades = new List<GameObject>();
 			if(actionObj.subviews[0].fadedAnatomy != string.Empty)
 			{
 					char separator = '|';
@@ -490,10 +491,13 @@ public class ActionAnimationManager : MonoBehaviour
 					{
 						// A Hashtable indexer returns null for an unknown id, so ids with no
 						// object are skipped.
-						GameObject targetObj = refMan.xmlFunctions().gameobjectIDHash[fadesObj[j]] as GameObject;
+						GameObject targetObj = objectsAnatomyIDHash[fadesObj[j]] as GameObject;
 						
 						if(targetObj != null)
-							refMan.visibilityFunctions().transparentObjectByID("" + targetObj.transform.GetInstanceID());
+						{
+							refMan.visibilityFunctions().transparentObject(targetObj);
+							currentFades.Add(targetObj);
+						}
 						
 					}
 			}

@@ -238,8 +238,6 @@ public class GUIController : MonoBehaviour
 		//---------------------------------------------------
 		if(macAppStore)
 		{
-			PlayerPrefs.SetInt("showRateDialog", -1);
-			
 			// A stored value of 0 means the key was never written, so the first open records 1.
 			// Every later open adds one. The rate prompt is only considered once the count passes
 			// opensBeforeDialog, that is, from the tenth open.
@@ -859,7 +857,7 @@ public class GUIController : MonoBehaviour
 		GUI.Box(new Rect((Screen.width/2 - 384), (Screen.height /2 - 185), 768,370), "", "aboutBG");
 		GUI.Button(new Rect((Screen.width/2 - 265), (Screen.height /2 - 53), 210, 20), "www.vendor.example", "aboutLinkText");
 		
-		GUI.Label(new Rect((Screen.width/2 - 265),(Screen.height /2 - 100),210,200), ("\n\n" + refMan.versionChecker().title + "\nVersion " + refMan.versionChecker().version + "\n\nﾂｩExample Media, Inc., 2007-2012.\nAll Rights Reserved"),"aboutText");
+		GUI.Label(new Rect((Screen.width/2 - 265),(Screen.height /2 - 100),210,200), ("\n\n" + refMan.versionChecker().title + "\nVersion " + refMan.versionChecker().version + "\n\n©Example Media, Inc., 2007-2012.\nAll Rights Reserved"),"aboutText");
 		// These buttons are visual only. Their clicks are handled by the invisible buttons
 		// declared earlier at the same rects.
 		GUI.Button(new Rect((Screen.width/2 + 348), (Screen.height /2 - 177), 22,22), "" ,"closeButton");
@@ -1056,6 +1054,9 @@ public class GUIController : MonoBehaviour
 			{
 				if(!quizzingMode)
 				{
+					// The selected pin's panel stacks under the buttons above.
+					i = refMan.pinManager().drawPinActions(new Vector2(0, i));
+					
 					if(!refMan.pinManager().areAllPinsOff() && !refMan.animationMan().animationModeIsOn())
 					{
 						if(GUI.Button(new Rect(0, i, 108, 32), "Clear All Pins"))

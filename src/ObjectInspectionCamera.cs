@@ -3,8 +3,9 @@ using UnityEngine;
 /// <summary>
 /// Orbit camera on "Main Camera". It looks at pivotPosition from distance away, turned x degrees
 /// about the vertical and y degrees up or down, and places its transform from these every frame.
-/// Dragging on the body with the mouse or one finger turns it; xRotationTotal and yRotationTotal
-/// add up how far the current press has turned it, and go back to 0 when it ends.
+/// Dragging on the body with the mouse or one finger turns it, as does dragging around the wheel;
+/// xRotationTotal and yRotationTotal add up how far the current press has turned it, and go back
+/// to 0 when it ends.
 /// </summary>
 [System.Serializable]
 public class ObjectInspectionCamera : MonoBehaviour{
@@ -60,6 +61,16 @@ public class ObjectInspectionCamera : MonoBehaviour{
 			dragging= !(mainScriptReference.mouseClickOverGUI || guiFunctionsReference.joystickClicked || guiFunctionsReference.wheelClicked || refMan.guiController().checkTouch(false));
 		}else if(pressed && dragging && Input.touchCount <2 && Input.touchCount ==lastTouchCount && !cameraFunctionsReference.animating){
 			rotate((pointer.x - lastPointer.x) * xSpeed, -(pointer.y - lastPointer.y) * ySpeed);
+		}
+		
+		// Held on the wheel, the camera turns about the vertical by the angle the pointer sweeps
+		// around the wheel's centre; initWheelDegrees keeps the pointer's last angle.
+		if(guiFunctionsReference.wheelClicked && Input.GetMouseButton(0) && !cameraFunctionsReference.animating){
+			Vector3 centre= mainScriptReference.GUICamera.camera.WorldToScreenPoint(mainScriptReference.wheel.transform.position);
+			float degrees= Mathf.Atan2(Input.mousePosition.y - centre.y, Input.mousePosition.x - centre.x) * Mathf.Rad2Deg;
+			if(Input.GetMouseButtonDown(0)) guiFunctionsReference.initWheelDegrees= degrees;
+			rotate((degrees - guiFunctionsReference.initWheelDegrees + 540) % 360 - 180, 0);
+			guiFunctionsReference.initWheelDegrees= degrees;
 		}
 		
 		if(!pressed){

@@ -358,7 +358,7 @@ public class PinManager : MonoBehaviour
 			{
 				if (pinRelations[selectedPinIndex].type == Type_Origin)
 				{
-					string text = refMan.selectionFunctions().lastSelectedObject.name;
+					string text = pinRelations[selectedPinIndex].object1.name;
 					// These muscles are left out of the origin notice by their exact object names.
 					if (!(text == "Orbicularis oris#~1000298") && !(text == "Orbicularis oculi, R#~1000297") && !(text == "Orbicularis oculi, L#~1000296") && !(text == "Diaphragm#~100097"))
 					{

@@ -52,15 +52,20 @@ public static class Program
 	{
 		GameObject mainCamera = Child(null, "Main Camera");
 		mainCamera.tag = "MainCamera";
-		mainCamera.AddComponent<Camera>().cullingMask = 1025;
+		// Layers 0 and 11, the female parts: GUIController asks for content 0 (female) at the start.
+		mainCamera.AddComponent<Camera>().cullingMask = 2049;
 		mainCamera.AddComponent<ObjectInspectionCamera>();
 		Child(null, "GUI Camera").AddComponent<Camera>();
 		Light light = Child(null, "Main Light").AddComponent<Light>();
-		light.cullingMask = 1025;
+		light.cullingMask = 2049;
 		GameObject joystick = Child(null, "Joystick");
 		joystick.AddComponent<Renderer>();
+		joystick.AddComponent<SphereCollider>();
 		joystick.AddComponent<Joystick>();
-		Child(null, "Disc").AddComponent<GUITexture>();
+		// The wheel is a flat plate through the joystick's ball, filling the space inside the arrows; it moves with it.
+		GameObject disc = Child(joystick, "Disc");
+		disc.AddComponent<GUITexture>();
+		disc.AddComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0);
 		Child(null, "Saved Views");
 		GameObject gui = Child(null, "GUI");
 		foreach (string name in new[] { "views", "top_bar", "tools", "search", "screenshot", "quiz", "logo", "help", "draw", "definition", "bottom_bar" })
@@ -104,7 +109,11 @@ public static class Program
 		refMan.textureSwapManagerReference = body.AddComponent<TextureSwapManager>();
 		refMan.telestraterManagerReference = body.AddComponent<TelestraterManager>();
 		refMan.pinManagerReference = body.AddComponent<PinManager>();
+		refMan.pinManagerReference.originSelectedMap = (Texture2D)Resources.Load("textures/pin_origin_selected");
+		refMan.pinManagerReference.insertionSelectedMap = (Texture2D)Resources.Load("textures/pin_insertion_selected");
 		refMan.quizManagerReference = body.AddComponent<QuizManager>();
+		// The touch menu takes the device's view choice (_choseQV) before ViewLoader's Update would.
+		if (touch) body.AddComponent<guiMenu>().vbSkin = (GUISkin)Resources.Load("vbSkin");
 		refMan.viewLoaderReference = body.AddComponent<ViewLoader>();
 		refMan.viewSaverReference = body.AddComponent<ViewSaver>();
 		refMan.systemLoaderReference = body.AddComponent<SystemLoader>();
@@ -119,7 +128,9 @@ public static class Program
 		if (touch)
 		{
 			refMan.guiControllerReference.enabled = false;
-			body.AddComponent<guiMenu>();
+			// Its bottom-bar buttons, left to right, where the Inspector would place them.
+			string[] buttons = { "definition", "tools", "views", "draw", "screenshot", "quiz", "help", "search" };
+			for (int i = 0; i < buttons.Length; i++) gui.transform.Find(buttons[i]).guiTexture.pixelInset = new Rect(200 + i * 100, 4, 50, 50);
 		}
 		if (tools)
 		{
@@ -167,6 +178,11 @@ public static class Program
 				GameObject target = GameObject.Find(w[1]);
 				if (target == null) Engine.Print("no object: " + w[1]);
 				else target.SendMessage(w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);
+				Frame();
+				break;
+			case "pref":
+				int number;
+				if (int.TryParse(w[2], out number)) PlayerPrefs.SetInt(w[1], number); else PlayerPrefs.SetString(w[1], rest.Substring(w[1].Length + 1));
 				Frame();
 				break;
 			case "screen": Engine.Print(ScreenText()); break;

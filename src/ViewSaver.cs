@@ -18,13 +18,12 @@ public class ViewSaver : MonoBehaviour{
     // The lookup uses the object name "RefMan" and a string component name. If the object is not
     // found, Find returns null and this line throws.
     refMan = (ReferenceManager)GameObject.Find("RefMan").GetComponent("ReferenceManager");
-    preloadTestData();
+    loadCustomViewList();
   }
   
   /// <summary>
-  /// Runs from Awake on every start. It overwrites slots 0 to 2 and sets the count to 3, so any
-  /// saved views in those slots are replaced. Views stored past index 2 are no longer loaded, and
-  /// the next save deletes them.
+  /// Sample data: overwrites slots 0 to 2 and sets the count to 3, so any saved views in those
+  /// slots are replaced and views stored past index 2 are no longer loaded.
   /// </summary>
   public virtual void preloadTestData(){
     PlayerPrefs.SetString(viewsNumberKey, "3");
@@ -106,7 +105,7 @@ public virtual void saveCurrentViewsList(){
 ***/
 
 public virtual void makeNewView(string newName){
-  // Requires loadCustomViewList to have run first, because viewList is only created there.
+  // viewList is created by loadCustomViewList, which Awake runs.
   // Building the timeline also sends it to the hosting page.
   string  newTimeline = generateTimeline();
   viewList.Add(new CustomView(newName, newTimeline));

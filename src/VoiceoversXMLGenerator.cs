@@ -18,7 +18,7 @@ public class VoiceoversXMLGenerator : MonoBehaviour {
 	private char parserChar = '-';
 	
 	private Object[] soundClips;
-	private List<string> lines;
+	private List<string> lines = new List<string>();
 	
 	
 	public virtual void  Start () {

@@ -114,8 +114,8 @@ public class XMLFunctions : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Indexes a newly loaded model and applies its textures. xmlStr is cleared at the end, so
-	/// chunkXMLCallback can only read text built before this reset.
+	/// Indexes a newly loaded model and applies its textures. xmlStr is kept for the page, which
+	/// reads it with chunkXMLCallback from its first slice.
 	/// </summary>
 	public virtual void xmlGen(GameObject rootObject) {
 		mainScriptReference.loadingObject = rootObject;
@@ -132,13 +132,13 @@ public class XMLFunctions : MonoBehaviour {
 		
 		// Raised once per model so the next call passes a higher index down.
 		firstTime ++;
-		xmlStr = null;
+		chunkCount = -1;
 	}
 
 	/// <summary>
-	/// Called by the page to fetch the next 14000-character slice. The first call returns slice 1,
-	/// so slice 0 must have been sent elsewhere. For a 30000-character string, call 1 sends 14000
-	/// to 27999 and call 2 sends the last 2000 and the load state 4.
+	/// Called by the page to fetch the next 14000-character slice. The first call after xmlGen
+	/// returns slice 0. For a 30000-character string, call 1 sends 0 to 13999, call 2 sends 14000
+	/// to 27999 and call 3 sends the last 2000 and the load state 4.
 	/// </summary>
 	public virtual void chunkXMLCallback(string inValue)
 	{

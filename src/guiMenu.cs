@@ -387,6 +387,20 @@ public class guiMenu : MonoBehaviour
 		
 		toggleHeader(false);
 		
+		// The region tables are ViewLoader's, read from the same quickview files.
+		ViewLoader loader = referenceManager.quickviewLoader();
+		headViews = loader.headViews;
+		neckViews = loader.neckViews;
+		shoulderViews = loader.shoulderViews;
+		handViews = loader.handViews;
+		spineViews = loader.spineViews;
+		thoraxViews = loader.thoraxViews;
+		abdomenViews = loader.abdomenViews;
+		hipViews = loader.hipViews;
+		pelvisViews = loader.pelvisViews;
+		legViews = loader.legViews;
+		footViews = loader.footViews;
+		
 		if(testDesktop)
 		{
 			PlayerPrefs.SetInt("_choseQV", 1);

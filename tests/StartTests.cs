@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -15,5 +16,104 @@ public class StartTests
 		XMLFunctions xml = (XMLFunctions)GameObject.Find("Body").GetComponent("XMLFunctions");
 		Assert.Contains(xml.gamObjHash.Values.Cast<GameObject>(), go => go.name == "Deltoid, R#dummy~100088");
 		Assert.Contains("[StudyMuscles]", Viewer.Screen());
+	}
+
+	[Fact]
+	public void LoadingShowsItsTextsThenReadsAndIndexesTheBody()
+	{
+		Viewer.Start();
+		string loading = Viewer.Do("step 16", "screen", "step 20", "screen");
+		Assert.Contains("Loading Muscular System...", loading);
+		Assert.Contains("is currently initializing", loading);
+		Viewer.Do("step 80");
+		ReferenceManager refMan = (ReferenceManager)GameObject.Find("RefMan").GetComponent("ReferenceManager");
+		Assert.StartsWith("Deltoid\n", (string)refMan.systemLoader().definitionsHash["100088"]);
+		Assert.NotEmpty(refMan.pinManager().pinRelations);
+		Assert.True(refMan.timelineManager().initialized);
+		Assert.Equal("female", refMan.main_VB().gender);
+		// the loading overlay is gone
+		Assert.Null(GameObject.Find("systemLoadBarBg"));
+		Assert.DoesNotContain("Text \"", Viewer.Screen());
+	}
+
+	[Fact]
+	public void ContentChoiceSwitchesTheCameraAndLightLayers()
+	{
+		Viewer.Start();
+		Viewer.Do("step 105");
+		Main_VB main = (Main_VB)GameObject.Find("Body").GetComponent("Main_VB");
+		Assert.Equal(2049, main.mainCamera.camera.cullingMask);
+		// the host shell picks the content through the shared prefs: 1 male, 0 female
+		Viewer.Do("pref _load_content 1", "step 2");
+		Assert.Equal("male", main.gender);
+		Assert.Equal(1025, main.mainCamera.camera.cullingMask);
+		Assert.Equal(1025, main.mainLight.light.cullingMask);
+		Viewer.Do("pref _load_content 0", "step 2");
+		Assert.Equal("female", main.gender);
+		Assert.Equal(2049, main.mainCamera.camera.cullingMask);
+		Assert.Equal(2049, main.mainLight.light.cullingMask);
+	}
+
+	[Fact]
+	public void HomeButtonsOpenWhatTheyName()
+	{
+		Viewer.Start();
+		Viewer.Do("step 105");
+		string[,] lists = {
+			{ "StudyMuscles", "Muscle Attachments" }, { "Actions", "Muscle Actions" },
+			{ "MusclesAndActions", "Muscle Attachments and Actions" }, { "ReferenceRegions", "Region Views" },
+			{ "Attachments", "Skeleton Views" }, { "TakeQuiz", "Quizzes" }, { "Index", "Index" } };
+		for (int i = 0; i < lists.GetLength(0); i++)
+		{
+			Viewer.Do("click " + lists[i, 0]);
+			Assert.Contains("Label \"" + lists[i, 1] + "\" [HeaderBar]", Viewer.Screen());
+			Viewer.Do("click HomeBtn");
+			Assert.Contains("[StudyMuscles]", Viewer.Screen());
+		}
+		Viewer.Do("click Store", "step 5");
+		Assert.Contains("Box \"QuabeVo Store\" [definitionHeader]", Viewer.Screen());
+		Viewer.Do("click HomeBtn", "click AccessHelp");
+		Assert.Contains("Button \"Check for Updates\" [aboutLinkBtn]", Viewer.Screen());
+	}
+
+	// A start of the program on the given prefs file, as a user opens it again.
+	static void Open(string prefs, int frames = 105)
+	{
+		PlayerPrefs.FilePath = prefs;
+		Viewer.Restart();
+		Viewer.Do("step " + frames);
+	}
+
+	[Fact]
+	public void RateDialogShowsFromTheTenthOpenAndItsAnswersAct()
+	{
+		string prefs = Path.GetTempFileName();
+		// eight short opens, then the ninth still has no prompt and the tenth has
+		for (int open = 1; open < 9; open++) Open(prefs, 2);
+		Open(prefs);
+		Assert.DoesNotContain("Remind me later.", Viewer.Screen());
+		Open(prefs);
+		Assert.Contains("Button \"Yes, rate it!\"", Viewer.Screen());
+		// the home screen is disabled under the prompt
+		Assert.StartsWith("disabled:", Viewer.Do("click Index"));
+		string later = prefs + ".later";
+		File.Copy(prefs, later);
+
+		// No Thanks: never asked again
+		Viewer.Do("click \"No Thanks\"");
+		Assert.DoesNotContain("Remind me later.", Viewer.Screen());
+		Open(prefs);
+		Assert.DoesNotContain("Remind me later.", Viewer.Screen());
+
+		// Remind me later: gone for this open only; Yes opens the store page and ends the prompt
+		Open(later);
+		Viewer.Do("click \"Remind me later.\"");
+		Assert.DoesNotContain("Remind me later.", Viewer.Screen());
+		Assert.Contains("Muscle Attachments", Viewer.Do("click StudyMuscles", "screen"));
+		Open(later);
+		Assert.Contains("open url: macappstore://", Viewer.Do("click \"Yes, rate it!\""));
+		Assert.Contains("[StudyMuscles]", Viewer.Screen());
+		Open(later);
+		Assert.DoesNotContain("Remind me later.", Viewer.Screen());
 	}
 }

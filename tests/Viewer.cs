@@ -11,6 +11,12 @@ static class Viewer
 	public static void Start(params string[] options)
 	{
 		PlayerPrefs.FilePath = Path.GetTempFileName();
+		Restart(options);
+	}
+
+	/// <summary>Starts the program again on the prefs the last run saved.</summary>
+	public static void Restart(params string[] options)
+	{
 		Engine.Output = null;
 		Engine.Reset();
 		Program.Start(options);

@@ -14,7 +14,7 @@ namespace UnityEngine
 	{
 		internal static List<GameObject> objects = new List<GameObject>();
 		static List<Component> toAwake = new List<Component>();
-		static List<MonoBehaviour> started = new List<MonoBehaviour>();
+		static HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
 		static bool building;
 		public static List<string> LevelNames = new List<string>();
@@ -45,6 +45,8 @@ namespace UnityEngine
 			LevelNames.Clear(); builders.Clear(); Lines.Clear();
 			Time.time = 0; Time.frameCount = 0;
 			PlayerPrefs.Load();
+			Input.Reset();
+			GUIHost.Reset();
 		}
 
 		internal static void Added(Component c)
@@ -88,6 +90,9 @@ namespace UnityEngine
 				.OfType<MonoBehaviour>().Where(m => m.enabled && !m.destroyed);
 		}
 
+		// A script added during a frame waits for its Start, at the next frame, before its updates.
+		static IEnumerable<MonoBehaviour> Started() { return Behaviours().Where(started.Contains); }
+
 		/// <summary>Runs frames: FixedUpdate, Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines.</summary>
 		public static void Step(int frames)
 		{
@@ -103,13 +108,13 @@ namespace UnityEngine
 					object r = CallResult(m, "Start", null);
 					if (r is IEnumerator) Start(m, (IEnumerator)r);
 				}
-			foreach (MonoBehaviour m in Behaviours()) Call(m, "FixedUpdate", null);
-			foreach (MonoBehaviour m in Behaviours()) Call(m, "Update", null);
+			foreach (MonoBehaviour m in Started()) Call(m, "FixedUpdate", null);
+			foreach (MonoBehaviour m in Started()) Call(m, "Update", null);
 			RunCoroutines(false);
-			foreach (MonoBehaviour m in Behaviours()) Call(m, "LateUpdate", null);
+			foreach (MonoBehaviour m in Started()) Call(m, "LateUpdate", null);
 			foreach (Animation a in objects.ToList().SelectMany(go => go.components).OfType<Animation>().ToList()) a.Advance(Time.deltaTime);
 			GUIHost.BeginPass();
-			foreach (MonoBehaviour m in Behaviours())
+			foreach (MonoBehaviour m in Started())
 			{
 				GUIHost.BeginOnGUI();
 				Call(m, "OnGUI", null);
@@ -318,8 +323,8 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Engine.Print("open url: " + url); }
 		public static void CaptureScreenshot(string filename)
 		{
-			File.WriteAllBytes(filename, Texture2D.BlankPng);
-			Engine.Print("screenshot: " + filename);
+			try { File.WriteAllBytes(filename, Texture2D.BlankPng); Engine.Print("screenshot: " + filename); }
+			catch (IOException e) { Debug.LogError("Failed to store screen shot (" + filename + "): " + e.Message); }
 		}
 		static int Index(string name) { return Engine.LevelNames.IndexOf(name); }
 		public static bool CanStreamedLevelBeLoaded(int index) { return index >= 0 && index < Engine.LevelNames.Count; }

@@ -258,6 +258,12 @@ namespace UnityEngine
 		static int typedPasses, sliderIndex, sliderPasses;
 		static float? sliderValue;
 
+		internal static void Reset()
+		{
+			click = null; typed = focus = null; sliderValue = null;
+			last = new List<GUIControl>();
+		}
+
 		public static List<GUIControl> Controls { get { return last; } }
 		public static bool ClickPending { get { return click != null; } }
 		public static bool TypePending { get { return typed != null; } }

@@ -70,7 +70,28 @@ namespace UnityEngine
 			if (down && !keys.Contains(name)) keysPressed.Add(name);
 			if (down) keys.Add(name); else keys.Remove(name);
 		}
-		public static void SetTouches(Touch[] list) { current = list == null ? new Touch[0] : (Touch[])list.Clone(); }
+		// As on a touch device, a moved finger's deltaPosition is measured from where it was last set,
+		// and the mouse position follows the first finger.
+		static readonly Dictionary<int, Vector2> lastTouch = new Dictionary<int, Vector2>();
+		public static void SetTouches(Touch[] list)
+		{
+			current = list == null ? new Touch[0] : (Touch[])list.Clone();
+			for (int i = 0; i < current.Length; i++)
+			{
+				if (current[i].phase == TouchPhase.Moved && current[i].deltaPosition == Vector2.zero && lastTouch.ContainsKey(current[i].fingerId))
+					current[i].deltaPosition = current[i].position - lastTouch[current[i].fingerId];
+				lastTouch[current[i].fingerId] = current[i].position;
+			}
+			if (current.Length > 0) mouse = current[0].position;
+		}
+
+		internal static void Reset()
+		{
+			mouse = Vector3.zero;
+			for (int i = 0; i < 3; i++) held[i] = pressed[i] = released[i] = frameDown[i] = frameUp[i] = false;
+			keys.Clear(); keysPressed.Clear(); keysDown.Clear(); lastTouch.Clear();
+			current = new Touch[0];
+		}
 
 		// The engine calls this at the start of each frame: presses and releases made since the last
 		// call are what GetMouseButtonDown/Up and GetKeyDown report during this frame.
