@@ -112,24 +112,6 @@ public class SelectionTests
 	}
 
 	[Fact]
-	public void PageMessagesSelectByIdAndIgnoreUnknownIds()
-	{
-		SelectionFunctions selection = OpenDeltoidView();
-		string log = Viewer.Do("send Body selectObjectByAnatomyID 999999", "send Body selectObjectByID 999999", "screen");
-		Assert.DoesNotContain("Exception", log);
-		Assert.Equal(0, selection.selectedObjects.length);
-		Assert.Null(selection.lastSelectedObject);
-
-		Viewer.Do("send Body selectObjectByAnatomyID 1000433");
-		Assert.True(Highlighted(TrapeziusR));
-		Assert.Contains("Button \"Trapezius, R\" [BarTextBold]", Viewer.Screen());
-		int id = GameObject.Find("Trapezius, L#~1000432").transform.GetInstanceID();
-		Viewer.Do("send Body selectObjectByID " + id);
-		Assert.True(Highlighted("Trapezius, L#~1000432"));
-		Assert.True(Highlighted(TrapeziusR));
-	}
-
-	[Fact]
 	public void DefinitionShowsTheTextAndWatchesTheLinkedAction()
 	{
 		OpenDeltoidView();

@@ -6,19 +6,6 @@ using Xunit;
 public class StartTests
 {
 	[Fact]
-	public void StartLoadsTheBodyAndShowsTheHomeScreen()
-	{
-		Viewer.Start();
-		string loading = Viewer.Do("step 5", "screen");
-		Assert.Contains("Loading Skeletal System...", loading);
-		string log = Viewer.Do("step 100", "screen");
-		Assert.Contains("LOADED: 1", log);
-		XMLFunctions xml = (XMLFunctions)GameObject.Find("Body").GetComponent("XMLFunctions");
-		Assert.Contains(xml.gamObjHash.Values.Cast<GameObject>(), go => go.name == "Deltoid, R#dummy~100088");
-		Assert.Contains("[StudyMuscles]", Viewer.Screen());
-	}
-
-	[Fact]
 	public void LoadingShowsItsTextsThenReadsAndIndexesTheBody()
 	{
 		Viewer.Start();
@@ -28,12 +15,14 @@ public class StartTests
 		Viewer.Do("step 80");
 		ReferenceManager refMan = (ReferenceManager)GameObject.Find("RefMan").GetComponent("ReferenceManager");
 		Assert.StartsWith("Deltoid\n", (string)refMan.systemLoader().definitionsHash["100088"]);
+		Assert.Contains(refMan.xmlFunctions().gamObjHash.Values.Cast<GameObject>(), go => go.name == "Deltoid, R#dummy~100088");
 		Assert.NotEmpty(refMan.pinManager().pinRelations);
 		Assert.True(refMan.timelineManager().initialized);
 		Assert.Equal("female", refMan.main_VB().gender);
 		// the loading overlay is gone
 		Assert.Null(GameObject.Find("systemLoadBarBg"));
 		Assert.DoesNotContain("Text \"", Viewer.Screen());
+		Assert.Contains("[StudyMuscles]", Viewer.Screen());
 	}
 
 	[Fact]
