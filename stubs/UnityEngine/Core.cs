@@ -51,7 +51,6 @@ namespace UnityEngine
 			copy.transform.rotation = rotation;
 			return copy;
 		}
-		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			return Engine.objects.Where(go => go.active).SelectMany(go => go.components).Where(type.IsInstanceOfType).ToArray();
@@ -104,7 +103,6 @@ namespace UnityEngine
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 
 		public Component GetComponent(Type type)
 		{
@@ -131,8 +129,6 @@ namespace UnityEngine
 			foreach (Component c in components) if (type.IsInstanceOfType(c)) found.Add(c);
 			foreach (Transform child in transform.children) child.gameObject.Collect(type, includeInactive, found);
 		}
-		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren(typeof(T)).Cast<T>().ToArray(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
@@ -153,10 +149,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName, object value)
-		{
-			foreach (Transform t in transform.Tree()) t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
 
 		// A "A/B/C" path names a chain of children; the first name may stand anywhere. Active objects only.
 		public static GameObject Find(string name)
@@ -175,7 +167,6 @@ namespace UnityEngine
 		{
 			return Engine.objects.Where(go => go.tag == tag && go.active).ToArray();
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 
 		internal void DestroyTree()
 		{
@@ -223,7 +214,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
 		public Component[] GetComponentsInChildren(Type type) { return gameObject.GetComponentsInChildren(type); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return gameObject.GetComponentsInChildren(type, includeInactive); }
-		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
 		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
 
@@ -259,7 +249,6 @@ namespace UnityEngine
 			}
 		}
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public Transform Find(string name)
 		{
 			Transform t = this;
@@ -277,7 +266,6 @@ namespace UnityEngine
 			foreach (Transform child in children.ToList())
 				foreach (Transform t in child.Tree()) yield return t;
 		}
-		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
 		// Moving a transform carries its children along.
 		public Vector3 position
@@ -289,33 +277,13 @@ namespace UnityEngine
 				foreach (Transform t in Tree()) t.worldPosition = t.worldPosition + delta;
 			}
 		}
-		public Vector3 localPosition
-		{
-			get { return parentTransform == null ? worldPosition : worldPosition - parentTransform.worldPosition; }
-			set { position = parentTransform == null ? value : parentTransform.worldPosition + value; }
-		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
-		public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
-		public Vector3 forward { get { return rotation * new Vector3(0, 0, 1); } }
-		public Vector3 up { get { return rotation * new Vector3(0, 1, 0); } }
-		public Vector3 right { get { return rotation * new Vector3(1, 0, 0); } }
-		public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - worldPosition); }
-		public void LookAt(Transform target) { LookAt(target.position); }
-		public void Translate(Vector3 delta) { position = position + rotation * delta; }
-		public void Rotate(Vector3 euler) { rotation = rotation * Quaternion.Euler(euler); }
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform) if (t == other) return true;
-			return false;
-		}
 		internal override Component Copy() { throw new InvalidOperationException(); }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.Start(this, routine); }
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Engine.Start(this, routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -325,11 +293,6 @@ namespace UnityEngine
 			object result = m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
 			return Engine.Start(this, (IEnumerator)result, methodName);
 		}
-		public void StopCoroutine(string methodName) { Engine.Stop(this, methodName); }
-		public void StopAllCoroutines() { Engine.Stop(this, null); }
-		public void Invoke(string methodName, float time) { Engine.Start(this, Engine.Delayed(this, methodName, time)); }
-		public bool IsInvoking(string methodName) { return false; }
-		public void CancelInvoke() { }
 		public static void print(object message) { Debug.Log(message); }
 	}
 

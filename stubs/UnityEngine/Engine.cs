@@ -133,16 +133,6 @@ namespace UnityEngine
 			Advance(c);
 			return c;
 		}
-		internal static void Stop(MonoBehaviour owner, string methodName)
-		{
-			foreach (Coroutine c in coroutines.ToList())
-				if (c.owner == owner && (methodName == null || c.methodName == methodName)) { c.done = true; coroutines.Remove(c); }
-		}
-		internal static IEnumerator Delayed(MonoBehaviour owner, string methodName, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Call(owner, methodName, null);
-		}
 		static bool Waiting(object w, bool endOfFrame)
 		{
 			if (w is WaitForEndOfFrame) return !endOfFrame;
@@ -216,16 +206,6 @@ namespace UnityEngine
 			Print("Exception: " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault()?.Trim());
 		}
 
-		internal static Type FindType(string name)
-		{
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type t = a.GetType(name);
-				if (t != null) return t;
-			}
-			return null;
-		}
-
 		/// <summary>Reads a scene tree (prefab or level) from its XML form.</summary>
 		internal static GameObject LoadTree(string xml, Transform parent)
 		{
@@ -279,15 +259,12 @@ namespace UnityEngine
 	{
 		public static float time;
 		public static float deltaTime = 0.02f;
-		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount;
-		public static float realtimeSinceStartup { get { return time; } }
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Print(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Log(message); }
 	}
 
@@ -308,8 +285,6 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/'); } }
-		public static bool isEditor { get { return false; } }
-		public static bool isWebPlayer { get { return platform == RuntimePlatform.OSXWebPlayer || platform == RuntimePlatform.WindowsWebPlayer; } }
 		public static ThreadPriority backgroundLoadingPriority = ThreadPriority.Normal;
 		public static int loadedLevel;
 		// Frames a streamed level takes to load, so the loading screen is seen.
@@ -343,7 +318,6 @@ namespace UnityEngine
 			};
 			return op;
 		}
-		public static void Quit() { Engine.Print("quit"); }
 	}
 
 	public static class PlayerPrefs
@@ -369,7 +343,6 @@ namespace UnityEngine
 		}
 		static void Set(string key, string value) { values[key] = value; Save(); }
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue; }
@@ -379,7 +352,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue) { return values.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteKey(string key) { values.Remove(key); Save(); }
-		public static void DeleteAll() { values.Clear(); Save(); }
 	}
 
 	public static class Resources
