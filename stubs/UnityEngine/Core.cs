@@ -291,7 +291,7 @@ namespace UnityEngine
 		{
 			MethodInfo m = Engine.Method(GetType(), methodName);
 			object result = m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
-			return Engine.Start(this, (IEnumerator)result, methodName);
+			return Engine.Start(this, (IEnumerator)result);
 		}
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -300,7 +300,6 @@ namespace UnityEngine
 	{
 		internal IEnumerator routine;
 		internal MonoBehaviour owner;
-		internal string methodName;
 		internal object waitingOn;
 		internal bool done;
 	}

@@ -126,9 +126,9 @@ namespace UnityEngine
 			Time.frameCount++;
 		}
 
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName = null)
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			Coroutine c = new Coroutine { owner = owner, routine = routine };
 			coroutines.Add(c);
 			Advance(c);
 			return c;
@@ -179,7 +179,7 @@ namespace UnityEngine
 		{
 			if (Method(target.GetType(), name) == null) return false;
 			object r = CallResult(target, name, value);
-			if (r is IEnumerator && target is MonoBehaviour && name != "Start") Start((MonoBehaviour)target, (IEnumerator)r, name);
+			if (r is IEnumerator && target is MonoBehaviour && name != "Start") Start((MonoBehaviour)target, (IEnumerator)r);
 			return true;
 		}
 		static object CallResult(Component target, string name, object value)
@@ -274,10 +274,7 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		internal int framesLeft;
-		internal int level;
 		public bool isDone { get { return Loaded(); } }
-		public float progress { get { return isDone ? 1 : 0.5f; } }
-		public int priority;
 		internal Func<bool> Loaded;
 	}
 
@@ -310,7 +307,7 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string name) { return LoadLevelAsync(Index(name)); }
 		public static AsyncOperation LoadLevelAsync(int index)
 		{
-			AsyncOperation op = new AsyncOperation { framesLeft = AsyncLoadFrames, level = index };
+			AsyncOperation op = new AsyncOperation { framesLeft = AsyncLoadFrames };
 			bool loaded = false;
 			op.Loaded = () => {
 				if (!loaded && --op.framesLeft <= 0) { loaded = true; loadedLevel = index; Engine.LoadLevel(index, true); }
