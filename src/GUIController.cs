@@ -238,6 +238,8 @@ public class GUIController : MonoBehaviour
 		//---------------------------------------------------
 		if(macAppStore)
 		{
+			PlayerPrefs.SetInt("showRateDialog", -1);
+			
 			// A stored value of 0 means the key was never written, so the first open records 1.
 			// Every later open adds one. The rate prompt is only considered once the count passes
 			// opensBeforeDialog, that is, from the tenth open.

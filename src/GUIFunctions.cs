@@ -244,11 +244,10 @@ public class GUIFunctions : MonoBehaviour{
 	}
 
 	public void showAll(string inValue){
-		// Every renderer but the pins' is forced solid and visible first; the transparentHash pass
-		// below then undoes this for materials that are meant to be transparent.
+		// Every renderer is forced solid and visible first; the transparentHash pass below then
+		// undoes this for materials that are meant to be transparent.
 		for(int rendIndex= 0; rendIndex <mainScriptReference.allRenderers.Length; rendIndex++){
 			Renderer rend= mainScriptReference.allRenderers[rendIndex] as Renderer;
-			if(rend.gameObject.name.IndexOf("Pin") >=0) continue;
 			rend.enabled= true;
 			for(int index=0; index< rend.materials.Length; index++){
 				rend.materials[index].shader= (Shader)xmlFunctionsReference.shaderHash[rend.materials[index].name];

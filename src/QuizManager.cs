@@ -95,7 +95,7 @@ public class QuizManager : MonoBehaviour
 	{
 		quizzing = onOrOff;
 		
-		if(refMan.guiController() != null) refMan.guiController().enableQuizzingMode(onOrOff);
+		refMan.guiController().enableQuizzingMode(onOrOff);
 		
 		guiMenu touchMenu = (guiMenu)GetComponent("guiMenu");
 		if(touchMenu != null) touchMenu.enableQuizzingMode(onOrOff);
@@ -146,7 +146,7 @@ public class QuizManager : MonoBehaviour
 	{
 		if(quizzing)
 		{
-			if(refMan.guiController() != null) GUI.skin = refMan.guiController().quizSkin;
+			GUI.skin = refMan.guiController().quizSkin;
 			
 			quizPanelRect = new Rect((Screen.width - 400) / 2, Screen.height - 59, 400, 59);
 			

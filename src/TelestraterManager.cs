@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
@@ -24,7 +25,7 @@ public class TelestraterManager : MonoBehaviour
 	private List<List<Vector2>> strokes = new List<List<Vector2>>();
 	private List<Vector2> currentStroke;
 	
-	private Dictionary<string, Rect> offLimitZones = new Dictionary<string, Rect>();
+	private Hashtable offLimitZones = new Hashtable();
 	
 	private bool wasDown = false;
 	private bool pressing = false;
@@ -212,12 +213,15 @@ public class TelestraterManager : MonoBehaviour
 	{
 		float radius = eraserSize / 2;
 		
-		foreach(List<Vector2> stroke in strokes)
+		for(int s = strokes.Count - 1; s >= 0; s--)
 		{
-			stroke.RemoveAll(p => distanceToSegment(p, from, to) <= radius);
+			List<Vector2> stroke = strokes[s];
+			for(int p = stroke.Count - 1; p >= 0; p--)
+			{
+				if(distanceToSegment(stroke[p], from, to) <= radius) stroke.RemoveAt(p);
+			}
+			if(stroke.Count == 0) strokes.RemoveAt(s);
 		}
-		
-		strokes.RemoveAll(stroke => stroke.Count == 0);
 	}
 	
 	private float distanceToSegment(Vector2 p, Vector2 a, Vector2 b)

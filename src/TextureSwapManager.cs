@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Collections.Generic;
 using System.Xml;
 
 /// <summary>
@@ -15,8 +14,8 @@ public class TextureSwapManager : MonoBehaviour
 	
 	private Hashtable landmarkMapPaths;
 	
-	private Dictionary<Material, Texture> originalTextures = new Dictionary<Material, Texture>();
-	private Dictionary<Material, Texture> landmarkTextures = new Dictionary<Material, Texture>();
+	private Hashtable originalTextures = new Hashtable();
+	private Hashtable landmarkTextures = new Hashtable();
 	
 	private XmlTextReader textReader;
 	
@@ -62,11 +61,11 @@ public class TextureSwapManager : MonoBehaviour
 		{
 			if(useAltTextures)
 			{
-				material.SetTexture("_MainTex", landmarkTextures[material]);
+				material.SetTexture("_MainTex", (Texture)landmarkTextures[material]);
 			}
 			else
 			{
-				material.SetTexture("_MainTex", originalTextures[material]);
+				material.SetTexture("_MainTex", (Texture)originalTextures[material]);
 			}
 		}
 		

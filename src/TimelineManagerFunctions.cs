@@ -33,9 +33,6 @@ public class TimelineManagerFunctions : MonoBehaviour{
 	private float defaultDistance;
 	private Vector3 defaultPivot;
 	
-	private int fpsFrames= 0;
-	private float fpsTime= 0;
-	
 	public void Awake(){
 		guiFunctionsReference= GetComponent("GUIFunctions") as GUIFunctions;
 		visibilityFunctionsReference= GetComponent("VisibilityFunctions") as VisibilityFunctions;
@@ -99,6 +96,7 @@ public class TimelineManagerFunctions : MonoBehaviour{
 		
 		//resets the camera to keyframe 0, clears the selection, shows all and seeks to 0
 		guiFunctionsReference.resetAll("initTimeline");
+		(GameObject.Find("RefMan").GetComponent("ReferenceManager") as ReferenceManager).pinManager().hideAllPins();
 		initialized= true;
 	}
 	
@@ -184,14 +182,5 @@ public class TimelineManagerFunctions : MonoBehaviour{
 		if(command[0] !="") duration= float.Parse(command[0], CultureInfo.InvariantCulture);
 		Vector3 pivot= new Vector3(float.Parse(command[2], CultureInfo.InvariantCulture), float.Parse(command[3], CultureInfo.InvariantCulture), float.Parse(command[4], CultureInfo.InvariantCulture));
 		cameraFunctionsReference.doCameraAnimation(float.Parse(command[5], CultureInfo.InvariantCulture), float.Parse(command[6], CultureInfo.InvariantCulture), float.Parse(command[7], CultureInfo.InvariantCulture), pivot, duration, true);
-	}
-	
-	public void Update(){
-		fpsFrames++;
-		if(Time.time - fpsTime >= 0.5f){
-			FPS.guiText.text= Mathf.Round(fpsFrames / (Time.time - fpsTime)) + " FPS";
-			fpsFrames= 0;
-			fpsTime= Time.time;
-		}
 	}
 }

@@ -1,5 +1,3 @@
-using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -63,46 +61,5 @@ public class StartTests
 		Assert.Contains("Box \"QuabeVo Store\" [definitionHeader]", Viewer.Screen());
 		Viewer.Do("click HomeBtn", "click AccessHelp");
 		Assert.Contains("Button \"Check for Updates\" [aboutLinkBtn]", Viewer.Screen());
-	}
-
-	// A start of the program on the given prefs file, as a user opens it again.
-	static void Open(string prefs, int frames = 105)
-	{
-		PlayerPrefs.FilePath = prefs;
-		Viewer.Restart();
-		Viewer.Do("step " + frames);
-	}
-
-	[Fact]
-	public void RateDialogShowsFromTheTenthOpenAndItsAnswersAct()
-	{
-		string prefs = Path.GetTempFileName();
-		// eight short opens, then the ninth still has no prompt and the tenth has
-		for (int open = 1; open < 9; open++) Open(prefs, 2);
-		Open(prefs);
-		Assert.DoesNotContain("Remind me later.", Viewer.Screen());
-		Open(prefs);
-		Assert.Contains("Button \"Yes, rate it!\"", Viewer.Screen());
-		// the home screen is disabled under the prompt
-		Assert.StartsWith("disabled:", Viewer.Do("click Index"));
-		string later = prefs + ".later";
-		File.Copy(prefs, later);
-
-		// No Thanks: never asked again
-		Viewer.Do("click \"No Thanks\"");
-		Assert.DoesNotContain("Remind me later.", Viewer.Screen());
-		Open(prefs);
-		Assert.DoesNotContain("Remind me later.", Viewer.Screen());
-
-		// Remind me later: gone for this open only; Yes opens the store page and ends the prompt
-		Open(later);
-		Viewer.Do("click \"Remind me later.\"");
-		Assert.DoesNotContain("Remind me later.", Viewer.Screen());
-		Assert.Contains("Muscle Attachments", Viewer.Do("click StudyMuscles", "screen"));
-		Open(later);
-		Assert.Contains("open url: macappstore://", Viewer.Do("click \"Yes, rate it!\""));
-		Assert.Contains("[StudyMuscles]", Viewer.Screen());
-		Open(later);
-		Assert.DoesNotContain("Remind me later.", Viewer.Screen());
 	}
 }

@@ -137,7 +137,6 @@ namespace UnityEngine
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -207,7 +206,6 @@ namespace UnityEngine
 		public GUIText guiText { get { return gameObject.guiText; } }
 		public GUITexture guiTexture { get { return gameObject.guiTexture; } }
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
-		public AudioSource audio { get { return gameObject.audio; } }
 
 		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public Component GetComponent(string type) { return gameObject.GetComponent(type); }

@@ -43,7 +43,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToList()) go.DestroyTree();
 			objects.Clear(); toAwake.Clear(); started.Clear(); coroutines.Clear();
 			LevelNames.Clear(); builders.Clear(); Lines.Clear();
-			Time.time = 0; Time.frameCount = 0;
+			Time.time = 0;
 			PlayerPrefs.Load();
 			Input.Reset();
 			GUIHost.Reset();
@@ -123,7 +123,6 @@ namespace UnityEngine
 			GUIHost.EndPass();
 			RunCoroutines(true);
 			Time.time += Time.deltaTime;
-			Time.frameCount++;
 		}
 
 		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
@@ -259,7 +258,6 @@ namespace UnityEngine
 	{
 		public static float time;
 		public static float deltaTime = 0.02f;
-		public static int frameCount;
 	}
 
 	public static class Debug
@@ -283,7 +281,6 @@ namespace UnityEngine
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/'); } }
 		public static ThreadPriority backgroundLoadingPriority = ThreadPriority.Normal;
-		public static int loadedLevel;
 		// Frames a streamed level takes to load, so the loading screen is seen.
 		public static int AsyncLoadFrames = 50;
 
@@ -302,7 +299,7 @@ namespace UnityEngine
 		public static bool CanStreamedLevelBeLoaded(int index) { return index >= 0 && index < Engine.LevelNames.Count; }
 		public static bool CanStreamedLevelBeLoaded(string name) { return Index(name) >= 0; }
 		// LoadLevel replaces the scene but for DontDestroyOnLoad objects; a streamed level is added to it.
-		public static void LoadLevel(int index) { loadedLevel = index; Engine.LoadLevel(index, false); }
+		public static void LoadLevel(int index) { Engine.LoadLevel(index, false); }
 		public static void LoadLevel(string name) { LoadLevel(Index(name)); }
 		public static AsyncOperation LoadLevelAsync(string name) { return LoadLevelAsync(Index(name)); }
 		public static AsyncOperation LoadLevelAsync(int index)
@@ -310,7 +307,7 @@ namespace UnityEngine
 			AsyncOperation op = new AsyncOperation { framesLeft = AsyncLoadFrames };
 			bool loaded = false;
 			op.Loaded = () => {
-				if (!loaded && --op.framesLeft <= 0) { loaded = true; loadedLevel = index; Engine.LoadLevel(index, true); }
+				if (!loaded && --op.framesLeft <= 0) { loaded = true; Engine.LoadLevel(index, true); }
 				return loaded;
 			};
 			return op;
@@ -343,8 +340,6 @@ namespace UnityEngine
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0); }
-		public static float GetFloat(string key, float defaultValue) { return values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return values.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }

@@ -107,7 +107,6 @@ namespace UnityEngine
 		static GUIContent C(Texture t) { return new GUIContent(t); }
 
 		public static void Box(Rect r, string text) { GUIHost.Add("Box", r, C(text), "box"); }
-		public static void DrawTexture(Rect r, Texture image) { GUIHost.Add("Texture", r, C(image), "none"); }
 		public static void Box(Rect r, Texture image) { GUIHost.Add("Box", r, C(image), "box"); }
 		public static void Box(Rect r, GUIContent c) { GUIHost.Add("Box", r, c, "box"); }
 		public static void Box(Rect r, string text, GUIStyle s) { GUIHost.Add("Box", r, C(text), s); }
@@ -251,22 +250,20 @@ namespace UnityEngine
 		static readonly List<Rect> offsets = new List<Rect>();
 		static readonly List<Flow> flows = new List<Flow>();
 		static readonly List<Win> windows = new List<Win>();
-		static int windowId = -1, sliderCount;
+		static int windowId = -1;
 		static Pending click;
 		static string typed, focus;
 		static bool focusSeen;
-		static int typedPasses, sliderIndex, sliderPasses;
-		static float? sliderValue;
+		static int typedPasses;
 
 		internal static void Reset()
 		{
-			click = null; typed = focus = null; sliderValue = null;
+			click = null; typed = focus = null;
 			last = new List<GUIControl>();
 		}
 
 		public static List<GUIControl> Controls { get { return last; } }
 		public static bool ClickPending { get { return click != null; } }
-		public static bool TypePending { get { return typed != null; } }
 		public static bool LastClickFound { get; private set; }
 		public static string LastClickMessage { get; private set; }
 
@@ -274,7 +271,6 @@ namespace UnityEngine
 		{
 			building = new List<GUIControl>();
 			windows.Clear();
-			sliderCount = 0;
 			BeginOnGUI();
 		}
 
@@ -321,7 +317,6 @@ namespace UnityEngine
 			if (!focusSeen) focus = null;
 			focusSeen = false;
 			if (typed != null && ++typedPasses >= PassesToWait) typed = null;
-			if (sliderValue != null && ++sliderPasses >= PassesToWait) sliderValue = null;
 		}
 
 		// Clicks the first clickable control (Button, RepeatButton, TextField, TextArea) of the next passes
@@ -349,9 +344,6 @@ namespace UnityEngine
 
 		// Sets the text of the text field clicked last, or if none, of the first one drawn next.
 		public static void Type(string text) { typed = text; typedPasses = 0; }
-
-		// Makes the index-th HorizontalSlider of the next pass return value.
-		public static void SetSlider(float value, int index = 0) { sliderValue = value; sliderIndex = index; sliderPasses = 0; }
 
 		public static string[] Describe()
 		{
@@ -402,11 +394,8 @@ namespace UnityEngine
 		internal static float Slider(Rect r, float value, float left, float right)
 		{
 			GUIControl ctl = Add("HorizontalSlider", r, new GUIContent(value.ToString("0.###", CultureInfo.InvariantCulture)), "horizontalslider");
-			float lo = Math.Min(left, right), hi = Math.Max(left, right);
 			Pending p = click;
-			if (sliderValue != null && sliderCount == sliderIndex && ctl.enabled) { value = Mathf.Clamp(sliderValue.Value, lo, hi); sliderValue = null; }
-			else if (Hit(ctl)) value = left + (right - left) * Mathf.Clamp01((p.point.x - ctl.rect.x) / Math.Max(1f, ctl.rect.width));
-			sliderCount++;
+			if (Hit(ctl)) value = left + (right - left) * Mathf.Clamp01((p.point.x - ctl.rect.x) / Math.Max(1f, ctl.rect.width));
 			ctl.text = value.ToString("0.###", CultureInfo.InvariantCulture);
 			return value;
 		}

@@ -31,11 +31,6 @@ namespace UnityEngine
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
-		public int tapCount;
-		public Touch(int fingerId, Vector2 position, TouchPhase phase, Vector2 deltaPosition)
-		{
-			this.fingerId = fingerId; this.position = position; this.phase = phase; this.deltaPosition = deltaPosition; tapCount = 1;
-		}
 	}
 
 	public static class Input
