@@ -47,7 +47,7 @@ public class Main_VB : MonoBehaviour{
 	public bool pDown = false;			// P held: picking selects the group
 	public bool dblClick = false;		// the last press followed the one before within dblClickTime
 	public bool mouseClickOverGUI = false;	// the press is on the joystick or wheel (GUIFunctions sets it)
-	public bool mouseDownOnBody = false;	// a press not on the joystick or wheel, until release
+	public bool mouseDownOnBody = false;	// a press not on the joystick, the wheel or the GUI, until release
 	public bool rightMouseDownSavePosition = false;	// SelectionFunctions sets it when it picks a part
 	
 	private float dblClickTime = 0.3f;	// seconds
@@ -55,6 +55,10 @@ public class Main_VB : MonoBehaviour{
 	private bool shiftWasHeld = false;
 	
 	private GUIFunctions guiFunctionsReference;
+	private SelectionFunctions selectionFunctionsReference;
+	private ObjectInspectionCamera objectInspectionScript;
+	private ReferenceManager refMan;
+	private guiMenu touchMenu;	// the touch build's menu, if any
 	
 	void Awake(){
 		GUICamera = GameObject.Find("GUI Camera");
@@ -64,6 +68,10 @@ public class Main_VB : MonoBehaviour{
 		wheel = GameObject.Find("Disc");
 		
 		guiFunctionsReference = (GUIFunctions)GetComponent("GUIFunctions");
+		selectionFunctionsReference = (SelectionFunctions)GetComponent("SelectionFunctions");
+		objectInspectionScript = (ObjectInspectionCamera)mainCamera.GetComponent("ObjectInspectionCamera");
+		refMan = (ReferenceManager)GameObject.Find("RefMan").GetComponent("ReferenceManager");
+		touchMenu = (guiMenu)GetComponent("guiMenu");
 		
 		initScreenHeight = Screen.height;
 	}
@@ -87,11 +95,15 @@ public class Main_VB : MonoBehaviour{
 			mouseClickOverGUI = false;
 			guiFunctionsReference.joystickCheck();
 			guiFunctionsReference.wheelCheck();
-			mouseDownOnBody = !mouseClickOverGUI;
+			mouseDownOnBody = !mouseClickOverGUI && !refMan.guiController().checkTouch(false) && (touchMenu == null || !touchMenu.Touch(false));
 			
 			clickVector = mainCamera.camera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, mainCamera.camera.nearClipPlane));
 		}
 		if(Input.GetMouseButtonUp(0)){
+			// A press on the body that ends without turning the camera is a click: it picks.
+			if(mouseDownOnBody && objectInspectionScript.xRotationTotal <= 0.1f && objectInspectionScript.yRotationTotal <= 0.1f){
+				selectionFunctionsReference.selectEvent();
+			}
 			mouseClickOverGUI = false;
 			mouseDownOnBody = false;
 		}

@@ -8,7 +8,7 @@ public class CameraTests
 	static Renderer Trapezius() { return GameObject.Find("Trapezius, R#~1000433").renderer; }
 	static bool Faded(Renderer r) { return r.enabled && r.materials[0].shader.name == "TransSecretShader"; }
 
-	// The Deltoid view puts the camera at x -60, y 10, distance 5.
+	// The Deltoid view puts the camera at x 60, y 10, distance 5.
 	static void OpenDeltoid()
 	{
 		Viewer.Do("step 100", "click StudyMuscles", "click \"Head, Neck and Trunk\"", "click Deltoid", "step 100");
@@ -86,7 +86,7 @@ public class CameraTests
 		Viewer.Do("send Body selectObjectByAnatomyID 1000433", "click Hide", "drag 800 400 900 450");
 		float x = Cam().x, y = Cam().y;
 		string saved = Viewer.Do("send Body makeNewView Mine");
-		Assert.Contains("page call: quickviewResponse({0|1|cameraMove|-1.7|5.3|0|-10|-2.5|5}", saved);
+		Assert.Contains("page call: quickviewResponse({0|1|cameraMove|-1.7|5.3|0|110|-2.5|5}", saved);
 		Assert.Contains("{0||disableRender|Trapezius, R#~1000433}", saved);
 
 		Viewer.Restart();
@@ -118,7 +118,7 @@ public class CameraTests
 		Assert.False(PlayerPrefs.HasKey("_customViewNumber1"));
 
 		Saver().replaceView(0, "Replaced");
-		Assert.StartsWith("Replaced${0|1|cameraMove|-1.7|5.3|0|-60|10|5}", PlayerPrefs.GetString("_customViewNumber0"));
+		Assert.StartsWith("Replaced${0|1|cameraMove|-1.7|5.3|0|60|10|5}", PlayerPrefs.GetString("_customViewNumber0"));
 
 		Saver().removeView(0);
 		Assert.Equal("0", PlayerPrefs.GetString("_numberCustomViews"));

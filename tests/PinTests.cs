@@ -2,21 +2,18 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>
-/// Pins, landmark maps and pronunciation, driven from the start with host input. Picking a pin on
-/// screen reads a colour key from a render the headless screen gives as black, so the pick itself is
-/// stood in for by PinManager.selectPinEvent, the call the pick makes; all else is host input.
-/// </summary>
+/// <summary>Pins, landmark maps and pronunciation, driven from the start with host input.</summary>
 public class PinTests
 {
 	static PinManager Pins() { return (PinManager)GameObject.Find("Body").GetComponent("PinManager"); }
 
 	static GameObject Find(string name) { return GameObject.Find(name); }
 
-	static void OpenDeltoidView()
+	// Opens a view of Study Muscles › Head, Neck and Trunk and waits for its camera move.
+	static void OpenView(string view = "Deltoid")
 	{
 		Viewer.Start();
-		Viewer.Do("step 100", "click StudyMuscles", "step 5", "click \"Head, Neck and Trunk\"", "step 5", "click Deltoid", "step 60");
+		Viewer.Do("step 100", "click StudyMuscles", "step 5", "click \"Head, Neck and Trunk\"", "step 5", "click \"" + view + "\"", "step 100");
 	}
 
 	// Searches "deltoid" and selects the first result, Deltoid, L.
@@ -25,11 +22,11 @@ public class PinTests
 		Viewer.Do("click SearchBtn", "step 2", "type deltoid", "click Text", "step 10", "click Select", "step 5");
 	}
 
-	// The pick a tap on a pin makes.
+	// Clicks the pin's hit box, where the camera shows the pin.
 	static string Pick(string pinName)
 	{
-		Pins().selectPinEvent(Find(pinName));
-		return Viewer.Do("step 2", "screen");
+		Vector3 p = Viewer.At(pinName);
+		return Viewer.Do("clickat " + (int)p.x + " " + (int)(UnityEngine.Screen.height - p.y), "step 2", "screen");
 	}
 
 	static string Selected() { PinManager p = Pins(); return p.pinRelations[p.selectedPinIndex].pin.name; }
@@ -41,7 +38,7 @@ public class PinTests
 	[Fact]
 	public void ShowHideAndClearPinsForTheSelection()
 	{
-		OpenDeltoidView();
+		OpenView();
 		// the view shows the right deltoid's pins
 		Assert.True(Find(RightInsertion).renderer.enabled);
 		SelectLeftDeltoid();
@@ -64,7 +61,7 @@ public class PinTests
 	[Fact]
 	public void APickedPinHighlightsItsSiblingsCyclesAndGoesToTheOtherAttachment()
 	{
-		OpenDeltoidView();
+		OpenView();
 		string screen = Pick(RightOriginTop);
 		Assert.Contains("Label \"Origins\" [OriginLabel]", screen);
 		Assert.Contains("Button \"\" [cycleOrigin]", screen);
@@ -91,7 +88,7 @@ public class PinTests
 	[Fact]
 	public void ThePinPanelShowsFadesHidesAndSelectsTheMuscle()
 	{
-		OpenDeltoidView();
+		OpenView();
 		Pick(RightOriginTop);
 		Renderer part = Find("^Deltoid, R, spinal part#~100088b").renderer;
 		Viewer.Do("click \"Hide Muscle\"", "step 2");
@@ -109,12 +106,13 @@ public class PinTests
 	[Fact]
 	public void APinWithoutAnOppositeEndOffersNoGoToAndTellsOfSoftTissue()
 	{
-		OpenDeltoidView();
+		OpenView("Muscles of Mastication");
 		string screen = Pick("Masseter, R Pin Insertion#~1000265_001089");
 		Assert.Contains("Insertion is connective tissue or skin.", screen);
 		Assert.DoesNotContain("Button \"\" [OriginPinSymbol]", screen);
 
-		// the lips' origin has no bone and is left out of the notice, with nothing selected
+		// the lips' origin has no bone and is left out of the notice
+		OpenView("Muscles of Facial Expression");
 		screen = Pick("Orbicularis oris Pin Origin#~1000298_");
 		Assert.Contains("Label \" Origin\" [OriginLabel]", screen);
 		Assert.DoesNotContain("connective tissue", screen);
@@ -145,7 +143,7 @@ public class PinTests
 	[Fact]
 	public void TheBreadcrumbSoundButtonSaysTheSelectedPartsName()
 	{
-		OpenDeltoidView();
+		OpenView();
 		SelectLeftDeltoid();
 		Assert.Contains("sound: 100088-100083", Viewer.Do("click SoundBtn", "step 2"));
 

@@ -112,6 +112,31 @@ public class SelectionTests
 	}
 
 	[Fact]
+	public void AClickPicksTheNearestShownPartAndEmptySpaceClearsThePick()
+	{
+		OpenDeltoidView();
+		// at this pixel the humerus lies in front of the deltoid's spinal part
+		string picked = Viewer.Do("step 70", "mouse 800 500", "press", "release", "step 2", "screen");
+		Assert.True(Highlighted("Humerus, R#~001020"));
+		Assert.Contains("Button \"Humerus, R\" [BarTextBold]", picked);
+		Assert.Contains("Button \"Fade\" [button]", picked);
+
+		// hidden, it can't be picked; the "^" part behind it picks its parent, the whole deltoid
+		picked = Viewer.Do("click Hide", "mouse 800 500", "press", "release", "click DefinitionBtn", "step 2", "screen");
+		Assert.True(Highlighted("^Deltoid, R, spinal part#~100088b"));
+		Assert.True(Highlighted("^Deltoid, R, clavicular part#~100088a"));
+		Assert.Contains("Button \"Deltoid, R\" [BarText]", picked);
+		Assert.Contains("Insertion: deltoid tuberosity of the humerus.", picked);
+
+		// a drag turns the camera and keeps the pick; a click on empty space clears it
+		Viewer.Do("drag 800 500 820 500");
+		Assert.True(Highlighted("^Deltoid, R, spinal part#~100088b"));
+		Viewer.Do("mouse 1500 500", "press", "release", "step 2");
+		Assert.False(Highlighted("^Deltoid, R, spinal part#~100088b"));
+		Assert.DoesNotContain("[BarTextBold]", Viewer.Screen());
+	}
+
+	[Fact]
 	public void DefinitionShowsTheTextAndWatchesTheLinkedAction()
 	{
 		OpenDeltoidView();

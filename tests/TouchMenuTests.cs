@@ -68,6 +68,19 @@ public class TouchMenuTests
 	}
 
 	[Fact]
+	public void AOneFingerTapPicksThePartAndTwoFingersDoNot()
+	{
+		StartInView();
+		Viewer.Do("step 60");
+		Vector3 lips = Viewer.At("Orbicularis oris#~1000298");
+		string at = (int)lips.x + " " + (int)lips.y;
+		Viewer.Do("touch began " + at + " 1200 400", "touch ended " + at + " 1200 400", "step 2");
+		Assert.DoesNotContain("[boldBreadcrumbText]", Viewer.Screen());
+		Viewer.Do("touch began " + at, "touch ended " + at, "step 2");
+		Assert.Contains("Orbicularis oris\" [boldBreadcrumbText]", Viewer.Screen());
+	}
+
+	[Fact]
 	public void DefinitionShowsTheSelectedPartsText()
 	{
 		StartInView();

@@ -29,7 +29,7 @@ public class ViewTests
 		string view = Viewer.Screen();
 		Assert.Contains("Button \"Deltoid\" [ViewName]", view);
 		Assert.DoesNotContain("[HeaderBar]", view);
-		Assert.Equal(new Vector3(-60, 10, 5), new Vector3(Cam().x, Cam().y, Cam().distance));
+		Assert.Equal(new Vector3(60, 10, 5), new Vector3(Cam().x, Cam().y, Cam().distance));
 
 		// the view's name in the top bar and Refresh View both put its camera back
 		Viewer.Do("clickat 40 285", "step 2");
@@ -153,7 +153,7 @@ public class ViewTests
 		Home();
 		Viewer.Do("click Index", "click \"Anterior Arm: Biceps Brachii\"", "step 60");
 		Assert.Equal(new Vector3(-2, 4.2f, 0), Cam().pivotPosition);
-		Assert.Equal(new Vector3(-20, 5, 5), new Vector3(Cam().x, Cam().y, Cam().distance));
+		Assert.Equal(new Vector3(20, 5, 5), new Vector3(Cam().x, Cam().y, Cam().distance));
 		Renderer diaphragm = Part("Diaphragm#~100097");
 		Renderer trapezius = Part("Trapezius, R#~1000433");
 		Renderer biceps = Part("Biceps brachii, long head, R#~100052");

@@ -31,4 +31,10 @@ static class Viewer
 	}
 
 	public static string Screen() { return Program.ScreenText(); }
+
+	/// <summary>Where the main camera shows the named object, in screen pixels from the bottom left.</summary>
+	public static Vector3 At(string name)
+	{
+		return GameObject.Find("Main Camera").camera.WorldToScreenPoint(GameObject.Find(name).transform.position);
+	}
 }

@@ -66,7 +66,7 @@ namespace UnityEngine
 			if (down) keys.Add(name); else keys.Remove(name);
 		}
 		// As on a touch device, a moved finger's deltaPosition is measured from where it was last set,
-		// and the mouse position follows the first finger.
+		// and the first finger drives the mouse: its position, and button 0 from Began to Ended.
 		static readonly Dictionary<int, Vector2> lastTouch = new Dictionary<int, Vector2>();
 		public static void SetTouches(Touch[] list)
 		{
@@ -77,7 +77,10 @@ namespace UnityEngine
 					current[i].deltaPosition = current[i].position - lastTouch[current[i].fingerId];
 				lastTouch[current[i].fingerId] = current[i].position;
 			}
-			if (current.Length > 0) mouse = current[0].position;
+			if (current.Length == 0) return;
+			mouse = current[0].position;
+			if (current[0].phase == TouchPhase.Began) SetMouseButton(0, true);
+			if (current[0].phase == TouchPhase.Ended || current[0].phase == TouchPhase.Canceled) SetMouseButton(0, false);
 		}
 
 		internal static void Reset()
