@@ -13,6 +13,7 @@ public class TimelineManagerFunctions : MonoBehaviour{
 	private VisibilityFunctions visibilityFunctionsReference;
 	private CameraFunctions cameraFunctionsReference;
 	private ObjectInspectionCamera objectInspectionScript;
+	private ReferenceManager refMan;
 	
 	public GameObject FPS;	//GUIText object showing frames per second
 	
@@ -38,6 +39,7 @@ public class TimelineManagerFunctions : MonoBehaviour{
 		visibilityFunctionsReference= GetComponent("VisibilityFunctions") as VisibilityFunctions;
 		cameraFunctionsReference= GetComponent("CameraFunctions") as CameraFunctions;
 		objectInspectionScript= GameObject.Find("Main Camera").GetComponent("ObjectInspectionCamera") as ObjectInspectionCamera;
+		refMan= GameObject.Find("RefMan").GetComponent("ReferenceManager") as ReferenceManager;
 		
 		//the camera's starting place is the whole-body view an empty timeline returns to
 		defaultX= objectInspectionScript.x;
@@ -96,7 +98,7 @@ public class TimelineManagerFunctions : MonoBehaviour{
 		
 		//resets the camera to keyframe 0, clears the selection, shows all and seeks to 0
 		guiFunctionsReference.resetAll("initTimeline");
-		(GameObject.Find("RefMan").GetComponent("ReferenceManager") as ReferenceManager).pinManager().hideAllPins();
+		refMan.pinManager().hideAllPins();
 		initialized= true;
 	}
 	
