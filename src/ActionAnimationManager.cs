@@ -96,9 +96,8 @@ public class ActionAnimationManager : MonoBehaviour
 				pointGob = GameObject.Find("Body/Anatomy/PointCacheAnimations/" + aList[i].pointcache);
 				if(pointGob != null)
 				{
-					// Hashtable.Add throws on a duplicate key, so each point cache name may be
-					// registered only once.
-					pointCacheHash.Add(aList[i].pointcache,  pointGob);
+					// Actions that share a point cache name register the same object once.
+					pointCacheHash[aList[i].pointcache] = pointGob;
 					// Hidden until an action using it is loaded.
 					pointGob.active = false;
 				}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Security;
 
 [System.Serializable()]
 public class ActionViewBuilder : MonoBehaviour {
@@ -200,7 +201,7 @@ public class ActionViewBuilder : MonoBehaviour {
 			refMan.pinManager().getAnatomyWithPinsOn();
 
 			// The id always comes from the last loaded quickview, whatever was typed.
-			qvOutput = "<qv region=\"" + qvRegion  + "\" name=\"" + qvName + "\" subregion=\"" + qvSubregion + "\" id=\"" + refMan.quickviewLoader().lastQuickviewsObject.uID + "\">" + timelineStr + "</qv>";
+			qvOutput = "<qv region=\"" + SecurityElement.Escape(qvRegion)  + "\" name=\"" + SecurityElement.Escape(qvName) + "\" subregion=\"" + SecurityElement.Escape(qvSubregion) + "\" id=\"" + refMan.quickviewLoader().lastQuickviewsObject.uID + "\">" + timelineStr + "</qv>";
 		}
 		qvOutput = GUI.TextField(new Rect(5,175, 300, 30),qvOutput);
 	}

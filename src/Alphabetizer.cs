@@ -3,6 +3,7 @@ using System.Collections;
 using System.Xml;
 using System;
 using System.IO;
+using System.Security;
 using System.Collections.Generic;
 
 
@@ -127,7 +128,7 @@ public class Alphabetizer : MonoBehaviour {
 				
 				obj = sortedList[i] as QuickviewObject;
 				
-				sr.WriteLine("<qv region=\"" + obj.region + "\" name=\"" + obj.name + "\" subregion=\"" + obj.subregion + "\" id=\"" + obj.uID + "\">" + obj.timeline + "</qv>");
+				sr.WriteLine("<qv region=\"" + SecurityElement.Escape(obj.region) + "\" name=\"" + SecurityElement.Escape(obj.name) + "\" subregion=\"" + SecurityElement.Escape(obj.subregion) + "\" id=\"" + SecurityElement.Escape(obj.uID) + "\">" + SecurityElement.Escape(obj.timeline) + "</qv>");
 			}
 			
 			sr.WriteLine("</quickviews>");

@@ -135,7 +135,7 @@ public static class Program
 		if (tools)
 		{
 			body.AddComponent<Alphabetizer>();
-			body.AddComponent<VoiceoversXMLGenerator>();
+			body.AddComponent<VoiceoversXMLGenerator>().enableGenerateXML = true;
 			body.AddComponent<AutomatedScreenshotFunctions>();
 			refMan.quickviewMakerReference = body.AddComponent<ActionViewBuilder>();
 		}

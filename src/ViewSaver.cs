@@ -58,7 +58,7 @@ public virtual void loadCustomViewList(){
       //spit out empty strings. Also viewNumberKey could be falsely set.
       if (viewStr != String.Empty){
         //divide the string into name and timeline
-        int  splitterIndex = viewStr.IndexOf("$");
+        int  splitterIndex = viewStr.LastIndexOf("$");
         // Entries with no "$" are skipped. A skipped entry shifts the indexes of the views after
         // it, so list indexes can stop matching the key suffixes until the next save renumbers
         // them.
@@ -94,8 +94,8 @@ public virtual void saveCurrentViewsList(){
   // GetString and int.Parse.
   PlayerPrefs.SetString(viewsNumberKey, viewList.Count.ToString());
   for (i = 0; i < viewList.Count; i++){
-    // Each entry is stored as name + "$" + timeline. Loading splits on the first "$", so a name
-    // that contains "$" is cut short there and the rest goes into the timeline.
+    // Each entry is stored as name + "$" + timeline. Loading splits on the last "$", so a name
+    // may itself contain "$".
     PlayerPrefs.SetString(viewPrefix + i, viewList[i].name + "$" + viewList[i].timeline);
   }
 }

@@ -10,7 +10,7 @@ using System.IO;
 public class VoiceoversXMLGenerator : MonoBehaviour {	
 
 
-	private bool enableGenerateXML = false;
+	public bool enableGenerateXML = false;
 	
 	private string folderPath = "voiceovers";
 	private string resultPath = "VOLinks";

@@ -57,7 +57,7 @@ public class ToolsTests : IDisposable
 	public void VoiceoverGeneratorWritesALinkForEachPartOfEachClip()
 	{
 		Viewer.Start("tools");
-		Viewer.Do("step 2", "send Body readSoundFiles", "send Body writeXML VOLinks");
+		Viewer.Do("step 2");
 		string[] links = File.ReadAllLines(VoiceoverLinks).Where(l => l.StartsWith("<voiceoverlink")).ToArray();
 		Assert.Contains("<voiceoverlink id=\"100083\" file=\"100088-100083\"/>", links);
 		Assert.Contains("<voiceoverlink id=\"100097\" file=\"100097\"/>", links);
