@@ -88,6 +88,7 @@ public class ExternalAssetFunctions : MonoBehaviour
 
 		if(storeXML != null){
 			textReader = new XmlTextReader(new StringReader(storeXML)); 
+			textReader.DtdProcessing = DtdProcessing.Prohibit;
 			while( textReader.Read() ) {
 				XmlNodeType nType = textReader.NodeType; 
 		
