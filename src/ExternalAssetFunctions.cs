@@ -221,7 +221,7 @@ public class ExternalAssetFunctions : MonoBehaviour
 	}
 
 	public virtual  IEnumerator  loadOtherProductsAssets (){
-		otherProductsLoaded = true;
+		otherProductsLoaded = false;
 
 		string folder = string.Empty;
 		if( Screen.width <= refMan.guiController().standardWidth ){
