@@ -1245,12 +1245,12 @@ public class guiMenu : MonoBehaviour
 						searchResultsRect = new Rect(Screen.width - (searchResultsWidth + 21), Screen.height - searchResultsHeight - bottomBarHeight, searchResultsWidth, searchResultsHeight);
 						
 						//Begin our ScrollView, same as a Vector2 in Flex
-						searchScrollPosition = GUI.BeginScrollView(searchResultsRect, searchScrollPosition, new Rect(0, 0, searchResultsWidth, searchResultsHeight * Mathf.Ceil( (float)(results.length/resultsPerPage) ) ) );
+						searchScrollPosition = GUI.BeginScrollView(searchResultsRect, searchScrollPosition, new Rect(0, 0, searchResultsWidth, searchResultsHeight * Mathf.Ceil( (float)results.length/resultsPerPage ) ) );
 						
 						if(results.length > 0)
 						{	
 							//Draw our Box
-							GUI.Box(new Rect(0, 0, searchResultsRect.width, Mathf.Max((results.length * searchItemHeight) + 30, searchResultsHeight * Mathf.Ceil( (float)(results.length/resultsPerPage) )) ), "", "breadcrumbBG");
+							GUI.Box(new Rect(0, 0, searchResultsRect.width, Mathf.Max((results.length * searchItemHeight) + 30, searchResultsHeight * Mathf.Ceil( (float)results.length/resultsPerPage )) ), "", "breadcrumbBG");
 							
 							// Only rows within 28 (2 × 14) of the row at the scroll position are
 							// built each pass, which keeps long lists such as the full index cheap

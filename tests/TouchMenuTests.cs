@@ -103,6 +103,11 @@ public class TouchMenuTests
 		Viewer.Do("click \"Sternocleidomastoid, R\"");
 		Assert.True(Shown("Sternocleidomastoid, R#~1000391"));
 		Assert.Contains("Sternocleidomastoid, R added to view.", Viewer.Screen());
+
+		// the index's 137 entries take ten 14-row pages, each panel 15 rows (660) high: the last rows stay in reach
+		Tap(Search);
+		Viewer.Do("click \"Full Index\"");
+		Assert.Contains(",394,6600)", Viewer.Screen());
 	}
 
 	[Fact]
