@@ -1861,8 +1861,8 @@ public class guiMenu : MonoBehaviour
 			first = rowDown;
 		}
 		
-		// Lists over 36 are split into two pages. qvStart 36 shows page 2. qvEnd 1 cuts the last
-		// 36 items from the page-1 range, which assumes at most 72 entries.
+		// Lists over 36 are split into two pages. qvStart 36 shows page 2. qvEnd 1 ends the
+		// page-1 range after its 36th item; page 2 shows the rest, which assumes at most 72 entries.
 		if(views.Count > 36) //totally arbitrary at the moment
 		{
 			if(qvStart == 0)
@@ -1896,7 +1896,7 @@ public class guiMenu : MonoBehaviour
 		
 		// Row breaks use i % rowCount on the absolute index. 36 is a multiple of 6, so page 2
 		// still starts a row cleanly.
-		for(var i = qvStart; i < views.Count - (qvEnd*36); i++)
+		for(var i = qvStart; i < views.Count - (qvEnd*(views.Count - 36)); i++)
 		{
 			if(i == qvStart)
 			{
