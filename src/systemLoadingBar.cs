@@ -140,6 +140,7 @@ public class systemLoadingBar : MonoBehaviour
                     if (name != null) {
                         if (textReader.Read()) {
                             value = textReader.Value;
+                            views[id] = new QuickviewObject(value, name, id, null, null, null);
                         }
                     }
                 }
