@@ -298,10 +298,12 @@ using UnityScript.Lang;
 		currGameObj = (xmlFunctionsReference.gamObjHash [objId]) as GameObject;
 		system = utilityFunctionsReference.findSystem(currGameObj);		
 					
-		// Only the first word of the system name is returned. A name with no space gives an empty
-		// string.
+		// Only the first word of the system name is returned. A name with no space gives the name
+		// up to its hash.
 		if(system.name.IndexOf(" ")!=-1)
 			firstWordOfSystemName = system.name.Substring(0, system.name.IndexOf(" "));
+		else
+			firstWordOfSystemName = system.name.Split(new char[]{'#'})[0];
 		
 		return firstWordOfSystemName;
 	}
