@@ -88,6 +88,7 @@ public class ExternalAssetFunctions : MonoBehaviour
 
 		if(storeXML != null){
 			textReader = new XmlTextReader(new StringReader(storeXML)); 
+			textReader.DtdProcessing = DtdProcessing.Prohibit;
 			while( textReader.Read() ) {
 				XmlNodeType nType = textReader.NodeType; 
 		
@@ -220,7 +221,7 @@ public class ExternalAssetFunctions : MonoBehaviour
 	}
 
 	public virtual  IEnumerator  loadOtherProductsAssets (){
-		otherProductsLoaded = true;
+		otherProductsLoaded = false;
 
 		string folder = string.Empty;
 		if( Screen.width <= refMan.guiController().standardWidth ){

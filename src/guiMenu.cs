@@ -1245,12 +1245,12 @@ public class guiMenu : MonoBehaviour
 						searchResultsRect = new Rect(Screen.width - (searchResultsWidth + 21), Screen.height - searchResultsHeight - bottomBarHeight, searchResultsWidth, searchResultsHeight);
 						
 						//Begin our ScrollView, same as a Vector2 in Flex
-						searchScrollPosition = GUI.BeginScrollView(searchResultsRect, searchScrollPosition, new Rect(0, 0, searchResultsWidth, searchResultsHeight * Mathf.Ceil( (float)(results.length/resultsPerPage) ) ) );
+						searchScrollPosition = GUI.BeginScrollView(searchResultsRect, searchScrollPosition, new Rect(0, 0, searchResultsWidth, searchResultsHeight * Mathf.Ceil( (float)results.length/resultsPerPage ) ) );
 						
 						if(results.length > 0)
 						{	
 							//Draw our Box
-							GUI.Box(new Rect(0, 0, searchResultsRect.width, Mathf.Max((results.length * searchItemHeight) + 30, searchResultsHeight * Mathf.Ceil( (float)(results.length/resultsPerPage) )) ), "", "breadcrumbBG");
+							GUI.Box(new Rect(0, 0, searchResultsRect.width, Mathf.Max((results.length * searchItemHeight) + 30, searchResultsHeight * Mathf.Ceil( (float)results.length/resultsPerPage )) ), "", "breadcrumbBG");
 							
 							// Only rows within 28 (2 × 14) of the row at the scroll position are
 							// built each pass, which keeps long lists such as the full index cheap
@@ -1861,8 +1861,8 @@ public class guiMenu : MonoBehaviour
 			first = rowDown;
 		}
 		
-		// Lists over 36 are split into two pages. qvStart 36 shows page 2. qvEnd 1 cuts the last
-		// 36 items from the page-1 range, which assumes at most 72 entries.
+		// Lists over 36 are split into two pages. qvStart 36 shows page 2. qvEnd 1 ends the
+		// page-1 range after its 36th item; page 2 shows the rest, which assumes at most 72 entries.
 		if(views.Count > 36) //totally arbitrary at the moment
 		{
 			if(qvStart == 0)
@@ -1896,7 +1896,7 @@ public class guiMenu : MonoBehaviour
 		
 		// Row breaks use i % rowCount on the absolute index. 36 is a multiple of 6, so page 2
 		// still starts a row cleanly.
-		for(var i = qvStart; i < views.Count - (qvEnd*36); i++)
+		for(var i = qvStart; i < views.Count - (qvEnd*(views.Count - 36)); i++)
 		{
 			if(i == qvStart)
 			{
