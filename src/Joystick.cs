@@ -53,7 +53,7 @@ public class Joystick : MonoBehaviour
 		anglesVector13 = transform.eulerAngles;
 		x = anglesVector13.y;
 		y = anglesVector13.x;
-		// The start angles are kept so joystickUpdate receives offsets measured from them.
+		// The start angles are kept so x and y go back to them on release.
 		initX = x;
 		initY = y;
 		if ( rigidbody != null )
@@ -71,12 +71,12 @@ public class Joystick : MonoBehaviour
 			// Screen y grows upward, so this subtraction makes a downward drag positive. Pixel
 			// offsets are used directly as degrees and clamped to ±30 by default.
 			y = guiFunctionsReference.initJoystickClick.y - Input.mousePosition.y;
-			y = ClampAngle( y, yMinLimit, yMaxLimit );
-			x = ClampAngle( x, xMinLimit, xMaxLimit );
+			y = Mathf.Clamp( y, yMinLimit, yMaxLimit );
+			x = Mathf.Clamp( x, xMinLimit, xMaxLimit );
 			rotation = Quaternion.Euler( -y, -x, 0 );
 			transform.rotation = rotation;
 			
-			objectInspectionScript.joystickUpdate( x - initX, y - initY );
+			objectInspectionScript.joystickUpdate( x, y );
 		}
 		else
 		{

@@ -64,6 +64,10 @@ public class CameraTests
 		// Around the wheel from its top to its left turns the camera a quarter turn.
 		Viewer.Do($"mouse 76 {h - 173}", "press", $"mouse 50 {h - 199}", "release");
 		Assert.Equal(x + 96, cam.x, 3);
+
+		// Pushed 370 px right it stays at its 30 degree limit: 10 frames turn it 18 degrees.
+		Viewer.Do($"mouse 76 {h - 199}", "press", $"mouse 446 {h - 199}", "step 9", "release");
+		Assert.Equal(x + 114, cam.x, 3);
 	}
 
 	[Fact]
