@@ -23,7 +23,7 @@ public class KeyboardMouseFunctions : MonoBehaviour{
 			Vector3 mousePos = Input.mousePosition;
 			Texture2D texture2D = new Texture2D(1, 1, TextureFormat.RGB24, false);
 			mainScriptReference.mainCamera.camera.RenderWithShader(mainScriptReference.revealSecretShader, string.Empty);
-			texture2D.ReadPixels(new Rect(mousePos.x, mousePos.y, mousePos.x + 1f, mousePos.y + 1f), 0, 0, false);
+			texture2D.ReadPixels(new Rect(mousePos.x, mousePos.y, 1f, 1f), 0, 0, false);
 			texture2D.Apply();
 			Color pixel = texture2D.GetPixel(0, 0);
 			Destroy(texture2D);

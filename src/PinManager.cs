@@ -545,7 +545,7 @@ public class PinManager : MonoBehaviour
 		// The camera is re-rendered with the reveal shader on every check, so this costs a full
 		// extra render per tap.
 		refMan.main_VB().mainCamera.camera.RenderWithShader(refMan.main_VB().revealSecretShader, string.Empty);
-		texture2D.ReadPixels(new Rect(coordinates.x, coordinates.y, coordinates.x + 1f, coordinates.y + 1f), 0, 0, false);
+		texture2D.ReadPixels(new Rect(coordinates.x, coordinates.y, 1f, 1f), 0, 0, false);
 		texture2D.Apply();
 		Color pixel = default(Color);
 		pixel = texture2D.GetPixel(0, 0);

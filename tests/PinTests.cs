@@ -64,6 +64,7 @@ public class PinTests
 		OpenView();
 		string screen = Pick(RightOriginTop);
 		Assert.Contains("Label \"Origins\" [OriginLabel]", screen);
+		Assert.DoesNotContain("out of bounds", screen);
 		Assert.Contains("Button \"\" [cycleOrigin]", screen);
 		Assert.Contains("Button \"\" [InsertionPinSymbol]", screen);
 		// both origins of the muscle are highlighted

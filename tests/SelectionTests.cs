@@ -119,6 +119,7 @@ public class SelectionTests
 		string picked = Viewer.Do("step 70", "mouse 800 500", "press", "release", "step 2", "screen");
 		Assert.True(Highlighted("Humerus, R#~001020"));
 		Assert.Contains("Button \"Humerus, R\" [BarTextBold]", picked);
+		Assert.DoesNotContain("out of bounds", picked);
 		Assert.Contains("Button \"Fade\" [button]", picked);
 
 		// hidden, it can't be picked; the "^" part behind it picks its parent, the whole deltoid
