@@ -385,6 +385,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
             this.selectedObjects = new UnityScript.Lang.Array();
             this.lastSelectedObject = null;
         }
+        this.aMuscleIsSelected = this.checkForMusclesInSelections();
     }
     
     /// <summary>
@@ -483,8 +484,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
         {
             sentObj = tmpDup;
         }
-        // The null checks only guard the untinting. The removal loop below still dereferences
-        // sentObj.
+        // An ID missing from the table leaves sentObj null, so nothing is untinted or removed.
         if (sentObj != null && sentObj.renderer != null)
         {
             foreach (UnityEngine.Material mat in sentObj.renderer.materials)
@@ -525,7 +525,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
             }
             // Removes the target itself and every entry for which isAncestor(entry, sentObj)
             // holds. The index steps back after each splice so no entry is skipped.
-            if (tmpObj == sentObj || this.utilityFunctionsReference.isAncestor(tmpObj.transform, sentObj.transform))
+            if (tmpObj == sentObj || (sentObj != null && this.utilityFunctionsReference.isAncestor(tmpObj.transform, sentObj.transform)))
             {
                 this.selectedObjects.splice(i, 1, new object[0]);
                 i--;

@@ -41,7 +41,7 @@ public class PageTests
 		SelectionFunctions selection = Started().selectionFunctions();
 		Viewer.Do("send Body selectObjectByAnatomyID 100052");
 		string run = Viewer.Do("send Body selectObjectByID 1", "send Body selectObjectByAnatomyID 999999",
-			"send Body loadViewWithID nothing");
+			"send Body loadViewWithID nothing", "send Body deselectObjectByID 1");
 		Assert.DoesNotContain("Exception", run);
 		Assert.Contains("nothing was chosen", run);
 		Assert.Equal(BicepsLongR, selection.lastSelectedObject.name);
