@@ -95,6 +95,7 @@ public class GUIFunctions : MonoBehaviour{
 			// again even if the sweep changed them.
 			for(int index3=0; index3< selectionFunctionsReference.selectedObjects.length; index3++){
 				obj= selectionFunctionsReference.selectedObjects[index3] as GameObject;
+				if(obj ==null)obj= (selectionFunctionsReference.selectedObjects[index3] as Transform).gameObject;	//selectParent keeps Transforms
 				
 				for(int index4=0; index4<mainScriptReference.exceptionObjectGroups.Count; index4++){	//Exception Case A
 					exceptionObject= mainScriptReference.exceptionObjectGroups[index4];
@@ -175,6 +176,7 @@ public class GUIFunctions : MonoBehaviour{
 			
 			for(int index3=0; index3< selectionFunctionsReference.selectedObjects.length; index3++){
 				obj= selectionFunctionsReference.selectedObjects[index3] as GameObject;
+				if(obj ==null)obj= (selectionFunctionsReference.selectedObjects[index3] as Transform).gameObject;	//selectParent keeps Transforms
 				
 				for(int index4=0; index4<mainScriptReference.exceptionObjectGroups.Count; index4++){	//Exception Case A
 					exceptionObject= mainScriptReference.exceptionObjectGroups[index4];
@@ -195,11 +197,11 @@ public class GUIFunctions : MonoBehaviour{
 				// A selected object that has a material in transparentHash is set back to the
 				// transparent shader and level after being shown, so it keeps its transparent
 				// look.
-				if((refMan.xmlFunctions().transparentHash[(selectionFunctionsReference.selectedObjects[index3] as GameObject).transform.GetInstanceID()] as Material) !=null){
-					(refMan.xmlFunctions().transparentHash[(selectionFunctionsReference.selectedObjects[index3] as GameObject).transform.GetInstanceID()] as Material).shader= refMan.main_VB().transSecretShader;
-					Color transColor= (refMan.xmlFunctions().transparentHash[(selectionFunctionsReference.selectedObjects[index3] as GameObject).transform.GetInstanceID()] as Material).color;
+				if((refMan.xmlFunctions().transparentHash[obj.transform.GetInstanceID()] as Material) !=null){
+					(refMan.xmlFunctions().transparentHash[obj.transform.GetInstanceID()] as Material).shader= refMan.main_VB().transSecretShader;
+					Color transColor= (refMan.xmlFunctions().transparentHash[obj.transform.GetInstanceID()] as Material).color;
 					transColor.a= refMan.main_VB().transLevel;
-					(refMan.xmlFunctions().transparentHash[(selectionFunctionsReference.selectedObjects[index3] as GameObject).transform.GetInstanceID()] as Material).color= transColor;
+					(refMan.xmlFunctions().transparentHash[obj.transform.GetInstanceID()] as Material).color= transColor;
 				}
 			}
 		}

@@ -205,6 +205,13 @@ public class SelectionTests
 		Viewer.Do("step 5");
 		Assert.False(Faded(DeltoidLPart));
 		Assert.True(Part(DeltoidLPart).enabled);
+
+		// P held while clicking the humerus picks its group, which Fade Others and Hide Others keep
+		Input.SetKey("p", true);
+		Viewer.Do("step 70", "mouse 800 500", "press", "release", "step 2");
+		Input.SetKey("p", false);
+		Assert.True(Highlighted("Humerus, R#~001020"));
+		Assert.DoesNotContain("Exception", Tool("Fade Others") + Tool("Hide Others"));
 	}
 
 	[Fact]
