@@ -195,8 +195,8 @@ public class PinManager : MonoBehaviour
 				for (int i = 0; i < pinRelations.Count; i++)
 				{
 					// Go To is only offered when a pin of the opposite type exists for the same
-					// muscle name. object1 of the selected relation must not be null here.
-					if (pinRelations[i].type != pinRelations[num].type && pinRelations[i].object1 != null && pinRelations[i].object1.name == pinRelations[num].object1.name)
+					// muscle name, so a pin with no muscle gets none.
+					if (pinRelations[i].type != pinRelations[num].type && pinRelations[i].object1 != null && pinRelations[num].object1 != null && pinRelations[i].object1.name == pinRelations[num].object1.name)
 					{
 						flag = true;
 					}
@@ -358,7 +358,11 @@ public class PinManager : MonoBehaviour
 			{
 				if (pinRelations[selectedPinIndex].type == Type_Origin)
 				{
-					string text = pinRelations[selectedPinIndex].object1.name;
+					string text = null;
+					if (pinRelations[selectedPinIndex].object1 != null)
+					{
+						text = pinRelations[selectedPinIndex].object1.name;
+					}
 					// These muscles are left out of the origin notice by their exact object names.
 					if (!(text == "Orbicularis oris#~1000298") && !(text == "Orbicularis oculi, R#~1000297") && !(text == "Orbicularis oculi, L#~1000296") && !(text == "Diaphragm#~100097"))
 					{
@@ -573,9 +577,8 @@ public class PinManager : MonoBehaviour
 		float y = pinRelations[selectedPinIndex].pin.transform.position.y;
 		int num2 = -1;
 		float num3 = -999f;
-		// Starting at -999 means no pin can be below it, so the same-height branch never picks
-		// anything.
-		float num4 = -999f;
+		// Starting at 999, the same-height branch takes the nearest larger z.
+		float num4 = 999f;
 		int num5 = -1;
 		float num6 = -999f;
 		for (int i = 0; i < otherHighlightedPins.Count; i++)
@@ -1136,10 +1139,10 @@ public class PinManager : MonoBehaviour
 		int num = text.IndexOf("~");
 		string text2 = text.Substring(num + 1, text.Length - (num + 1));
 		int num2 = text2.IndexOf("_");
-		// With no "_", the split point becomes the last character, so for "~12345" key is "1234"
-		// and key2 is "" (the final digit is dropped from key).
+		// With no "_", one is put at the end, so for "~12345" key is "12345" and key2 is "".
 		if (num2 <= -1)
 		{
+			text2 += "_";
 			num2 = text2.Length - 1;
 		}
 		string key = text2.Substring(0, num2);
