@@ -155,7 +155,7 @@ public class HashObjectsGenerator  {
 	public virtual void  addToGamObjHash ( Transform objectTransform  )
 	{
 		// Objects with no parent, or whose parent is "Body" or "Saved Views", are left out of
-		// every table and get no textures.
+		// every table and get no textures (getIndividualColor still stores their shaders).
 		if ( objectTransform.parent && objectTransform.parent.name != "Body" && objectTransform.parent.name != "Saved Views" )
 		{
 			string objName;
@@ -384,6 +384,8 @@ public class HashObjectsGenerator  {
 			secretColor = new Color( redFloat, greenFloat, blueFloat);
 			foreach ( Material mat in obj.renderer.materials )
 			{
+				// A material addToGamObjHash left out has its shader stored here, before it changes.
+				if ( !groupUnderConstruction.shadersHash.ContainsKey( mat.name ) ) groupUnderConstruction.shadersHash[ mat.name ] = mat.shader;
 				// Each group of properties is set while its matching shader is active. The shader
 				// stored in shadersHash is put back last, so the material renders with its own
 				// shader.
