@@ -409,7 +409,7 @@ public class PinManager : MonoBehaviour
 			object obj = selectedOs[i];
 			if (!(obj is GameObject))
 			{
-				obj = RuntimeServices.Coerce(obj, typeof(GameObject));
+				obj = ((Transform)obj).gameObject;
 			}
 			if (!anatomyToCheck.Contains((GameObject)obj))
 			{
@@ -417,18 +417,18 @@ public class PinManager : MonoBehaviour
 				object obj2 = selectedOs[i];
 				if (!(obj2 is GameObject))
 				{
-					obj2 = RuntimeServices.Coerce(obj2, typeof(GameObject));
+					obj2 = ((Transform)obj2).gameObject;
 				}
 				anatomyToAdd.Add((GameObject)obj2);
 			}
 			// Objects whose system name contains this id only bring up pins where they are
 			// object1. Everything else matches on either object1 or object2.
-			if (refMan.utilityFunctions().findSystem(selectedOs[i] as GameObject).name.IndexOf("1000276") >= 0)
+			if (refMan.utilityFunctions().findSystem((GameObject)obj).name.IndexOf("1000276") >= 0)
 			{
 				num = 0;
 				while (num < pinRelations.Count)
 				{
-					if (selectedOs[i] as GameObject == pinRelations[num].object1)
+					if ((GameObject)obj == pinRelations[num].object1)
 					{
 						refMan.visibilityFunctions().showObject(pinRelations[num].pin);
 						// activePins holds each relation at most once, however many times its
@@ -446,7 +446,7 @@ public class PinManager : MonoBehaviour
 				num = 0;
 				while (num < pinRelations.Count)
 				{
-					if (selectedOs[i] as GameObject == pinRelations[num].object1 || selectedOs[i] as GameObject == pinRelations[num].object2)
+					if ((GameObject)obj == pinRelations[num].object1 || (GameObject)obj == pinRelations[num].object2)
 					{
 						refMan.visibilityFunctions().showObject(pinRelations[num].pin);
 						if (!activePins.Contains(pinRelations[num]))
@@ -476,7 +476,7 @@ public class PinManager : MonoBehaviour
 			object obj = selectedObjects[i];
 			if (!(obj is GameObject))
 			{
-				obj = RuntimeServices.Coerce(obj, typeof(GameObject));
+				obj = ((Transform)obj).gameObject;
 			}
 			if (anatomyToCheck.Contains((GameObject)obj) == flag)
 			{
@@ -484,7 +484,7 @@ public class PinManager : MonoBehaviour
 				object obj2 = selectedObjects[i];
 				if (!(obj2 is GameObject))
 				{
-					obj2 = RuntimeServices.Coerce(obj2, typeof(GameObject));
+					obj2 = ((Transform)obj2).gameObject;
 				}
 				anatomyToRemove.Remove((GameObject)obj2);
 			}

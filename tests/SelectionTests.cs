@@ -211,7 +211,7 @@ public class SelectionTests
 		Viewer.Do("step 70", "mouse 800 500", "press", "release", "step 2");
 		Input.SetKey("p", false);
 		Assert.True(Highlighted("Humerus, R#~001020"));
-		Assert.DoesNotContain("Exception", Tool("Fade Others") + Tool("Hide Others"));
+		Assert.DoesNotContain("Exception", Tool("Fade Others") + Tool("Hide Others") + Viewer.Do("click \"Show Pins\"", "click Hide", "step 2"));
 	}
 
 	[Fact]
