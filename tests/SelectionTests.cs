@@ -206,7 +206,7 @@ public class SelectionTests
 		Assert.False(Faded(DeltoidLPart));
 		Assert.True(Part(DeltoidLPart).enabled);
 
-		// P held while clicking the humerus picks its group, which Fade Others and Hide Others keep
+		// P held while clicking the humerus picks its group; the tools, Show Pins and Hide take it
 		Input.SetKey("p", true);
 		Viewer.Do("step 70", "mouse 800 500", "press", "release", "step 2");
 		Input.SetKey("p", false);
