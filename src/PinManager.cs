@@ -195,8 +195,8 @@ public class PinManager : MonoBehaviour
 				for (int i = 0; i < pinRelations.Count; i++)
 				{
 					// Go To is only offered when a pin of the opposite type exists for the same
-					// muscle name. object1 of the selected relation must not be null here.
-					if (pinRelations[i].type != pinRelations[num].type && pinRelations[i].object1 != null && pinRelations[i].object1.name == pinRelations[num].object1.name)
+					// muscle name, so a pin with no muscle gets none.
+					if (pinRelations[i].type != pinRelations[num].type && pinRelations[i].object1 != null && pinRelations[num].object1 != null && pinRelations[i].object1.name == pinRelations[num].object1.name)
 					{
 						flag = true;
 					}
@@ -358,7 +358,11 @@ public class PinManager : MonoBehaviour
 			{
 				if (pinRelations[selectedPinIndex].type == Type_Origin)
 				{
-					string text = pinRelations[selectedPinIndex].object1.name;
+					string text = null;
+					if (pinRelations[selectedPinIndex].object1 != null)
+					{
+						text = pinRelations[selectedPinIndex].object1.name;
+					}
 					// These muscles are left out of the origin notice by their exact object names.
 					if (!(text == "Orbicularis oris#~1000298") && !(text == "Orbicularis oculi, R#~1000297") && !(text == "Orbicularis oculi, L#~1000296") && !(text == "Diaphragm#~100097"))
 					{
@@ -405,7 +409,7 @@ public class PinManager : MonoBehaviour
 			object obj = selectedOs[i];
 			if (!(obj is GameObject))
 			{
-				obj = RuntimeServices.Coerce(obj, typeof(GameObject));
+				obj = ((Transform)obj).gameObject;
 			}
 			if (!anatomyToCheck.Contains((GameObject)obj))
 			{
@@ -413,18 +417,18 @@ public class PinManager : MonoBehaviour
 				object obj2 = selectedOs[i];
 				if (!(obj2 is GameObject))
 				{
-					obj2 = RuntimeServices.Coerce(obj2, typeof(GameObject));
+					obj2 = ((Transform)obj2).gameObject;
 				}
 				anatomyToAdd.Add((GameObject)obj2);
 			}
 			// Objects whose system name contains this id only bring up pins where they are
 			// object1. Everything else matches on either object1 or object2.
-			if (refMan.utilityFunctions().findSystem(selectedOs[i] as GameObject).name.IndexOf("1000276") >= 0)
+			if (refMan.utilityFunctions().findSystem((GameObject)obj).name.IndexOf("1000276") >= 0)
 			{
 				num = 0;
 				while (num < pinRelations.Count)
 				{
-					if (selectedOs[i] as GameObject == pinRelations[num].object1)
+					if ((GameObject)obj == pinRelations[num].object1)
 					{
 						refMan.visibilityFunctions().showObject(pinRelations[num].pin);
 						// activePins holds each relation at most once, however many times its
@@ -442,7 +446,7 @@ public class PinManager : MonoBehaviour
 				num = 0;
 				while (num < pinRelations.Count)
 				{
-					if (selectedOs[i] as GameObject == pinRelations[num].object1 || selectedOs[i] as GameObject == pinRelations[num].object2)
+					if ((GameObject)obj == pinRelations[num].object1 || (GameObject)obj == pinRelations[num].object2)
 					{
 						refMan.visibilityFunctions().showObject(pinRelations[num].pin);
 						if (!activePins.Contains(pinRelations[num]))
@@ -472,7 +476,7 @@ public class PinManager : MonoBehaviour
 			object obj = selectedObjects[i];
 			if (!(obj is GameObject))
 			{
-				obj = RuntimeServices.Coerce(obj, typeof(GameObject));
+				obj = ((Transform)obj).gameObject;
 			}
 			if (anatomyToCheck.Contains((GameObject)obj) == flag)
 			{
@@ -480,7 +484,7 @@ public class PinManager : MonoBehaviour
 				object obj2 = selectedObjects[i];
 				if (!(obj2 is GameObject))
 				{
-					obj2 = RuntimeServices.Coerce(obj2, typeof(GameObject));
+					obj2 = ((Transform)obj2).gameObject;
 				}
 				anatomyToRemove.Remove((GameObject)obj2);
 			}
@@ -545,7 +549,7 @@ public class PinManager : MonoBehaviour
 		// The camera is re-rendered with the reveal shader on every check, so this costs a full
 		// extra render per tap.
 		refMan.main_VB().mainCamera.camera.RenderWithShader(refMan.main_VB().revealSecretShader, string.Empty);
-		texture2D.ReadPixels(new Rect(coordinates.x, coordinates.y, coordinates.x + 1f, coordinates.y + 1f), 0, 0, false);
+		texture2D.ReadPixels(new Rect(coordinates.x, coordinates.y, 1f, 1f), 0, 0, false);
 		texture2D.Apply();
 		Color pixel = default(Color);
 		pixel = texture2D.GetPixel(0, 0);
@@ -573,9 +577,8 @@ public class PinManager : MonoBehaviour
 		float y = pinRelations[selectedPinIndex].pin.transform.position.y;
 		int num2 = -1;
 		float num3 = -999f;
-		// Starting at -999 means no pin can be below it, so the same-height branch never picks
-		// anything.
-		float num4 = -999f;
+		// Starting at 999, the same-height branch takes the nearest larger z.
+		float num4 = 999f;
 		int num5 = -1;
 		float num6 = -999f;
 		for (int i = 0; i < otherHighlightedPins.Count; i++)
@@ -1136,10 +1139,10 @@ public class PinManager : MonoBehaviour
 		int num = text.IndexOf("~");
 		string text2 = text.Substring(num + 1, text.Length - (num + 1));
 		int num2 = text2.IndexOf("_");
-		// With no "_", the split point becomes the last character, so for "~12345" key is "1234"
-		// and key2 is "" (the final digit is dropped from key).
+		// With no "_", one is put at the end, so for "~12345" key is "12345" and key2 is "".
 		if (num2 <= -1)
 		{
+			text2 += "_";
 			num2 = text2.Length - 1;
 		}
 		string key = text2.Substring(0, num2);

@@ -119,6 +119,7 @@ public class SelectionTests
 		string picked = Viewer.Do("step 70", "mouse 800 500", "press", "release", "step 2", "screen");
 		Assert.True(Highlighted("Humerus, R#~001020"));
 		Assert.Contains("Button \"Humerus, R\" [BarTextBold]", picked);
+		Assert.DoesNotContain("out of bounds", picked);
 		Assert.Contains("Button \"Fade\" [button]", picked);
 
 		// hidden, it can't be picked; the "^" part behind it picks its parent, the whole deltoid
@@ -204,6 +205,13 @@ public class SelectionTests
 		Viewer.Do("step 5");
 		Assert.False(Faded(DeltoidLPart));
 		Assert.True(Part(DeltoidLPart).enabled);
+
+		// P held while clicking the humerus picks its group; the tools, Show Pins and Hide take it
+		Input.SetKey("p", true);
+		Viewer.Do("step 70", "mouse 800 500", "press", "release", "step 2");
+		Input.SetKey("p", false);
+		Assert.True(Highlighted("Humerus, R#~001020"));
+		Assert.DoesNotContain("Exception", Tool("Fade Others") + Tool("Hide Others") + Viewer.Do("click \"Show Pins\"", "click Hide", "step 2"));
 	}
 
 	[Fact]
