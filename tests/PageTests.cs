@@ -108,7 +108,7 @@ public class PageTests
 	[Fact]
 	public void PageSavesTheCurrentViewAndHearsItsTimeline()
 	{
-		ReferenceManager refMan = Started();
+		Started();
 		Viewer.Do("send Body loadViewWithID head_facial", "step 60");
 		string reply = Viewer.Do("send Body makeNewView \"My face\"");
 		Assert.Contains("page call: quickviewResponse({0|1|cameraMove|", reply);
