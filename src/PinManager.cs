@@ -150,61 +150,58 @@ public class PinManager : MonoBehaviour
 	/// </summary>
 	public virtual void setSelectedPin(GameObject selectedPin)
 	{
-		int num = 0;
-		while (num < pinRelations.Count)
+		int relationIndex = 0;
+		while (relationIndex < pinRelations.Count)
 		{
-			if (pinRelations[num].pin == selectedPin)
+			if (pinRelations[relationIndex].pin == selectedPin)
 			{
-				selectedPinIndex = num;
+				selectedPinIndex = relationIndex;
 				refMan.visibilityFunctions().showObject(selectedPin);
-				if (pinRelations[num].object1 != null)
+				if (pinRelations[relationIndex].object1 != null)
 				{
-					refMan.visibilityFunctions().showObjectByID(pinRelations[num].object1.transform.GetInstanceID().ToString());
+					refMan.visibilityFunctions().showObjectByID(pinRelations[relationIndex].object1.transform.GetInstanceID().ToString());
 				}
-				if (pinRelations[num].object2 != null)
+				if (pinRelations[relationIndex].object2 != null)
 				{
-					refMan.visibilityFunctions().showObjectByID(pinRelations[num].object2.transform.GetInstanceID().ToString());
+					refMan.visibilityFunctions().showObjectByID(pinRelations[relationIndex].object2.transform.GetInstanceID().ToString());
 				}
 				if (selectedPin.renderer != null)
 				{
-					int num2 = 0;
+					int matIndex = 0;
 					int length = selectedPin.renderer.materials.Length;
-					while (num2 < length)
+					while (matIndex < length)
 					{
 						// Setting mainTexture must not change the fade level, so the alpha is
 						// saved first and written back afterwards.
-						float a = selectedPin.renderer.materials[num2].color.a;
+						float a = selectedPin.renderer.materials[matIndex].color.a;
 						if (pinRelations[selectedPinIndex].type == Type_Insertion)
 						{
-							selectedPin.renderer.materials[num2].mainTexture = insertionSelectedMap;
+							selectedPin.renderer.materials[matIndex].mainTexture = insertionSelectedMap;
 						}
 						else if (pinRelations[selectedPinIndex].type == Type_Origin)
 						{
-							selectedPin.renderer.materials[num2].mainTexture = originSelectedMap;
+							selectedPin.renderer.materials[matIndex].mainTexture = originSelectedMap;
 						}
-						float a2 = a;
-						Color color = selectedPin.renderer.materials[num2].color;
-						float num3;
-						color.a = (num3 = a2);
-						Color color2;
-						selectedPin.renderer.materials[num2].color = (color2 = color);
-						num2++;
+						Color color = selectedPin.renderer.materials[matIndex].color;
+						color.a = a;
+						selectedPin.renderer.materials[matIndex].color = color;
+						matIndex++;
 					}
 				}
-				bool flag = false;
+				bool oppositeExists = false;
 				for (int i = 0; i < pinRelations.Count; i++)
 				{
 					// Go To is only offered when a pin of the opposite type exists for the same
 					// muscle name, so a pin with no muscle gets none.
-					if (pinRelations[i].type != pinRelations[num].type && pinRelations[i].object1 != null && pinRelations[num].object1 != null && pinRelations[i].object1.name == pinRelations[num].object1.name)
+					if (pinRelations[i].type != pinRelations[relationIndex].type && pinRelations[i].object1 != null && pinRelations[relationIndex].object1 != null && pinRelations[i].object1.name == pinRelations[relationIndex].object1.name)
 					{
-						flag = true;
+						oppositeExists = true;
 					}
 				}
-				showGoTo = flag;
+				showGoTo = oppositeExists;
 				break;
 			}
-			num++;
+			relationIndex++;
 		}
 	}
 
@@ -230,45 +227,42 @@ public class PinManager : MonoBehaviour
 	{
 		otherHighlightedPins = null;
 		otherHighlightedPins = new List<PinRelation>();
-		string text = string.Empty;
+		string muscleName = string.Empty;
 		PinRelation pinRelation = pinRelations[selectedPinIndex];
 		if (pinRelation.object1 != null)
 		{
-			text = pinRelation.object1.name;
+			muscleName = pinRelation.object1.name;
 		}
 		else
 		{
-			text = null;
+			muscleName = null;
 		}
 		int i = 0;
 		while (i < activePins.Count)
 		{
-			if (activePins[i].type == pinRelation.type && activePins[i].object1 != null && activePins[i].object1.name == text)
+			if (activePins[i].type == pinRelation.type && activePins[i].object1 != null && activePins[i].object1.name == muscleName)
 			{
 				otherHighlightedPins.Add(activePins[i]);
 				if (activePins[i].pin.renderer != null)
 				{
 					refMan.visibilityFunctions().showObject(activePins[i].pin);
-					int num = 0;
+					int matIndex = 0;
 					int length = activePins[i].pin.renderer.materials.Length;
-					while (num < length)
+					while (matIndex < length)
 					{
-						float a = activePins[i].pin.renderer.materials[num].color.a;
+						float a = activePins[i].pin.renderer.materials[matIndex].color.a;
 						if (activePins[i].type == Type_Insertion)
 						{
-							activePins[i].pin.renderer.materials[num].mainTexture = insertionSelectedMap;
+							activePins[i].pin.renderer.materials[matIndex].mainTexture = insertionSelectedMap;
 						}
 						else if (activePins[i].type == Type_Origin)
 						{
-							activePins[i].pin.renderer.materials[num].mainTexture = originSelectedMap;
+							activePins[i].pin.renderer.materials[matIndex].mainTexture = originSelectedMap;
 						}
-						float a2 = a;
-						Color color = activePins[i].pin.renderer.materials[num].color;
-						float num2;
-						color.a = (num2 = a2);
-						Color color2;
-						activePins[i].pin.renderer.materials[num].color = (color2 = color);
-						num++;
+						Color color = activePins[i].pin.renderer.materials[matIndex].color;
+						color.a = a;
+						activePins[i].pin.renderer.materials[matIndex].color = color;
+						matIndex++;
 					}
 				}
 			}
@@ -282,27 +276,23 @@ public class PinManager : MonoBehaviour
 	/// </summary>
 	public virtual void deselectMainPin(bool restoreColor)
 	{
-		bool flag = true;
 		if (selectedPinIndex >= 0)
 		{
 			GameObject pin = pinRelations[selectedPinIndex].pin;
 			selectedPinIndex = -1;
-			if (restoreColor == flag && pin.renderer != null)
+			if (restoreColor && pin.renderer != null)
 			{
-				int num = 0;
+				int matIndex = 0;
 				int length = pin.renderer.materials.Length;
-				while (num < length)
+				while (matIndex < length)
 				{
-					float a = pin.renderer.materials[num].color.a;
-					pin.renderer.materials[num].color = pin.renderer.materials[num].GetColor("_OrigColor");
-					pin.renderer.materials[num].mainTexture = pin.renderer.materials[num].GetTexture("_OrigTex");
-					float a2 = a;
-					Color color = pin.renderer.materials[num].color;
-					float num2;
-					color.a = (num2 = a2);
-					Color color2;
-					pin.renderer.materials[num].color = (color2 = color);
-					num++;
+					float a = pin.renderer.materials[matIndex].color.a;
+					pin.renderer.materials[matIndex].color = pin.renderer.materials[matIndex].GetColor("_OrigColor");
+					pin.renderer.materials[matIndex].mainTexture = pin.renderer.materials[matIndex].GetTexture("_OrigTex");
+					Color color = pin.renderer.materials[matIndex].color;
+					color.a = a;
+					pin.renderer.materials[matIndex].color = color;
+					matIndex++;
 				}
 			}
 		}
@@ -310,28 +300,25 @@ public class PinManager : MonoBehaviour
 
 	public virtual void deselectExtraPins()
 	{
-		GameObject gameObject = null;
+		GameObject pin = null;
 		if (!RuntimeServices.EqualityOperator(otherHighlightedPins, null))
 		{
 			for (int i = 0; i < otherHighlightedPins.Count; i++)
 			{
-				gameObject = otherHighlightedPins[i].pin;
-				if (gameObject.renderer != null)
+				pin = otherHighlightedPins[i].pin;
+				if (pin.renderer != null)
 				{
-					int num = 0;
-					int length = gameObject.renderer.materials.Length;
-					while (num < length)
+					int matIndex = 0;
+					int length = pin.renderer.materials.Length;
+					while (matIndex < length)
 					{
-						float a = gameObject.renderer.materials[num].color.a;
-						gameObject.renderer.materials[num].color = gameObject.renderer.materials[num].GetColor("_OrigColor");
-						gameObject.renderer.materials[num].mainTexture = gameObject.renderer.materials[num].GetTexture("_OrigTex");
-						float a2 = a;
-						Color color = gameObject.renderer.materials[num].color;
-						float num2;
-						color.a = (num2 = a2);
-						Color color2;
-						gameObject.renderer.materials[num].color = (color2 = color);
-						num++;
+						float a = pin.renderer.materials[matIndex].color.a;
+						pin.renderer.materials[matIndex].color = pin.renderer.materials[matIndex].GetColor("_OrigColor");
+						pin.renderer.materials[matIndex].mainTexture = pin.renderer.materials[matIndex].GetTexture("_OrigTex");
+						Color color = pin.renderer.materials[matIndex].color;
+						color.a = a;
+						pin.renderer.materials[matIndex].color = color;
+						matIndex++;
 					}
 				}
 			}
@@ -991,10 +978,9 @@ public class PinManager : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool flag = true;
 		// Runs once the backout animation has finished, and only once, since the flag is cleared
 		// straight after.
-		if (waitingForPinBackout == flag && !refMan.cameraFunctions().animating)
+		if (waitingForPinBackout && !refMan.cameraFunctions().animating)
 		{
 			zoomToPin(zoomingPin, idealZoomDistance, refMan.cameraFunctions().defaultDuration);
 			waitingForPinBackout = false;
