@@ -621,93 +621,93 @@ public class PinManager : MonoBehaviour
 	public virtual void drawPinLabel(PinRelation pinToDraw)
 	{
 		string text = filterPinName(pinToDraw.pin.name);
-		Vector2 vector = skinStyle.GetStyle("OriginLabel").CalcSize(new GUIContent(text));
-		Vector3 vector2 = refMan.main_VB().mainCamera.camera.WorldToScreenPoint(pinToDraw.pin.transform.position);
-		float num = vector2.x;
-		float num2 = (float)Screen.height - vector2.y - (vector.y + 15f + 15f);
-		float num4 = 0f;
-		if (vector2.x - vector.x / 2f > 0f && vector2.x + vector.x / 2f + 60f < (float)Screen.width)
+		Vector2 labelSize = skinStyle.GetStyle("OriginLabel").CalcSize(new GUIContent(text));
+		Vector3 pinScreenPos = refMan.main_VB().mainCamera.camera.WorldToScreenPoint(pinToDraw.pin.transform.position);
+		float labelX = pinScreenPos.x;
+		float labelY = (float)Screen.height - pinScreenPos.y - (labelSize.y + 15f + 15f);
+		float arrowX = 0f;
+		if (pinScreenPos.x - labelSize.x / 2f > 0f && pinScreenPos.x + labelSize.x / 2f + 60f < (float)Screen.width)
 		{
-			num -= vector.x / 2f;
-			num4 = vector2.x - 10f;
+			labelX -= labelSize.x / 2f;
+			arrowX = pinScreenPos.x - 10f;
 		}
 		else
 		{
-			if (vector2.x + vector.x < (float)Screen.width)
+			if (pinScreenPos.x + labelSize.x < (float)Screen.width)
 			{
-				num = vector2.x - 15f;
-				num4 = vector2.x - 10f;
+				labelX = pinScreenPos.x - 15f;
+				arrowX = pinScreenPos.x - 10f;
 			}
 			else
 			{
-				num = vector2.x - vector.x;
-				num4 = vector2.x - 10f;
+				labelX = pinScreenPos.x - labelSize.x;
+				arrowX = pinScreenPos.x - 10f;
 			}
 		}
 		PinRelation pinRelation = pinRelations[selectedPinIndex];
-		string b = string.Empty;
-		int num5 = 0;
-		int num6 = -1;
-		float num7 = -1f;
-		float num8 = default(float);
-		float num9 = 0f;
+		string muscleName = string.Empty;
+		int relationIndex = 0;
+		int nearestIndex = -1;
+		float nearestDistance = -1f;
+		float distance = default(float);
+		float cycleButtonWidth = 0f;
 		// With more than one sibling the label is made plural, and a 48 px cycle button pushes the
 		// Go To button to the right.
 		if (!RuntimeServices.EqualityOperator(otherHighlightedPins, null) && otherHighlightedPins.Count > 1)
 		{
-			int num10 = -1;
+			int wordIndex = -1;
 			if (text.IndexOf("Origin") > -1)
 			{
-				num10 = text.IndexOf("Origin");
+				wordIndex = text.IndexOf("Origin");
 				// 6 is the length of "Origin" and 9 is the length of "Insertion", so the text
 				// after the word is kept.
-				text = "Origins" + text.Substring(num10 + 6, text.Length - (num10 + 6));
+				text = "Origins" + text.Substring(wordIndex + 6, text.Length - (wordIndex + 6));
 				if (!refMan.telestrater().telestraterIsActive() && !refMan.guiController().showViewlistMenu)
 				{
-					if (GUI.Button(new Rect(num + vector.x + 13f, num2, 48f, vector.y + 15f), string.Empty, skinStyle.GetStyle("cycleOrigin")))
+					if (GUI.Button(new Rect(labelX + labelSize.x + 13f, labelY, 48f, labelSize.y + 15f), string.Empty, skinStyle.GetStyle("cycleOrigin")))
 					{
 						cyclePins();
 					}
 				}
 				else
 				{
-					GUI.Box(new Rect(num + vector.x + 13f, num2, 48f, vector.y + 15f), string.Empty, skinStyle.GetStyle("cycleOrigin"));
+					GUI.Box(new Rect(labelX + labelSize.x + 13f, labelY, 48f, labelSize.y + 15f), string.Empty, skinStyle.GetStyle("cycleOrigin"));
 				}
-				num9 = 48f;
+				cycleButtonWidth = 48f;
 			}
 			else
 			{
 				if (text.IndexOf("Insertion") > -1)
 				{
-					num10 = text.IndexOf("Insertion");
-					text = "Insertions" + text.Substring(num10 + 9, text.Length - (num10 + 9));
+					wordIndex = text.IndexOf("Insertion");
+					text = "Insertions" + text.Substring(wordIndex + 9, text.Length - (wordIndex + 9));
 					if (!refMan.telestrater().telestraterIsActive() && !refMan.guiController().showViewlistMenu)
 					{
-						if (GUI.Button(new Rect(num + vector.x + 13f, num2, 48f, vector.y + 15f), string.Empty, skinStyle.GetStyle("cycleInsertion")))
+						if (GUI.Button(new Rect(labelX + labelSize.x + 13f, labelY, 48f, labelSize.y + 15f), string.Empty, skinStyle.GetStyle("cycleInsertion")))
 						{
 							cyclePins();
 						}
 					}
 					else
 					{
-						GUI.Box(new Rect(num + vector.x + 13f, num2, 48f, vector.y + 15f), string.Empty, skinStyle.GetStyle("cycleInsertion"));
+						GUI.Box(new Rect(labelX + labelSize.x + 13f, labelY, 48f, labelSize.y + 15f), string.Empty, skinStyle.GetStyle("cycleInsertion"));
 					}
-					num9 = 48f;
+					cycleButtonWidth = 48f;
 				}
 			}
 		}
 		Array array = null;
 		if (pinToDraw.type == Type_Insertion)
 		{
-			GUI.Label(new Rect(num, num2, vector.x + 15f, vector.y + 15f), text, skinStyle.GetStyle("InsertionLabel"));
-			GUI.Box(new Rect(num4, (float)Screen.height - (vector2.y + 17f), 20f, 20f), string.Empty, skinStyle.GetStyle("InsertionLabelArrow"));
+			GUI.Label(new Rect(labelX, labelY, labelSize.x + 15f, labelSize.y + 15f), text, skinStyle.GetStyle("InsertionLabel"));
+			GUI.Box(new Rect(arrowX, (float)Screen.height - (pinScreenPos.y + 17f), 20f, 20f), string.Empty, skinStyle.GetStyle("InsertionLabelArrow"));
 			if (showGoTo)
 			{
 				if (!refMan.telestrater().telestraterIsActive() && !refMan.guiController().showViewlistMenu)
 				{
 					// Go To picks the opposite-type pin of the same muscle that lies closest to
 					// the current pin, then zooms out and back in to it.
-					if (GUI.Button(new Rect(num + vector.x + num9 + 13f, num2, 60f, vector.y + 15f), string.Empty, skinStyle.GetStyle("OriginPinSymbol")))
+					if (GUI.Button(new Rect(labelX + labelSize.x + cycleButtonWidth + 13f, labelY, 60f, labelSize.y + 15f), string.Empty, skinStyle.GetStyle("OriginPinSymbol")))
 					{
 						deselectExtraPins();
 						array = new Array();
@@ -715,38 +715,38 @@ public class PinManager : MonoBehaviour
 						showPinsForObjects(array);
 						if (pinRelation.object1 != null)
 						{
-							b = pinRelation.object1.name;
+							muscleName = pinRelation.object1.name;
 						}
 						else
 						{
-							b = null;
+							muscleName = null;
 						}
-						num5 = 0;
-						while (num5 < pinRelations.Count)
+						relationIndex = 0;
+						while (relationIndex < pinRelations.Count)
 						{
-							if (pinRelations[num5].type == Type_Origin && pinRelations[num5].object1 != null && pinRelations[num5].object1.name == b)
+							if (pinRelations[relationIndex].type == Type_Origin && pinRelations[relationIndex].object1 != null && pinRelations[relationIndex].object1.name == muscleName)
 							{
-								num8 = Vector3.Distance(pinRelations[num5].pin.transform.position, pinRelation.pin.transform.position);
-								if (num7 == -1f || num6 == -1 || num8 < num7)
+								distance = Vector3.Distance(pinRelations[relationIndex].pin.transform.position, pinRelation.pin.transform.position);
+								if (nearestDistance == -1f || nearestIndex == -1 || distance < nearestDistance)
 								{
-									num7 = num8;
-									num6 = num5;
+									nearestDistance = distance;
+									nearestIndex = relationIndex;
 								}
 							}
-							num5++;
+							relationIndex++;
 						}
-						if (num6 >= 0)
+						if (nearestIndex >= 0)
 						{
 							deselectMainPin(true);
-							setSelectedPin(pinRelations[num6].pin);
-							twoStepPinZoom(pinRelations[num6].pin, pinRelation.pin);
+							setSelectedPin(pinRelations[nearestIndex].pin);
+							twoStepPinZoom(pinRelations[nearestIndex].pin, pinRelation.pin);
 						}
 						selectExtraPins();
 					}
 				}
 				else
 				{
-					GUI.Box(new Rect(num + vector.x + num9 + 13f, num2, 60f, vector.y + 15f), string.Empty, skinStyle.GetStyle("OriginPinSymbol"));
+					GUI.Box(new Rect(labelX + labelSize.x + cycleButtonWidth + 13f, labelY, 60f, labelSize.y + 15f), string.Empty, skinStyle.GetStyle("OriginPinSymbol"));
 				}
 			}
 		}
@@ -754,13 +754,13 @@ public class PinManager : MonoBehaviour
 		{
 			if (pinToDraw.type == Type_Origin)
 			{
-				GUI.Label(new Rect(num, num2, vector.x + 15f, vector.y + 15f), text, skinStyle.GetStyle("OriginLabel"));
-				GUI.Box(new Rect(num4, (float)Screen.height - (vector2.y + 17f), 20f, 20f), string.Empty, skinStyle.GetStyle("OriginLabelArrow"));
+				GUI.Label(new Rect(labelX, labelY, labelSize.x + 15f, labelSize.y + 15f), text, skinStyle.GetStyle("OriginLabel"));
+				GUI.Box(new Rect(arrowX, (float)Screen.height - (pinScreenPos.y + 17f), 20f, 20f), string.Empty, skinStyle.GetStyle("OriginLabelArrow"));
 				if (showGoTo)
 				{
 					if (!refMan.telestrater().telestraterIsActive() && !refMan.guiController().showViewlistMenu)
 					{
-						if (GUI.Button(new Rect(num + vector.x + num9 + 13f, num2, 60f, vector.y + 15f), string.Empty, skinStyle.GetStyle("InsertionPinSymbol")))
+						if (GUI.Button(new Rect(labelX + labelSize.x + cycleButtonWidth + 13f, labelY, 60f, labelSize.y + 15f), string.Empty, skinStyle.GetStyle("InsertionPinSymbol")))
 						{
 							deselectExtraPins();
 							array = new Array();
@@ -768,38 +768,38 @@ public class PinManager : MonoBehaviour
 							showPinsForObjects(array);
 							if (pinRelations[selectedPinIndex].object1 != null)
 							{
-								b = pinRelations[selectedPinIndex].object1.name;
+								muscleName = pinRelations[selectedPinIndex].object1.name;
 							}
 							else
 							{
-								b = null;
+								muscleName = null;
 							}
-							num5 = 0;
-							while (num5 < pinRelations.Count)
+							relationIndex = 0;
+							while (relationIndex < pinRelations.Count)
 							{
-								if (pinRelations[num5].type == Type_Insertion && pinRelations[num5].object1 != null && pinRelations[num5].object1.name == b)
+								if (pinRelations[relationIndex].type == Type_Insertion && pinRelations[relationIndex].object1 != null && pinRelations[relationIndex].object1.name == muscleName)
 								{
-									num8 = Vector3.Distance(pinRelations[num5].pin.transform.position, pinRelation.pin.transform.position);
-									if (num7 == -1f || num6 == -1 || num8 < num7)
+									distance = Vector3.Distance(pinRelations[relationIndex].pin.transform.position, pinRelation.pin.transform.position);
+									if (nearestDistance == -1f || nearestIndex == -1 || distance < nearestDistance)
 									{
-										num7 = num8;
-										num6 = num5;
+										nearestDistance = distance;
+										nearestIndex = relationIndex;
 									}
 								}
-								num5++;
+								relationIndex++;
 							}
-							if (num6 >= 0)
+							if (nearestIndex >= 0)
 							{
 								deselectMainPin(true);
-								setSelectedPin(pinRelations[num6].pin);
-								twoStepPinZoom(pinRelations[num6].pin, pinRelation.pin);
+								setSelectedPin(pinRelations[nearestIndex].pin);
+								twoStepPinZoom(pinRelations[nearestIndex].pin, pinRelation.pin);
 							}
 							selectExtraPins();
 						}
 					}
 					else
 					{
-						GUI.Box(new Rect(num + vector.x + num9 + 13f, num2, 60f, vector.y + 15f), string.Empty, skinStyle.GetStyle("InsertionPinSymbol"));
+						GUI.Box(new Rect(labelX + labelSize.x + cycleButtonWidth + 13f, labelY, 60f, labelSize.y + 15f), string.Empty, skinStyle.GetStyle("InsertionPinSymbol"));
 					}
 				}
 			}
