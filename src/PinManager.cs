@@ -560,56 +560,56 @@ public class PinManager : MonoBehaviour
 	/// </summary>
 	public virtual void cyclePins()
 	{
-		int num = -1;
-		float y = pinRelations[selectedPinIndex].pin.transform.position.y;
-		int num2 = -1;
-		float num3 = -999f;
+		int newIndex = -1;
+		float selectedY = pinRelations[selectedPinIndex].pin.transform.position.y;
+		int nextIndex = -1;
+		float nextY = -999f;
 		// Starting at 999, the same-height branch takes the nearest larger z.
-		float num4 = 999f;
-		int num5 = -1;
-		float num6 = -999f;
+		float nextZ = 999f;
+		int topIndex = -1;
+		float topY = -999f;
 		for (int i = 0; i < otherHighlightedPins.Count; i++)
 		{
-			if (otherHighlightedPins[i].pin.transform.position.y == y)
+			if (otherHighlightedPins[i].pin.transform.position.y == selectedY)
 			{
-				if (otherHighlightedPins[i].pin.transform.position.z > pinRelations[selectedPinIndex].pin.transform.position.z && otherHighlightedPins[i].pin.transform.position.z < num4)
+				if (otherHighlightedPins[i].pin.transform.position.z > pinRelations[selectedPinIndex].pin.transform.position.z && otherHighlightedPins[i].pin.transform.position.z < nextZ)
 				{
-					num3 = otherHighlightedPins[i].pin.transform.position.y;
-					num2 = i;
-					num4 = otherHighlightedPins[i].pin.transform.position.z;
+					nextY = otherHighlightedPins[i].pin.transform.position.y;
+					nextIndex = i;
+					nextZ = otherHighlightedPins[i].pin.transform.position.z;
 				}
 			}
 			else
 			{
-				if (otherHighlightedPins[i].pin.transform.position.y < y && otherHighlightedPins[i].pin.transform.position.y > num3)
+				if (otherHighlightedPins[i].pin.transform.position.y < selectedY && otherHighlightedPins[i].pin.transform.position.y > nextY)
 				{
-					num3 = otherHighlightedPins[i].pin.transform.position.y;
-					num2 = i;
+					nextY = otherHighlightedPins[i].pin.transform.position.y;
+					nextIndex = i;
 				}
 			}
-			if (otherHighlightedPins[i].pin.transform.position.y > num6)
+			if (otherHighlightedPins[i].pin.transform.position.y > topY)
 			{
-				num6 = otherHighlightedPins[i].pin.transform.position.y;
-				num5 = i;
+				topY = otherHighlightedPins[i].pin.transform.position.y;
+				topIndex = i;
 			}
 		}
-		if (num2 > -1)
+		if (nextIndex > -1)
 		{
-			num = num2;
+			newIndex = nextIndex;
 			// false leaves the old pin's selected texture in place, because it stays one of the
 			// highlighted siblings.
 			deselectMainPin(false);
-			setSelectedPin(otherHighlightedPins[num].pin);
-			zoomToPin(otherHighlightedPins[num].pin, idealZoomDistance, 1f);
+			setSelectedPin(otherHighlightedPins[newIndex].pin);
+			zoomToPin(otherHighlightedPins[newIndex].pin, idealZoomDistance, 1f);
 		}
 		else
 		{
-			if (num5 > -1)
+			if (topIndex > -1)
 			{
-				num = num5;
+				newIndex = topIndex;
 				deselectMainPin(false);
-				setSelectedPin(otherHighlightedPins[num].pin);
-				zoomToPin(otherHighlightedPins[num].pin, idealZoomDistance, 1f);
+				setSelectedPin(otherHighlightedPins[newIndex].pin);
+				zoomToPin(otherHighlightedPins[newIndex].pin, idealZoomDistance, 1f);
 			}
 		}
 	}
@@ -903,19 +903,16 @@ public class PinManager : MonoBehaviour
 
 	public virtual void zoomToPin(GameObject pin, float zoomDistance, float duration)
 	{
-		GameObject gameObject = pin;
-		if (gameObject.transform.renderer != null)
+		if (pin.transform.renderer != null)
 		{
 			float x = default(float);
 			float y = default(float);
-			float num = default(float);
 			Vector3 lookPoint = default(Vector3);
-			float duration2 = default(float);
 			// The camera orbits to face the pin from the front: pitch is the pin's negated x
 			// rotation, and yaw is its y rotation plus 180, wrapped into 0..360.
-			y = gameObject.transform.rotation.eulerAngles.x;
+			y = pin.transform.rotation.eulerAngles.x;
 			y *= -1f;
-			x = 180f + gameObject.transform.rotation.eulerAngles.y;
+			x = 180f + pin.transform.rotation.eulerAngles.y;
 			if (x <= 360f)
 			{
 				if (x >= 0f)
@@ -930,49 +927,46 @@ public class PinManager : MonoBehaviour
 			{
 				x -= 360f * Mathf.Floor(x / 360f);
 			}
-			Vector2 vector = new Vector2(refMan.objectInspectionCamera().x, refMan.objectInspectionCamera().y);
+			Vector2 cameraAngles = new Vector2(refMan.objectInspectionCamera().x, refMan.objectInspectionCamera().y);
 			// Yaw and pitch are moved to within 180 degrees of the current camera angles so the
 			// animation takes the short way round. For example, a target of 350 against a current
 			// 10 gives a difference of 340, which becomes -20, so the target becomes -10.
-			float num2 = x - vector.x;
-			if (num2 <= 180f)
+			float xDiff = x - cameraAngles.x;
+			if (xDiff <= 180f)
 			{
-				if (num2 >= -180f)
+				if (xDiff >= -180f)
 				{
 				}
 				else
 				{
-					num2 = 360f + num2;
-					x = num2 + vector.x;
+					xDiff = 360f + xDiff;
+					x = xDiff + cameraAngles.x;
 				}
 			}
 			else
 			{
-				num2 = (360f - num2) * -1f;
-				x = num2 + vector.x;
+				xDiff = (360f - xDiff) * -1f;
+				x = xDiff + cameraAngles.x;
 			}
-			float num3 = vector.y;
-			float num4 = y - num3;
-			if (num4 <= 180f)
+			float yDiff = y - cameraAngles.y;
+			if (yDiff <= 180f)
 			{
-				if (num4 >= -180f)
+				if (yDiff >= -180f)
 				{
 				}
 				else
 				{
-					num4 = 360f + num4;
-					y = num4 + num3;
+					yDiff = 360f + yDiff;
+					y = yDiff + cameraAngles.y;
 				}
 			}
 			else
 			{
-				num4 = (360f - num4) * -1f;
-				y = num4 + num3;
+				yDiff = (360f - yDiff) * -1f;
+				y = yDiff + cameraAngles.y;
 			}
-			num = zoomDistance;
-			lookPoint = gameObject.transform.renderer.bounds.center;
-			duration2 = duration;
-			refMan.cameraFunctions().doCameraAnimation(x, y, num, lookPoint, duration2, false);
+			lookPoint = pin.transform.renderer.bounds.center;
+			refMan.cameraFunctions().doCameraAnimation(x, y, zoomDistance, lookPoint, duration, false);
 		}
 	}
 
