@@ -392,21 +392,14 @@ public class PinManager : MonoBehaviour
 		int num = 0;
 		for (int i = 0; i < selectedOs.length; i++)
 		{
-			List<GameObject> anatomyToCheck = enabledAnatomy;
 			object obj = selectedOs[i];
 			if (!(obj is GameObject))
 			{
 				obj = ((Transform)obj).gameObject;
 			}
-			if (!anatomyToCheck.Contains((GameObject)obj))
+			if (!enabledAnatomy.Contains((GameObject)obj))
 			{
-				List<GameObject> anatomyToAdd = enabledAnatomy;
-				object obj2 = selectedOs[i];
-				if (!(obj2 is GameObject))
-				{
-					obj2 = ((Transform)obj2).gameObject;
-				}
-				anatomyToAdd.Add((GameObject)obj2);
+				enabledAnatomy.Add((GameObject)obj);
 			}
 			// Objects whose system name contains this id only bring up pins where they are
 			// object1. Everything else matches on either object1 or object2.
@@ -455,25 +448,17 @@ public class PinManager : MonoBehaviour
 
 	public virtual void hidePinsForSelected()
 	{
-		bool flag = true;
 		Array selectedObjects = refMan.selectionFunctions().selectedObjects;
 		for (int i = 0; i < selectedObjects.length; i++)
 		{
-			List<GameObject> anatomyToCheck = enabledAnatomy;
 			object obj = selectedObjects[i];
 			if (!(obj is GameObject))
 			{
 				obj = ((Transform)obj).gameObject;
 			}
-			if (anatomyToCheck.Contains((GameObject)obj) == flag)
+			if (enabledAnatomy.Contains((GameObject)obj))
 			{
-				List<GameObject> anatomyToRemove = enabledAnatomy;
-				object obj2 = selectedObjects[i];
-				if (!(obj2 is GameObject))
-				{
-					obj2 = ((Transform)obj2).gameObject;
-				}
-				anatomyToRemove.Remove((GameObject)obj2);
+				enabledAnatomy.Remove((GameObject)obj);
 			}
 		}
 		List<PinRelation> list = new List<PinRelation>();
@@ -1115,49 +1100,49 @@ public class PinManager : MonoBehaviour
 	/// </summary>
 	public virtual void createPinRelation(GameObject pin)
 	{
-		string text = pin.name;
-		int num = text.IndexOf("~");
-		string text2 = text.Substring(num + 1, text.Length - (num + 1));
-		int num2 = text2.IndexOf("_");
-		// With no "_", one is put at the end, so for "~12345" key is "12345" and key2 is "".
-		if (num2 <= -1)
+		string pinName = pin.name;
+		int tildeIndex = pinName.IndexOf("~");
+		string ids = pinName.Substring(tildeIndex + 1, pinName.Length - (tildeIndex + 1));
+		int underscoreIndex = ids.IndexOf("_");
+		// With no "_", one is put at the end, so for "~12345" id1 is "12345" and id2 is "".
+		if (underscoreIndex <= -1)
 		{
-			text2 += "_";
-			num2 = text2.Length - 1;
+			ids += "_";
+			underscoreIndex = ids.Length - 1;
 		}
-		string key = text2.Substring(0, num2);
-		string key2 = text2.Substring(num2 + 1, text2.Length - (num2 + 1));
-		GameObject gameObject = null;
-		if (refMan.xmlFunctions().gameobjectIDHash.ContainsKey(key))
+		string id1 = ids.Substring(0, underscoreIndex);
+		string id2 = ids.Substring(underscoreIndex + 1, ids.Length - (underscoreIndex + 1));
+		GameObject object1 = null;
+		if (refMan.xmlFunctions().gameobjectIDHash.ContainsKey(id1))
 		{
-			object obj = refMan.xmlFunctions().gameobjectIDHash[key];
+			object obj = refMan.xmlFunctions().gameobjectIDHash[id1];
 			if (!(obj is GameObject))
 			{
 				obj = RuntimeServices.Coerce(obj, typeof(GameObject));
 			}
-			gameObject = (GameObject)obj;
+			object1 = (GameObject)obj;
 		}
-		GameObject gameObject2 = null;
-		if (refMan.xmlFunctions().gameobjectIDHash.ContainsKey(key2))
+		GameObject object2 = null;
+		if (refMan.xmlFunctions().gameobjectIDHash.ContainsKey(id2))
 		{
-			object obj2 = refMan.xmlFunctions().gameobjectIDHash[key2];
+			object obj2 = refMan.xmlFunctions().gameobjectIDHash[id2];
 			if (!(obj2 is GameObject))
 			{
 				obj2 = RuntimeServices.Coerce(obj2, typeof(GameObject));
 			}
-			gameObject2 = (GameObject)obj2;
+			object2 = (GameObject)obj2;
 		}
-		string insertion = null;
+		string type = null;
 		// Any pin name without "Insertion" counts as an origin, so only these two types ever occur
 		// in pinRelations.
 		if (pin.name.IndexOf("Insertion") != -1)
 		{
-			insertion = Type_Insertion;
+			type = Type_Insertion;
 		}
 		else
 		{
-			insertion = Type_Origin;
+			type = Type_Origin;
 		}
-		pinRelations.Add(new PinRelation(pin, gameObject, gameObject2, insertion));
+		pinRelations.Add(new PinRelation(pin, object1, object2, type));
 	}
 }
