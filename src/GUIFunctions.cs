@@ -224,9 +224,8 @@ public class GUIFunctions : MonoBehaviour{
 		// entries are removed rather than set.
 		foreach(DictionaryEntry hashEntry in refMan.xmlFunctions().transparentHash){	//Restore transparent shaders to initial state
 			(refMan.xmlFunctions().transparentHash[hashEntry.Key] as Material).shader= refMan.main_VB().transSecretShader;
-			float tempAlpha= refMan.main_VB().transLevel;
 			Color newColor= (refMan.xmlFunctions().transparentHash[hashEntry.Key] as Material).color;
-			newColor.a= tempAlpha;
+			newColor.a= refMan.main_VB().transLevel;
 			(refMan.xmlFunctions().transparentHash[hashEntry.Key] as Material).color= newColor;
 			timelineManagerFunctionsReference.visibilityHash.Remove(hashEntry.Key);
 		}
@@ -278,9 +277,8 @@ public class GUIFunctions : MonoBehaviour{
 
 		foreach(DictionaryEntry hashEntry in refMan.xmlFunctions().transparentHash){	//Restore transparent shaders to initial state
 			(refMan.xmlFunctions().transparentHash[hashEntry.Key] as Material).shader= refMan.main_VB().transSecretShader;
-			float tempAlpha= refMan.main_VB().transLevel;
 			Color newColor= (refMan.xmlFunctions().transparentHash[hashEntry.Key] as Material).color;
-			newColor.a= tempAlpha;
+			newColor.a= refMan.main_VB().transLevel;
 			(refMan.xmlFunctions().transparentHash[hashEntry.Key] as Material).color= newColor;
 			timelineManagerFunctionsReference.visibilityHash.Remove(hashEntry.Key);
 		}
@@ -345,14 +343,9 @@ public class GUIFunctions : MonoBehaviour{
 			// Selection entries may be GameObjects or Transforms; either way obj ends up as the
 			// GameObject.
 			if(selectionFunctionsReference.selectedObjects[index] is GameObject){
-				GameObject tempGAM;
-				tempGAM= selectionFunctionsReference.selectedObjects[index] as GameObject;
-				obj= tempGAM;
+				obj= selectionFunctionsReference.selectedObjects[index] as GameObject;
 			}else if((selectionFunctionsReference.selectedObjects[index] as Transform).gameObject !=null){
-				
-				Transform tempTra;
-				tempTra= selectionFunctionsReference.selectedObjects[index] as Transform;
-				obj= tempTra.gameObject;
+				obj= (selectionFunctionsReference.selectedObjects[index] as Transform).gameObject;
 			}
 			
 			// An object with no renderer is skipped, but its exception partners are still hidden.
@@ -390,14 +383,9 @@ public class GUIFunctions : MonoBehaviour{
 		GameObject exceptionObject= null;
 		for(int index=0; index <selectionFunctionsReference.selectedObjects.length; index++){
 			if(selectionFunctionsReference.selectedObjects[index] is GameObject){
-				GameObject tempGAM;
-				tempGAM= selectionFunctionsReference.selectedObjects[index] as GameObject;
-				obj= tempGAM;
+				obj= selectionFunctionsReference.selectedObjects[index] as GameObject;
 			}else if((selectionFunctionsReference.selectedObjects[index] as Transform).gameObject !=null){
-				
-				Transform tempTra;
-				tempTra= selectionFunctionsReference.selectedObjects[index] as Transform;
-				obj= tempTra.gameObject;
+				obj= (selectionFunctionsReference.selectedObjects[index] as Transform).gameObject;
 			}
 			
 			if(obj.renderer !=null){
@@ -407,9 +395,8 @@ public class GUIFunctions : MonoBehaviour{
 				// they are designed to look that way, the state is recorded as 0, not 1.
 				if((refMan.xmlFunctions().transparentHash[obj.transform.GetInstanceID()] as Material) !=null){
 					(refMan.xmlFunctions().transparentHash[obj.transform.GetInstanceID()] as Material).shader= mainScriptReference.transSecretShader;
-					float tempAlpha= mainScriptReference.transLevel;
 					Color newColor= (refMan.xmlFunctions().transparentHash[obj.transform.GetInstanceID()] as Material).color;
-					newColor.a= tempAlpha;
+					newColor.a= mainScriptReference.transLevel;
 					(refMan.xmlFunctions().transparentHash[obj.transform.GetInstanceID()] as Material).color= newColor;
 					timelineManagerFunctionsReference.visibilityHash[obj.transform.GetInstanceID()]= 0;
 				} else if(obj.renderer.materials[0].color.a <1){
@@ -445,14 +432,9 @@ public class GUIFunctions : MonoBehaviour{
 		
 		for(int index=0; index <selectionFunctionsReference.selectedObjects.length; index++){
 			if(selectionFunctionsReference.selectedObjects[index] is GameObject){
-				GameObject tempGAM;
-				tempGAM= selectionFunctionsReference.selectedObjects[index] as GameObject;
-				obj= tempGAM;
+				obj= selectionFunctionsReference.selectedObjects[index] as GameObject;
 			}else if((selectionFunctionsReference.selectedObjects[index] as Transform).gameObject !=null){
-				
-				Transform tempTra;
-				tempTra= selectionFunctionsReference.selectedObjects[index] as Transform;
-				obj= tempTra.gameObject;
+				obj= (selectionFunctionsReference.selectedObjects[index] as Transform).gameObject;
 			}
 			
 			if(obj.renderer !=null){
@@ -492,14 +474,9 @@ public class GUIFunctions : MonoBehaviour{
 		
 		for(int index=0; index <selectionFunctionsReference.selectedObjects.length; index++){
 			if(selectionFunctionsReference.selectedObjects[index] is GameObject){
-				GameObject tempGAM;
-				tempGAM= selectionFunctionsReference.selectedObjects[index] as GameObject;
-				obj= tempGAM;
+				obj= selectionFunctionsReference.selectedObjects[index] as GameObject;
 			}else if((selectionFunctionsReference.selectedObjects[index] as Transform).gameObject !=null){
-				
-				Transform tempTra;
-				tempTra= selectionFunctionsReference.selectedObjects[index] as Transform;
-				obj= tempTra.gameObject;
+				obj= (selectionFunctionsReference.selectedObjects[index] as Transform).gameObject;
 			}
 			
 			if(obj.renderer !=null){
