@@ -38,21 +38,18 @@ public class Joystick : MonoBehaviour
 	
 	public virtual void  Awake ()
 	{
-		GameObject gameObjectReferencer = null;
-		gameObjectReferencer = GameObject.Find("Main Camera");
-		GameObject gameObjectReferencer1 = null;
-		gameObjectReferencer1 = GameObject.Find("Body");
+		GameObject mainCamera = GameObject.Find("Main Camera");
+		GameObject body = GameObject.Find("Body");
 		// Objects named "Main Camera" and "Body" must exist and carry these components.
-		objectInspectionScript = (ObjectInspectionCamera)gameObjectReferencer.GetComponent( "ObjectInspectionCamera" );
-		guiFunctionsReference = (GUIFunctions)gameObjectReferencer1.GetComponent( "GUIFunctions" );
+		objectInspectionScript = (ObjectInspectionCamera)mainCamera.GetComponent( "ObjectInspectionCamera" );
+		guiFunctionsReference = (GUIFunctions)body.GetComponent( "GUIFunctions" );
 	}
 	
 	public virtual void  Start ()
 	{
-		Vector3 anglesVector13;
-		anglesVector13 = transform.eulerAngles;
-		x = anglesVector13.y;
-		y = anglesVector13.x;
+		Vector3 angles = transform.eulerAngles;
+		x = angles.y;
+		y = angles.x;
 		// The start angles are kept so x and y go back to them on release.
 		initX = x;
 		initY = y;
