@@ -55,12 +55,11 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     
     public virtual void Awake()
     {
-        UnityEngine.GameObject objInstance = default(UnityEngine.GameObject);
-        objInstance = UnityEngine.GameObject.Find("Main Camera");
+        UnityEngine.GameObject mainCamera = UnityEngine.GameObject.Find("Main Camera");
         this.refMan = ((ReferenceManager)(UnityEngine.GameObject.Find("RefMan").GetComponent("ReferenceManager")));
         this.mainScriptReference = ((Main_VB)(this.GetComponent("Main_VB")));
         this.xmlFunctionsReference = ((XMLFunctions)(this.GetComponent("XMLFunctions")));
-        this.objectInspectionScript = ((ObjectInspectionCamera)(objInstance.GetComponent("ObjectInspectionCamera")));
+        this.objectInspectionScript = ((ObjectInspectionCamera)(mainCamera.GetComponent("ObjectInspectionCamera")));
         this.guiFunctionsReference = ((GUIFunctions)(this.GetComponent("GUIFunctions")));
         this.cameraFunctionsReference = ((CameraFunctions)(this.GetComponent("CameraFunctions")));
         this.utilityFunctionsReference = ((UtilityFunctions)(this.GetComponent("UtilityFunctions")));
@@ -757,9 +756,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
                                 // climb, not necessarily the part that was hit.
                                 this.lastSelectedObject = tmpObj;
                                 this.mainScriptReference.rightMouseDownSavePosition = true;
-                                UnityEngine.Transform selectedTransform = default(UnityEngine.Transform);
-                                selectedTransform = null;
-                                selectedTransform = this.lastSelectedObject.transform;
+                                UnityEngine.Transform selectedTransform = this.lastSelectedObject.transform;
                                 this.selectObject(this.lastSelectedObject);
                                 this.timelineManagerFunctionsReference.selectionHash[selectedTransform.GetInstanceID()] = 1;
                             }
