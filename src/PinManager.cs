@@ -389,7 +389,7 @@ public class PinManager : MonoBehaviour
 
 	public virtual void showPinsForObjects(Array selectedOs)
 	{
-		int num = 0;
+		int relationIndex = 0;
 		for (int i = 0; i < selectedOs.length; i++)
 		{
 			object obj = selectedOs[i];
@@ -405,36 +405,36 @@ public class PinManager : MonoBehaviour
 			// object1. Everything else matches on either object1 or object2.
 			if (refMan.utilityFunctions().findSystem((GameObject)obj).name.IndexOf("1000276") >= 0)
 			{
-				num = 0;
-				while (num < pinRelations.Count)
+				relationIndex = 0;
+				while (relationIndex < pinRelations.Count)
 				{
-					if ((GameObject)obj == pinRelations[num].object1)
+					if ((GameObject)obj == pinRelations[relationIndex].object1)
 					{
-						refMan.visibilityFunctions().showObject(pinRelations[num].pin);
+						refMan.visibilityFunctions().showObject(pinRelations[relationIndex].pin);
 						// activePins holds each relation at most once, however many times its
 						// object is shown.
-						if (!activePins.Contains(pinRelations[num]))
+						if (!activePins.Contains(pinRelations[relationIndex]))
 						{
-							activePins.Add(pinRelations[num]);
+							activePins.Add(pinRelations[relationIndex]);
 						}
 					}
-					num++;
+					relationIndex++;
 				}
 			}
 			else
 			{
-				num = 0;
-				while (num < pinRelations.Count)
+				relationIndex = 0;
+				while (relationIndex < pinRelations.Count)
 				{
-					if ((GameObject)obj == pinRelations[num].object1 || (GameObject)obj == pinRelations[num].object2)
+					if ((GameObject)obj == pinRelations[relationIndex].object1 || (GameObject)obj == pinRelations[relationIndex].object2)
 					{
-						refMan.visibilityFunctions().showObject(pinRelations[num].pin);
-						if (!activePins.Contains(pinRelations[num]))
+						refMan.visibilityFunctions().showObject(pinRelations[relationIndex].pin);
+						if (!activePins.Contains(pinRelations[relationIndex]))
 						{
-							activePins.Add(pinRelations[num]);
+							activePins.Add(pinRelations[relationIndex]);
 						}
 					}
-					num++;
+					relationIndex++;
 				}
 			}
 		}
@@ -498,11 +498,11 @@ public class PinManager : MonoBehaviour
 
 	public virtual void drawPinHitBox(PinRelation pinToDraw)
 	{
-		Vector3 vector = refMan.main_VB().mainCamera.camera.WorldToScreenPoint(pinToDraw.pin.transform.position);
-		float num = 25f;
+		Vector3 pinScreenPos = refMan.main_VB().mainCamera.camera.WorldToScreenPoint(pinToDraw.pin.transform.position);
+		float hitBoxSize = 25f;
 		// && short-circuits left to right, so the render-and-readback in isPinOnscreen only runs
 		// after a button press that checkTouch does not claim.
-		if (GUI.Button(new Rect(vector.x - num / 2f, (float)Screen.height - (vector.y + num / 2f), num, num), string.Empty, "noBG") && !refMan.guiController().checkTouch(false) && isPinOnscreen(pinToDraw.pin, vector))
+		if (GUI.Button(new Rect(pinScreenPos.x - hitBoxSize / 2f, (float)Screen.height - (pinScreenPos.y + hitBoxSize / 2f), hitBoxSize, hitBoxSize), string.Empty, "noBG") && !refMan.guiController().checkTouch(false) && isPinOnscreen(pinToDraw.pin, pinScreenPos))
 		{
 			pickedAPin = true;
 			selectPinEvent(pinToDraw.pin);
@@ -516,15 +516,13 @@ public class PinManager : MonoBehaviour
 	public virtual bool isPinOnscreen(GameObject pin, Vector2 coordinates)
 	{
 		bool result = false;
-		Texture2D texture2D = null;
-		texture2D = new Texture2D(1, 1, TextureFormat.RGB24, false);
+		Texture2D texture2D = new Texture2D(1, 1, TextureFormat.RGB24, false);
 		// The camera is re-rendered with the reveal shader on every check, so this costs a full
 		// extra render per tap.
 		refMan.main_VB().mainCamera.camera.RenderWithShader(refMan.main_VB().revealSecretShader, string.Empty);
 		texture2D.ReadPixels(new Rect(coordinates.x, coordinates.y, 1f, 1f), 0, 0, false);
 		texture2D.Apply();
-		Color pixel = default(Color);
-		pixel = texture2D.GetPixel(0, 0);
+		Color pixel = texture2D.GetPixel(0, 0);
 		UnityEngine.Object.Destroy(texture2D);
 		// The shader renders colours quantised to steps of 15 per channel; snapping the read pixel
 		// back onto that grid rebuilds the colorHash key. For example, a channel of 0.49 gives
@@ -991,27 +989,27 @@ public class PinManager : MonoBehaviour
 	/// </summary>
 	public virtual void showAllPinsForSpecificMuscle(string muscleNameWithID)
 	{
-		int num = muscleNameWithID.IndexOf("~");
+		int tildeIndex = muscleNameWithID.IndexOf("~");
 		string key = null;
-		GameObject gameObject = null;
-		if (num != -1)
+		GameObject muscle = null;
+		if (tildeIndex != -1)
 		{
-			key = muscleNameWithID.Substring(num + 1, muscleNameWithID.Length - (num + 1));
+			key = muscleNameWithID.Substring(tildeIndex + 1, muscleNameWithID.Length - (tildeIndex + 1));
 			object obj = refMan.xmlFunctions().gameobjectIDHash[key];
 			if (!(obj is GameObject))
 			{
 				obj = RuntimeServices.Coerce(obj, typeof(GameObject));
 			}
-			gameObject = (GameObject)obj;
+			muscle = (GameObject)obj;
 		}
 		else
 		{
-			gameObject = GameObject.Find(muscleNameWithID);
+			muscle = GameObject.Find(muscleNameWithID);
 		}
-		if (gameObject != null)
+		if (muscle != null)
 		{
 			Array array = new Array();
-			array.Add(gameObject);
+			array.Add(muscle);
 			showPinsForObjects(array);
 		}
 		else
