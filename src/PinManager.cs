@@ -150,61 +150,58 @@ public class PinManager : MonoBehaviour
 	/// </summary>
 	public virtual void setSelectedPin(GameObject selectedPin)
 	{
-		int num = 0;
-		while (num < pinRelations.Count)
+		int relationIndex = 0;
+		while (relationIndex < pinRelations.Count)
 		{
-			if (pinRelations[num].pin == selectedPin)
+			if (pinRelations[relationIndex].pin == selectedPin)
 			{
-				selectedPinIndex = num;
+				selectedPinIndex = relationIndex;
 				refMan.visibilityFunctions().showObject(selectedPin);
-				if (pinRelations[num].object1 != null)
+				if (pinRelations[relationIndex].object1 != null)
 				{
-					refMan.visibilityFunctions().showObjectByID(pinRelations[num].object1.transform.GetInstanceID().ToString());
+					refMan.visibilityFunctions().showObjectByID(pinRelations[relationIndex].object1.transform.GetInstanceID().ToString());
 				}
-				if (pinRelations[num].object2 != null)
+				if (pinRelations[relationIndex].object2 != null)
 				{
-					refMan.visibilityFunctions().showObjectByID(pinRelations[num].object2.transform.GetInstanceID().ToString());
+					refMan.visibilityFunctions().showObjectByID(pinRelations[relationIndex].object2.transform.GetInstanceID().ToString());
 				}
 				if (selectedPin.renderer != null)
 				{
-					int num2 = 0;
+					int matIndex = 0;
 					int length = selectedPin.renderer.materials.Length;
-					while (num2 < length)
+					while (matIndex < length)
 					{
 						// Setting mainTexture must not change the fade level, so the alpha is
 						// saved first and written back afterwards.
-						float a = selectedPin.renderer.materials[num2].color.a;
+						float a = selectedPin.renderer.materials[matIndex].color.a;
 						if (pinRelations[selectedPinIndex].type == Type_Insertion)
 						{
-							selectedPin.renderer.materials[num2].mainTexture = insertionSelectedMap;
+							selectedPin.renderer.materials[matIndex].mainTexture = insertionSelectedMap;
 						}
 						else if (pinRelations[selectedPinIndex].type == Type_Origin)
 						{
-							selectedPin.renderer.materials[num2].mainTexture = originSelectedMap;
+							selectedPin.renderer.materials[matIndex].mainTexture = originSelectedMap;
 						}
-						float a2 = a;
-						Color color = selectedPin.renderer.materials[num2].color;
-						float num3;
-						color.a = (num3 = a2);
-						Color color2;
-						selectedPin.renderer.materials[num2].color = (color2 = color);
-						num2++;
+						Color color = selectedPin.renderer.materials[matIndex].color;
+						color.a = a;
+						selectedPin.renderer.materials[matIndex].color = color;
+						matIndex++;
 					}
 				}
-				bool flag = false;
+				bool oppositeExists = false;
 				for (int i = 0; i < pinRelations.Count; i++)
 				{
 					// Go To is only offered when a pin of the opposite type exists for the same
 					// muscle name, so a pin with no muscle gets none.
-					if (pinRelations[i].type != pinRelations[num].type && pinRelations[i].object1 != null && pinRelations[num].object1 != null && pinRelations[i].object1.name == pinRelations[num].object1.name)
+					if (pinRelations[i].type != pinRelations[relationIndex].type && pinRelations[i].object1 != null && pinRelations[relationIndex].object1 != null && pinRelations[i].object1.name == pinRelations[relationIndex].object1.name)
 					{
-						flag = true;
+						oppositeExists = true;
 					}
 				}
-				showGoTo = flag;
+				showGoTo = oppositeExists;
 				break;
 			}
-			num++;
+			relationIndex++;
 		}
 	}
 
@@ -230,45 +227,42 @@ public class PinManager : MonoBehaviour
 	{
 		otherHighlightedPins = null;
 		otherHighlightedPins = new List<PinRelation>();
-		string text = string.Empty;
+		string muscleName = string.Empty;
 		PinRelation pinRelation = pinRelations[selectedPinIndex];
 		if (pinRelation.object1 != null)
 		{
-			text = pinRelation.object1.name;
+			muscleName = pinRelation.object1.name;
 		}
 		else
 		{
-			text = null;
+			muscleName = null;
 		}
 		int i = 0;
 		while (i < activePins.Count)
 		{
-			if (activePins[i].type == pinRelation.type && activePins[i].object1 != null && activePins[i].object1.name == text)
+			if (activePins[i].type == pinRelation.type && activePins[i].object1 != null && activePins[i].object1.name == muscleName)
 			{
 				otherHighlightedPins.Add(activePins[i]);
 				if (activePins[i].pin.renderer != null)
 				{
 					refMan.visibilityFunctions().showObject(activePins[i].pin);
-					int num = 0;
+					int matIndex = 0;
 					int length = activePins[i].pin.renderer.materials.Length;
-					while (num < length)
+					while (matIndex < length)
 					{
-						float a = activePins[i].pin.renderer.materials[num].color.a;
+						float a = activePins[i].pin.renderer.materials[matIndex].color.a;
 						if (activePins[i].type == Type_Insertion)
 						{
-							activePins[i].pin.renderer.materials[num].mainTexture = insertionSelectedMap;
+							activePins[i].pin.renderer.materials[matIndex].mainTexture = insertionSelectedMap;
 						}
 						else if (activePins[i].type == Type_Origin)
 						{
-							activePins[i].pin.renderer.materials[num].mainTexture = originSelectedMap;
+							activePins[i].pin.renderer.materials[matIndex].mainTexture = originSelectedMap;
 						}
-						float a2 = a;
-						Color color = activePins[i].pin.renderer.materials[num].color;
-						float num2;
-						color.a = (num2 = a2);
-						Color color2;
-						activePins[i].pin.renderer.materials[num].color = (color2 = color);
-						num++;
+						Color color = activePins[i].pin.renderer.materials[matIndex].color;
+						color.a = a;
+						activePins[i].pin.renderer.materials[matIndex].color = color;
+						matIndex++;
 					}
 				}
 			}
@@ -282,27 +276,23 @@ public class PinManager : MonoBehaviour
 	/// </summary>
 	public virtual void deselectMainPin(bool restoreColor)
 	{
-		bool flag = true;
 		if (selectedPinIndex >= 0)
 		{
 			GameObject pin = pinRelations[selectedPinIndex].pin;
 			selectedPinIndex = -1;
-			if (restoreColor == flag && pin.renderer != null)
+			if (restoreColor && pin.renderer != null)
 			{
-				int num = 0;
+				int matIndex = 0;
 				int length = pin.renderer.materials.Length;
-				while (num < length)
+				while (matIndex < length)
 				{
-					float a = pin.renderer.materials[num].color.a;
-					pin.renderer.materials[num].color = pin.renderer.materials[num].GetColor("_OrigColor");
-					pin.renderer.materials[num].mainTexture = pin.renderer.materials[num].GetTexture("_OrigTex");
-					float a2 = a;
-					Color color = pin.renderer.materials[num].color;
-					float num2;
-					color.a = (num2 = a2);
-					Color color2;
-					pin.renderer.materials[num].color = (color2 = color);
-					num++;
+					float a = pin.renderer.materials[matIndex].color.a;
+					pin.renderer.materials[matIndex].color = pin.renderer.materials[matIndex].GetColor("_OrigColor");
+					pin.renderer.materials[matIndex].mainTexture = pin.renderer.materials[matIndex].GetTexture("_OrigTex");
+					Color color = pin.renderer.materials[matIndex].color;
+					color.a = a;
+					pin.renderer.materials[matIndex].color = color;
+					matIndex++;
 				}
 			}
 		}
@@ -310,28 +300,25 @@ public class PinManager : MonoBehaviour
 
 	public virtual void deselectExtraPins()
 	{
-		GameObject gameObject = null;
+		GameObject pin = null;
 		if (!RuntimeServices.EqualityOperator(otherHighlightedPins, null))
 		{
 			for (int i = 0; i < otherHighlightedPins.Count; i++)
 			{
-				gameObject = otherHighlightedPins[i].pin;
-				if (gameObject.renderer != null)
+				pin = otherHighlightedPins[i].pin;
+				if (pin.renderer != null)
 				{
-					int num = 0;
-					int length = gameObject.renderer.materials.Length;
-					while (num < length)
+					int matIndex = 0;
+					int length = pin.renderer.materials.Length;
+					while (matIndex < length)
 					{
-						float a = gameObject.renderer.materials[num].color.a;
-						gameObject.renderer.materials[num].color = gameObject.renderer.materials[num].GetColor("_OrigColor");
-						gameObject.renderer.materials[num].mainTexture = gameObject.renderer.materials[num].GetTexture("_OrigTex");
-						float a2 = a;
-						Color color = gameObject.renderer.materials[num].color;
-						float num2;
-						color.a = (num2 = a2);
-						Color color2;
-						gameObject.renderer.materials[num].color = (color2 = color);
-						num++;
+						float a = pin.renderer.materials[matIndex].color.a;
+						pin.renderer.materials[matIndex].color = pin.renderer.materials[matIndex].GetColor("_OrigColor");
+						pin.renderer.materials[matIndex].mainTexture = pin.renderer.materials[matIndex].GetTexture("_OrigTex");
+						Color color = pin.renderer.materials[matIndex].color;
+						color.a = a;
+						pin.renderer.materials[matIndex].color = color;
+						matIndex++;
 					}
 				}
 			}
@@ -402,59 +389,52 @@ public class PinManager : MonoBehaviour
 
 	public virtual void showPinsForObjects(Array selectedOs)
 	{
-		int num = 0;
+		int relationIndex = 0;
 		for (int i = 0; i < selectedOs.length; i++)
 		{
-			List<GameObject> anatomyToCheck = enabledAnatomy;
 			object obj = selectedOs[i];
 			if (!(obj is GameObject))
 			{
 				obj = ((Transform)obj).gameObject;
 			}
-			if (!anatomyToCheck.Contains((GameObject)obj))
+			if (!enabledAnatomy.Contains((GameObject)obj))
 			{
-				List<GameObject> anatomyToAdd = enabledAnatomy;
-				object obj2 = selectedOs[i];
-				if (!(obj2 is GameObject))
-				{
-					obj2 = ((Transform)obj2).gameObject;
-				}
-				anatomyToAdd.Add((GameObject)obj2);
+				enabledAnatomy.Add((GameObject)obj);
 			}
 			// Objects whose system name contains this id only bring up pins where they are
 			// object1. Everything else matches on either object1 or object2.
 			if (refMan.utilityFunctions().findSystem((GameObject)obj).name.IndexOf("1000276") >= 0)
 			{
-				num = 0;
-				while (num < pinRelations.Count)
+				relationIndex = 0;
+				while (relationIndex < pinRelations.Count)
 				{
-					if ((GameObject)obj == pinRelations[num].object1)
+					if ((GameObject)obj == pinRelations[relationIndex].object1)
 					{
-						refMan.visibilityFunctions().showObject(pinRelations[num].pin);
+						refMan.visibilityFunctions().showObject(pinRelations[relationIndex].pin);
 						// activePins holds each relation at most once, however many times its
 						// object is shown.
-						if (!activePins.Contains(pinRelations[num]))
+						if (!activePins.Contains(pinRelations[relationIndex]))
 						{
-							activePins.Add(pinRelations[num]);
+							activePins.Add(pinRelations[relationIndex]);
 						}
 					}
-					num++;
+					relationIndex++;
 				}
 			}
 			else
 			{
-				num = 0;
-				while (num < pinRelations.Count)
+				relationIndex = 0;
+				while (relationIndex < pinRelations.Count)
 				{
-					if ((GameObject)obj == pinRelations[num].object1 || (GameObject)obj == pinRelations[num].object2)
+					if ((GameObject)obj == pinRelations[relationIndex].object1 || (GameObject)obj == pinRelations[relationIndex].object2)
 					{
-						refMan.visibilityFunctions().showObject(pinRelations[num].pin);
-						if (!activePins.Contains(pinRelations[num]))
+						refMan.visibilityFunctions().showObject(pinRelations[relationIndex].pin);
+						if (!activePins.Contains(pinRelations[relationIndex]))
 						{
-							activePins.Add(pinRelations[num]);
+							activePins.Add(pinRelations[relationIndex]);
 						}
 					}
-					num++;
+					relationIndex++;
 				}
 			}
 		}
@@ -468,25 +448,17 @@ public class PinManager : MonoBehaviour
 
 	public virtual void hidePinsForSelected()
 	{
-		bool flag = true;
 		Array selectedObjects = refMan.selectionFunctions().selectedObjects;
 		for (int i = 0; i < selectedObjects.length; i++)
 		{
-			List<GameObject> anatomyToCheck = enabledAnatomy;
 			object obj = selectedObjects[i];
 			if (!(obj is GameObject))
 			{
 				obj = ((Transform)obj).gameObject;
 			}
-			if (anatomyToCheck.Contains((GameObject)obj) == flag)
+			if (enabledAnatomy.Contains((GameObject)obj))
 			{
-				List<GameObject> anatomyToRemove = enabledAnatomy;
-				object obj2 = selectedObjects[i];
-				if (!(obj2 is GameObject))
-				{
-					obj2 = ((Transform)obj2).gameObject;
-				}
-				anatomyToRemove.Remove((GameObject)obj2);
+				enabledAnatomy.Remove((GameObject)obj);
 			}
 		}
 		List<PinRelation> list = new List<PinRelation>();
@@ -526,11 +498,11 @@ public class PinManager : MonoBehaviour
 
 	public virtual void drawPinHitBox(PinRelation pinToDraw)
 	{
-		Vector3 vector = refMan.main_VB().mainCamera.camera.WorldToScreenPoint(pinToDraw.pin.transform.position);
-		float num = 25f;
+		Vector3 pinScreenPos = refMan.main_VB().mainCamera.camera.WorldToScreenPoint(pinToDraw.pin.transform.position);
+		float hitBoxSize = 25f;
 		// && short-circuits left to right, so the render-and-readback in isPinOnscreen only runs
 		// after a button press that checkTouch does not claim.
-		if (GUI.Button(new Rect(vector.x - num / 2f, (float)Screen.height - (vector.y + num / 2f), num, num), string.Empty, "noBG") && !refMan.guiController().checkTouch(false) && isPinOnscreen(pinToDraw.pin, vector))
+		if (GUI.Button(new Rect(pinScreenPos.x - hitBoxSize / 2f, (float)Screen.height - (pinScreenPos.y + hitBoxSize / 2f), hitBoxSize, hitBoxSize), string.Empty, "noBG") && !refMan.guiController().checkTouch(false) && isPinOnscreen(pinToDraw.pin, pinScreenPos))
 		{
 			pickedAPin = true;
 			selectPinEvent(pinToDraw.pin);
@@ -544,15 +516,13 @@ public class PinManager : MonoBehaviour
 	public virtual bool isPinOnscreen(GameObject pin, Vector2 coordinates)
 	{
 		bool result = false;
-		Texture2D texture2D = null;
-		texture2D = new Texture2D(1, 1, TextureFormat.RGB24, false);
+		Texture2D texture2D = new Texture2D(1, 1, TextureFormat.RGB24, false);
 		// The camera is re-rendered with the reveal shader on every check, so this costs a full
 		// extra render per tap.
 		refMan.main_VB().mainCamera.camera.RenderWithShader(refMan.main_VB().revealSecretShader, string.Empty);
 		texture2D.ReadPixels(new Rect(coordinates.x, coordinates.y, 1f, 1f), 0, 0, false);
 		texture2D.Apply();
-		Color pixel = default(Color);
-		pixel = texture2D.GetPixel(0, 0);
+		Color pixel = texture2D.GetPixel(0, 0);
 		UnityEngine.Object.Destroy(texture2D);
 		// The shader renders colours quantised to steps of 15 per channel; snapping the read pixel
 		// back onto that grid rebuilds the colorHash key. For example, a channel of 0.49 gives
@@ -573,56 +543,56 @@ public class PinManager : MonoBehaviour
 	/// </summary>
 	public virtual void cyclePins()
 	{
-		int num = -1;
-		float y = pinRelations[selectedPinIndex].pin.transform.position.y;
-		int num2 = -1;
-		float num3 = -999f;
+		int newIndex = -1;
+		float selectedY = pinRelations[selectedPinIndex].pin.transform.position.y;
+		int nextIndex = -1;
+		float nextY = -999f;
 		// Starting at 999, the same-height branch takes the nearest larger z.
-		float num4 = 999f;
-		int num5 = -1;
-		float num6 = -999f;
+		float nextZ = 999f;
+		int topIndex = -1;
+		float topY = -999f;
 		for (int i = 0; i < otherHighlightedPins.Count; i++)
 		{
-			if (otherHighlightedPins[i].pin.transform.position.y == y)
+			if (otherHighlightedPins[i].pin.transform.position.y == selectedY)
 			{
-				if (otherHighlightedPins[i].pin.transform.position.z > pinRelations[selectedPinIndex].pin.transform.position.z && otherHighlightedPins[i].pin.transform.position.z < num4)
+				if (otherHighlightedPins[i].pin.transform.position.z > pinRelations[selectedPinIndex].pin.transform.position.z && otherHighlightedPins[i].pin.transform.position.z < nextZ)
 				{
-					num3 = otherHighlightedPins[i].pin.transform.position.y;
-					num2 = i;
-					num4 = otherHighlightedPins[i].pin.transform.position.z;
+					nextY = otherHighlightedPins[i].pin.transform.position.y;
+					nextIndex = i;
+					nextZ = otherHighlightedPins[i].pin.transform.position.z;
 				}
 			}
 			else
 			{
-				if (otherHighlightedPins[i].pin.transform.position.y < y && otherHighlightedPins[i].pin.transform.position.y > num3)
+				if (otherHighlightedPins[i].pin.transform.position.y < selectedY && otherHighlightedPins[i].pin.transform.position.y > nextY)
 				{
-					num3 = otherHighlightedPins[i].pin.transform.position.y;
-					num2 = i;
+					nextY = otherHighlightedPins[i].pin.transform.position.y;
+					nextIndex = i;
 				}
 			}
-			if (otherHighlightedPins[i].pin.transform.position.y > num6)
+			if (otherHighlightedPins[i].pin.transform.position.y > topY)
 			{
-				num6 = otherHighlightedPins[i].pin.transform.position.y;
-				num5 = i;
+				topY = otherHighlightedPins[i].pin.transform.position.y;
+				topIndex = i;
 			}
 		}
-		if (num2 > -1)
+		if (nextIndex > -1)
 		{
-			num = num2;
+			newIndex = nextIndex;
 			// false leaves the old pin's selected texture in place, because it stays one of the
 			// highlighted siblings.
 			deselectMainPin(false);
-			setSelectedPin(otherHighlightedPins[num].pin);
-			zoomToPin(otherHighlightedPins[num].pin, idealZoomDistance, 1f);
+			setSelectedPin(otherHighlightedPins[newIndex].pin);
+			zoomToPin(otherHighlightedPins[newIndex].pin, idealZoomDistance, 1f);
 		}
 		else
 		{
-			if (num5 > -1)
+			if (topIndex > -1)
 			{
-				num = num5;
+				newIndex = topIndex;
 				deselectMainPin(false);
-				setSelectedPin(otherHighlightedPins[num].pin);
-				zoomToPin(otherHighlightedPins[num].pin, idealZoomDistance, 1f);
+				setSelectedPin(otherHighlightedPins[newIndex].pin);
+				zoomToPin(otherHighlightedPins[newIndex].pin, idealZoomDistance, 1f);
 			}
 		}
 	}
@@ -634,93 +604,93 @@ public class PinManager : MonoBehaviour
 	public virtual void drawPinLabel(PinRelation pinToDraw)
 	{
 		string text = filterPinName(pinToDraw.pin.name);
-		Vector2 vector = skinStyle.GetStyle("OriginLabel").CalcSize(new GUIContent(text));
-		Vector3 vector2 = refMan.main_VB().mainCamera.camera.WorldToScreenPoint(pinToDraw.pin.transform.position);
-		float num = vector2.x;
-		float num2 = (float)Screen.height - vector2.y - (vector.y + 15f + 15f);
-		float num4 = 0f;
-		if (vector2.x - vector.x / 2f > 0f && vector2.x + vector.x / 2f + 60f < (float)Screen.width)
+		Vector2 labelSize = skinStyle.GetStyle("OriginLabel").CalcSize(new GUIContent(text));
+		Vector3 pinScreenPos = refMan.main_VB().mainCamera.camera.WorldToScreenPoint(pinToDraw.pin.transform.position);
+		float labelX = pinScreenPos.x;
+		float labelY = (float)Screen.height - pinScreenPos.y - (labelSize.y + 15f + 15f);
+		float arrowX = 0f;
+		if (pinScreenPos.x - labelSize.x / 2f > 0f && pinScreenPos.x + labelSize.x / 2f + 60f < (float)Screen.width)
 		{
-			num -= vector.x / 2f;
-			num4 = vector2.x - 10f;
+			labelX -= labelSize.x / 2f;
+			arrowX = pinScreenPos.x - 10f;
 		}
 		else
 		{
-			if (vector2.x + vector.x < (float)Screen.width)
+			if (pinScreenPos.x + labelSize.x < (float)Screen.width)
 			{
-				num = vector2.x - 15f;
-				num4 = vector2.x - 10f;
+				labelX = pinScreenPos.x - 15f;
+				arrowX = pinScreenPos.x - 10f;
 			}
 			else
 			{
-				num = vector2.x - vector.x;
-				num4 = vector2.x - 10f;
+				labelX = pinScreenPos.x - labelSize.x;
+				arrowX = pinScreenPos.x - 10f;
 			}
 		}
 		PinRelation pinRelation = pinRelations[selectedPinIndex];
-		string b = string.Empty;
-		int num5 = 0;
-		int num6 = -1;
-		float num7 = -1f;
-		float num8 = default(float);
-		float num9 = 0f;
+		string muscleName = string.Empty;
+		int relationIndex = 0;
+		int nearestIndex = -1;
+		float nearestDistance = -1f;
+		float distance = default(float);
+		float cycleButtonWidth = 0f;
 		// With more than one sibling the label is made plural, and a 48 px cycle button pushes the
 		// Go To button to the right.
 		if (!RuntimeServices.EqualityOperator(otherHighlightedPins, null) && otherHighlightedPins.Count > 1)
 		{
-			int num10 = -1;
+			int wordIndex = -1;
 			if (text.IndexOf("Origin") > -1)
 			{
-				num10 = text.IndexOf("Origin");
+				wordIndex = text.IndexOf("Origin");
 				// 6 is the length of "Origin" and 9 is the length of "Insertion", so the text
 				// after the word is kept.
-				text = "Origins" + text.Substring(num10 + 6, text.Length - (num10 + 6));
+				text = "Origins" + text.Substring(wordIndex + 6, text.Length - (wordIndex + 6));
 				if (!refMan.telestrater().telestraterIsActive() && !refMan.guiController().showViewlistMenu)
 				{
-					if (GUI.Button(new Rect(num + vector.x + 13f, num2, 48f, vector.y + 15f), string.Empty, skinStyle.GetStyle("cycleOrigin")))
+					if (GUI.Button(new Rect(labelX + labelSize.x + 13f, labelY, 48f, labelSize.y + 15f), string.Empty, skinStyle.GetStyle("cycleOrigin")))
 					{
 						cyclePins();
 					}
 				}
 				else
 				{
-					GUI.Box(new Rect(num + vector.x + 13f, num2, 48f, vector.y + 15f), string.Empty, skinStyle.GetStyle("cycleOrigin"));
+					GUI.Box(new Rect(labelX + labelSize.x + 13f, labelY, 48f, labelSize.y + 15f), string.Empty, skinStyle.GetStyle("cycleOrigin"));
 				}
-				num9 = 48f;
+				cycleButtonWidth = 48f;
 			}
 			else
 			{
 				if (text.IndexOf("Insertion") > -1)
 				{
-					num10 = text.IndexOf("Insertion");
-					text = "Insertions" + text.Substring(num10 + 9, text.Length - (num10 + 9));
+					wordIndex = text.IndexOf("Insertion");
+					text = "Insertions" + text.Substring(wordIndex + 9, text.Length - (wordIndex + 9));
 					if (!refMan.telestrater().telestraterIsActive() && !refMan.guiController().showViewlistMenu)
 					{
-						if (GUI.Button(new Rect(num + vector.x + 13f, num2, 48f, vector.y + 15f), string.Empty, skinStyle.GetStyle("cycleInsertion")))
+						if (GUI.Button(new Rect(labelX + labelSize.x + 13f, labelY, 48f, labelSize.y + 15f), string.Empty, skinStyle.GetStyle("cycleInsertion")))
 						{
 							cyclePins();
 						}
 					}
 					else
 					{
-						GUI.Box(new Rect(num + vector.x + 13f, num2, 48f, vector.y + 15f), string.Empty, skinStyle.GetStyle("cycleInsertion"));
+						GUI.Box(new Rect(labelX + labelSize.x + 13f, labelY, 48f, labelSize.y + 15f), string.Empty, skinStyle.GetStyle("cycleInsertion"));
 					}
-					num9 = 48f;
+					cycleButtonWidth = 48f;
 				}
 			}
 		}
 		Array array = null;
 		if (pinToDraw.type == Type_Insertion)
 		{
-			GUI.Label(new Rect(num, num2, vector.x + 15f, vector.y + 15f), text, skinStyle.GetStyle("InsertionLabel"));
-			GUI.Box(new Rect(num4, (float)Screen.height - (vector2.y + 17f), 20f, 20f), string.Empty, skinStyle.GetStyle("InsertionLabelArrow"));
+			GUI.Label(new Rect(labelX, labelY, labelSize.x + 15f, labelSize.y + 15f), text, skinStyle.GetStyle("InsertionLabel"));
+			GUI.Box(new Rect(arrowX, (float)Screen.height - (pinScreenPos.y + 17f), 20f, 20f), string.Empty, skinStyle.GetStyle("InsertionLabelArrow"));
 			if (showGoTo)
 			{
 				if (!refMan.telestrater().telestraterIsActive() && !refMan.guiController().showViewlistMenu)
 				{
 					// Go To picks the opposite-type pin of the same muscle that lies closest to
 					// the current pin, then zooms out and back in to it.
-					if (GUI.Button(new Rect(num + vector.x + num9 + 13f, num2, 60f, vector.y + 15f), string.Empty, skinStyle.GetStyle("OriginPinSymbol")))
+					if (GUI.Button(new Rect(labelX + labelSize.x + cycleButtonWidth + 13f, labelY, 60f, labelSize.y + 15f), string.Empty, skinStyle.GetStyle("OriginPinSymbol")))
 					{
 						deselectExtraPins();
 						array = new Array();
@@ -728,38 +698,38 @@ public class PinManager : MonoBehaviour
 						showPinsForObjects(array);
 						if (pinRelation.object1 != null)
 						{
-							b = pinRelation.object1.name;
+							muscleName = pinRelation.object1.name;
 						}
 						else
 						{
-							b = null;
+							muscleName = null;
 						}
-						num5 = 0;
-						while (num5 < pinRelations.Count)
+						relationIndex = 0;
+						while (relationIndex < pinRelations.Count)
 						{
-							if (pinRelations[num5].type == Type_Origin && pinRelations[num5].object1 != null && pinRelations[num5].object1.name == b)
+							if (pinRelations[relationIndex].type == Type_Origin && pinRelations[relationIndex].object1 != null && pinRelations[relationIndex].object1.name == muscleName)
 							{
-								num8 = Vector3.Distance(pinRelations[num5].pin.transform.position, pinRelation.pin.transform.position);
-								if (num7 == -1f || num6 == -1 || num8 < num7)
+								distance = Vector3.Distance(pinRelations[relationIndex].pin.transform.position, pinRelation.pin.transform.position);
+								if (nearestDistance == -1f || nearestIndex == -1 || distance < nearestDistance)
 								{
-									num7 = num8;
-									num6 = num5;
+									nearestDistance = distance;
+									nearestIndex = relationIndex;
 								}
 							}
-							num5++;
+							relationIndex++;
 						}
-						if (num6 >= 0)
+						if (nearestIndex >= 0)
 						{
 							deselectMainPin(true);
-							setSelectedPin(pinRelations[num6].pin);
-							twoStepPinZoom(pinRelations[num6].pin, pinRelation.pin);
+							setSelectedPin(pinRelations[nearestIndex].pin);
+							twoStepPinZoom(pinRelations[nearestIndex].pin, pinRelation.pin);
 						}
 						selectExtraPins();
 					}
 				}
 				else
 				{
-					GUI.Box(new Rect(num + vector.x + num9 + 13f, num2, 60f, vector.y + 15f), string.Empty, skinStyle.GetStyle("OriginPinSymbol"));
+					GUI.Box(new Rect(labelX + labelSize.x + cycleButtonWidth + 13f, labelY, 60f, labelSize.y + 15f), string.Empty, skinStyle.GetStyle("OriginPinSymbol"));
 				}
 			}
 		}
@@ -767,13 +737,13 @@ public class PinManager : MonoBehaviour
 		{
 			if (pinToDraw.type == Type_Origin)
 			{
-				GUI.Label(new Rect(num, num2, vector.x + 15f, vector.y + 15f), text, skinStyle.GetStyle("OriginLabel"));
-				GUI.Box(new Rect(num4, (float)Screen.height - (vector2.y + 17f), 20f, 20f), string.Empty, skinStyle.GetStyle("OriginLabelArrow"));
+				GUI.Label(new Rect(labelX, labelY, labelSize.x + 15f, labelSize.y + 15f), text, skinStyle.GetStyle("OriginLabel"));
+				GUI.Box(new Rect(arrowX, (float)Screen.height - (pinScreenPos.y + 17f), 20f, 20f), string.Empty, skinStyle.GetStyle("OriginLabelArrow"));
 				if (showGoTo)
 				{
 					if (!refMan.telestrater().telestraterIsActive() && !refMan.guiController().showViewlistMenu)
 					{
-						if (GUI.Button(new Rect(num + vector.x + num9 + 13f, num2, 60f, vector.y + 15f), string.Empty, skinStyle.GetStyle("InsertionPinSymbol")))
+						if (GUI.Button(new Rect(labelX + labelSize.x + cycleButtonWidth + 13f, labelY, 60f, labelSize.y + 15f), string.Empty, skinStyle.GetStyle("InsertionPinSymbol")))
 						{
 							deselectExtraPins();
 							array = new Array();
@@ -781,38 +751,38 @@ public class PinManager : MonoBehaviour
 							showPinsForObjects(array);
 							if (pinRelations[selectedPinIndex].object1 != null)
 							{
-								b = pinRelations[selectedPinIndex].object1.name;
+								muscleName = pinRelations[selectedPinIndex].object1.name;
 							}
 							else
 							{
-								b = null;
+								muscleName = null;
 							}
-							num5 = 0;
-							while (num5 < pinRelations.Count)
+							relationIndex = 0;
+							while (relationIndex < pinRelations.Count)
 							{
-								if (pinRelations[num5].type == Type_Insertion && pinRelations[num5].object1 != null && pinRelations[num5].object1.name == b)
+								if (pinRelations[relationIndex].type == Type_Insertion && pinRelations[relationIndex].object1 != null && pinRelations[relationIndex].object1.name == muscleName)
 								{
-									num8 = Vector3.Distance(pinRelations[num5].pin.transform.position, pinRelation.pin.transform.position);
-									if (num7 == -1f || num6 == -1 || num8 < num7)
+									distance = Vector3.Distance(pinRelations[relationIndex].pin.transform.position, pinRelation.pin.transform.position);
+									if (nearestDistance == -1f || nearestIndex == -1 || distance < nearestDistance)
 									{
-										num7 = num8;
-										num6 = num5;
+										nearestDistance = distance;
+										nearestIndex = relationIndex;
 									}
 								}
-								num5++;
+								relationIndex++;
 							}
-							if (num6 >= 0)
+							if (nearestIndex >= 0)
 							{
 								deselectMainPin(true);
-								setSelectedPin(pinRelations[num6].pin);
-								twoStepPinZoom(pinRelations[num6].pin, pinRelation.pin);
+								setSelectedPin(pinRelations[nearestIndex].pin);
+								twoStepPinZoom(pinRelations[nearestIndex].pin, pinRelation.pin);
 							}
 							selectExtraPins();
 						}
 					}
 					else
 					{
-						GUI.Box(new Rect(num + vector.x + num9 + 13f, num2, 60f, vector.y + 15f), string.Empty, skinStyle.GetStyle("InsertionPinSymbol"));
+						GUI.Box(new Rect(labelX + labelSize.x + cycleButtonWidth + 13f, labelY, 60f, labelSize.y + 15f), string.Empty, skinStyle.GetStyle("InsertionPinSymbol"));
 					}
 				}
 			}
@@ -916,19 +886,16 @@ public class PinManager : MonoBehaviour
 
 	public virtual void zoomToPin(GameObject pin, float zoomDistance, float duration)
 	{
-		GameObject gameObject = pin;
-		if (gameObject.transform.renderer != null)
+		if (pin.transform.renderer != null)
 		{
 			float x = default(float);
 			float y = default(float);
-			float num = default(float);
 			Vector3 lookPoint = default(Vector3);
-			float duration2 = default(float);
 			// The camera orbits to face the pin from the front: pitch is the pin's negated x
 			// rotation, and yaw is its y rotation plus 180, wrapped into 0..360.
-			y = gameObject.transform.rotation.eulerAngles.x;
+			y = pin.transform.rotation.eulerAngles.x;
 			y *= -1f;
-			x = 180f + gameObject.transform.rotation.eulerAngles.y;
+			x = 180f + pin.transform.rotation.eulerAngles.y;
 			if (x <= 360f)
 			{
 				if (x >= 0f)
@@ -943,58 +910,54 @@ public class PinManager : MonoBehaviour
 			{
 				x -= 360f * Mathf.Floor(x / 360f);
 			}
-			Vector2 vector = new Vector2(refMan.objectInspectionCamera().x, refMan.objectInspectionCamera().y);
+			Vector2 cameraAngles = new Vector2(refMan.objectInspectionCamera().x, refMan.objectInspectionCamera().y);
 			// Yaw and pitch are moved to within 180 degrees of the current camera angles so the
 			// animation takes the short way round. For example, a target of 350 against a current
 			// 10 gives a difference of 340, which becomes -20, so the target becomes -10.
-			float num2 = x - vector.x;
-			if (num2 <= 180f)
+			float xDiff = x - cameraAngles.x;
+			if (xDiff <= 180f)
 			{
-				if (num2 >= -180f)
+				if (xDiff >= -180f)
 				{
 				}
 				else
 				{
-					num2 = 360f + num2;
-					x = num2 + vector.x;
+					xDiff = 360f + xDiff;
+					x = xDiff + cameraAngles.x;
 				}
 			}
 			else
 			{
-				num2 = (360f - num2) * -1f;
-				x = num2 + vector.x;
+				xDiff = (360f - xDiff) * -1f;
+				x = xDiff + cameraAngles.x;
 			}
-			float num3 = vector.y;
-			float num4 = y - num3;
-			if (num4 <= 180f)
+			float yDiff = y - cameraAngles.y;
+			if (yDiff <= 180f)
 			{
-				if (num4 >= -180f)
+				if (yDiff >= -180f)
 				{
 				}
 				else
 				{
-					num4 = 360f + num4;
-					y = num4 + num3;
+					yDiff = 360f + yDiff;
+					y = yDiff + cameraAngles.y;
 				}
 			}
 			else
 			{
-				num4 = (360f - num4) * -1f;
-				y = num4 + num3;
+				yDiff = (360f - yDiff) * -1f;
+				y = yDiff + cameraAngles.y;
 			}
-			num = zoomDistance;
-			lookPoint = gameObject.transform.renderer.bounds.center;
-			duration2 = duration;
-			refMan.cameraFunctions().doCameraAnimation(x, y, num, lookPoint, duration2, false);
+			lookPoint = pin.transform.renderer.bounds.center;
+			refMan.cameraFunctions().doCameraAnimation(x, y, zoomDistance, lookPoint, duration, false);
 		}
 	}
 
 	public virtual void Update()
 	{
-		bool flag = true;
 		// Runs once the backout animation has finished, and only once, since the flag is cleared
 		// straight after.
-		if (waitingForPinBackout == flag && !refMan.cameraFunctions().animating)
+		if (waitingForPinBackout && !refMan.cameraFunctions().animating)
 		{
 			zoomToPin(zoomingPin, idealZoomDistance, refMan.cameraFunctions().defaultDuration);
 			waitingForPinBackout = false;
@@ -1026,27 +989,27 @@ public class PinManager : MonoBehaviour
 	/// </summary>
 	public virtual void showAllPinsForSpecificMuscle(string muscleNameWithID)
 	{
-		int num = muscleNameWithID.IndexOf("~");
+		int tildeIndex = muscleNameWithID.IndexOf("~");
 		string key = null;
-		GameObject gameObject = null;
-		if (num != -1)
+		GameObject muscle = null;
+		if (tildeIndex != -1)
 		{
-			key = muscleNameWithID.Substring(num + 1, muscleNameWithID.Length - (num + 1));
+			key = muscleNameWithID.Substring(tildeIndex + 1, muscleNameWithID.Length - (tildeIndex + 1));
 			object obj = refMan.xmlFunctions().gameobjectIDHash[key];
 			if (!(obj is GameObject))
 			{
 				obj = RuntimeServices.Coerce(obj, typeof(GameObject));
 			}
-			gameObject = (GameObject)obj;
+			muscle = (GameObject)obj;
 		}
 		else
 		{
-			gameObject = GameObject.Find(muscleNameWithID);
+			muscle = GameObject.Find(muscleNameWithID);
 		}
-		if (gameObject != null)
+		if (muscle != null)
 		{
 			Array array = new Array();
-			array.Add(gameObject);
+			array.Add(muscle);
 			showPinsForObjects(array);
 		}
 		else
@@ -1135,49 +1098,49 @@ public class PinManager : MonoBehaviour
 	/// </summary>
 	public virtual void createPinRelation(GameObject pin)
 	{
-		string text = pin.name;
-		int num = text.IndexOf("~");
-		string text2 = text.Substring(num + 1, text.Length - (num + 1));
-		int num2 = text2.IndexOf("_");
-		// With no "_", one is put at the end, so for "~12345" key is "12345" and key2 is "".
-		if (num2 <= -1)
+		string pinName = pin.name;
+		int tildeIndex = pinName.IndexOf("~");
+		string ids = pinName.Substring(tildeIndex + 1, pinName.Length - (tildeIndex + 1));
+		int underscoreIndex = ids.IndexOf("_");
+		// With no "_", one is put at the end, so for "~12345" id1 is "12345" and id2 is "".
+		if (underscoreIndex <= -1)
 		{
-			text2 += "_";
-			num2 = text2.Length - 1;
+			ids += "_";
+			underscoreIndex = ids.Length - 1;
 		}
-		string key = text2.Substring(0, num2);
-		string key2 = text2.Substring(num2 + 1, text2.Length - (num2 + 1));
-		GameObject gameObject = null;
-		if (refMan.xmlFunctions().gameobjectIDHash.ContainsKey(key))
+		string id1 = ids.Substring(0, underscoreIndex);
+		string id2 = ids.Substring(underscoreIndex + 1, ids.Length - (underscoreIndex + 1));
+		GameObject object1 = null;
+		if (refMan.xmlFunctions().gameobjectIDHash.ContainsKey(id1))
 		{
-			object obj = refMan.xmlFunctions().gameobjectIDHash[key];
+			object obj = refMan.xmlFunctions().gameobjectIDHash[id1];
 			if (!(obj is GameObject))
 			{
 				obj = RuntimeServices.Coerce(obj, typeof(GameObject));
 			}
-			gameObject = (GameObject)obj;
+			object1 = (GameObject)obj;
 		}
-		GameObject gameObject2 = null;
-		if (refMan.xmlFunctions().gameobjectIDHash.ContainsKey(key2))
+		GameObject object2 = null;
+		if (refMan.xmlFunctions().gameobjectIDHash.ContainsKey(id2))
 		{
-			object obj2 = refMan.xmlFunctions().gameobjectIDHash[key2];
+			object obj2 = refMan.xmlFunctions().gameobjectIDHash[id2];
 			if (!(obj2 is GameObject))
 			{
 				obj2 = RuntimeServices.Coerce(obj2, typeof(GameObject));
 			}
-			gameObject2 = (GameObject)obj2;
+			object2 = (GameObject)obj2;
 		}
-		string insertion = null;
+		string type = null;
 		// Any pin name without "Insertion" counts as an origin, so only these two types ever occur
 		// in pinRelations.
 		if (pin.name.IndexOf("Insertion") != -1)
 		{
-			insertion = Type_Insertion;
+			type = Type_Insertion;
 		}
 		else
 		{
-			insertion = Type_Origin;
+			type = Type_Origin;
 		}
-		pinRelations.Add(new PinRelation(pin, gameObject, gameObject2, insertion));
+		pinRelations.Add(new PinRelation(pin, object1, object2, type));
 	}
 }
