@@ -32,8 +32,7 @@ public class mobileControlFunctions : MonoBehaviour
 
     public void Awake()
     {
-        GameObject mainCamera = null;
-        mainCamera = GameObject.Find("Main Camera");
+        GameObject mainCamera = GameObject.Find("Main Camera");
         refMan = (ReferenceManager)GameObject.Find("RefMan").GetComponent("ReferenceManager");
         mainScriptReference = (Main_VB)GetComponent("Main_VB");
         objectInspectionScript = (ObjectInspectionCamera)mainCamera.GetComponent("ObjectInspectionCamera");
@@ -82,7 +81,7 @@ public class mobileControlFunctions : MonoBehaviour
             // while animation mode is on.
             if (t1.phase == TouchPhase.Ended && t2.phase == TouchPhase.Ended && !isZooming && !refMan.animationMan().animationModeIsOn()) {
                 currentState = "";
-                GameObject tempObj;
+                GameObject groupPart;
                 // The state is read from the last selected object's own renderer. For a group
                 // without one, it is read from a renderer found inside the group. With no
                 // selection, or no renderer at all, the state counts as hidden, so the tap makes
@@ -100,13 +99,12 @@ public class mobileControlFunctions : MonoBehaviour
                         }
                     }
                     else {
-                        tempObj = null;
-                        tempObj = utilityFunctionsReference.findRendererInGroup(selectionFunctionsReference.lastSelectedObject);
-                        if (tempObj != null) {
-                            if (tempObj.transform.renderer.enabled == false) {
+                        groupPart = utilityFunctionsReference.findRendererInGroup(selectionFunctionsReference.lastSelectedObject);
+                        if (groupPart != null) {
+                            if (groupPart.transform.renderer.enabled == false) {
                                 currentState = "hidden";
                             }
-                            else if (tempObj.transform.renderer.materials[0].shader == mainScriptReference.transSecretShader) {
+                            else if (groupPart.transform.renderer.materials[0].shader == mainScriptReference.transSecretShader) {
                                 currentState = "transparent";
                             }
                             else {

@@ -18,8 +18,7 @@ public class orientationFunctions : MonoBehaviour
         movieImageAssetFunctionsReference = (MovieImageAssetFunctions)GetComponent("MovieImageAssetFunctions");
         cameraFunctionsReference = (CameraFunctions)GetComponent("CameraFunctions");
         refMan = (ReferenceManager)GameObject.Find("RefMan").GetComponent("ReferenceManager");
-        GameObject mainCamera = null;
-        mainCamera = GameObject.Find("Main Camera");
+        GameObject mainCamera = GameObject.Find("Main Camera");
         objectInspectionScript = (ObjectInspectionCamera)mainCamera.GetComponent("ObjectInspectionCamera");
     }
 
