@@ -2232,30 +2232,28 @@ public class GUIController : MonoBehaviour
 		
 		if(topActive)
 		{
-			string tempyt = string.Empty;
+			string viewName = string.Empty;
 			
 			if(!quizzingMode)
 			{
-				tempyt = null;
-				
 				if(refMan.animationMan().animationModeIsOn() == testing)
 				{
 					// Produces "<view name>: <subview> view".
-					tempyt = System.String.Concat(System.String.Concat(System.String.Concat(refMan.quickviewLoader().quickviewsFullName, ": "), refMan.animationMan().getCurrentActionSubviewName()), " view");
+					viewName = refMan.quickviewLoader().quickviewsFullName + ": " + refMan.animationMan().getCurrentActionSubviewName() + " view";
 					
-					GUI.Box(new Rect(5, (drawRegion.height/4), 300, (drawRegion.height/2)), tempyt, "ViewName");
+					GUI.Box(new Rect(5, (drawRegion.height/4), 300, (drawRegion.height/2)), viewName, "ViewName");
 				}
 				else if(refMan.animationMan().animationModeIsOn() != true)
 				{
-					tempyt = refMan.quickviewLoader().quickviewsFullName;
+					viewName = refMan.quickviewLoader().quickviewsFullName;
 					
 					// While drawing, the view name is a plain box, so clicking it cannot reload
 					// the view.
 					if(refMan.telestrater().telestraterIsActive() == testing)
 					{
-						GUI.Box(new Rect(5, (drawRegion.height/4), 300, (drawRegion.height/2)), tempyt, "ViewName");
+						GUI.Box(new Rect(5, (drawRegion.height/4), 300, (drawRegion.height/2)), viewName, "ViewName");
 					}
-					else if(GUI.Button(new Rect(5, (drawRegion.height/4), 300, (drawRegion.height/2)), tempyt, "ViewName"))
+					else if(GUI.Button(new Rect(5, (drawRegion.height/4), 300, (drawRegion.height/2)), viewName, "ViewName"))
 					{
 						if(!showViewlistMenu) refMan.quickviewLoader().reloadView();
 					}
@@ -2263,9 +2261,9 @@ public class GUIController : MonoBehaviour
 			}
 			else
 			{
-				tempyt = refMan.quickviewLoader().quickviewsFullName;
+				viewName = refMan.quickviewLoader().quickviewsFullName;
 				
-				if(GUI.Button(new Rect(5, (drawRegion.height/4), 300, (drawRegion.height/2)), tempyt, "ViewName"))
+				if(GUI.Button(new Rect(5, (drawRegion.height/4), 300, (drawRegion.height/2)), viewName, "ViewName"))
 				{
 					//Reload...
 					refMan.selectionFunctions().deselectAll("placeholder");
@@ -2602,60 +2600,58 @@ public class GUIController : MonoBehaviour
 					GUI.Box(new Rect(0, 0, searchResultsRect.width - 1, tempList.length * searchItemHeight), string.Empty, "BorderBox");
 					
 					//Only draw the results near the current scroll position...
-					int tempMinTest = (int)Mathf.Floor( ((float)searchScrollPosition.y / (float)(tempList.length * searchItemHeight)) * ((float)tempList.length - 1) ); 
+					int topItem = (int)Mathf.Floor( (searchScrollPosition.y / (float)(tempList.length * searchItemHeight)) * ((float)tempList.length - 1) ); 
 					
-					min = (int)Mathf.Clamp(tempMinTest - ( resultsPerPage * 1), 0, tempList.length - 1);
+					min = Mathf.Clamp(topItem - ( resultsPerPage * 1), 0, tempList.length - 1);
 					
-					max = (int)Mathf.Clamp(tempMinTest + ( resultsPerPage * 2), 0, tempList.length - 1);
+					max = Mathf.Clamp(topItem + ( resultsPerPage * 2), 0, tempList.length - 1);
 					
 					for(int i = min; i <= max; i++)
 					{	
-						int currentItem = 0;
-						currentItem = i;
+						int currentItem = i;
 						
-						GameObject tempObject = null;
+						GameObject resultObject = null;
 						
 						
 						bool isVisible = true;
 						
 						// A result whose object is not in the hash is treated as not visible and
 						// offers Add.
-						tempObject = ((GameObject)refMan.xmlFunctions().gamObjHash[(tempList[i] as ResultObject).val]);
+						resultObject = ((GameObject)refMan.xmlFunctions().gamObjHash[(tempList[i] as ResultObject).val]);
 						
-						if(tempObject == null)
+						if(resultObject == null)
 						{
 							isVisible = false;
 						}
-						else if(tempObject.renderer == null)
+						else if(resultObject.renderer == null)
 						{
 							
-							int tempValTest = 0;
-							tempValTest = refMan.utilityFunctions().findGroupVisibility(tempObject);
+							int groupVisibility = refMan.utilityFunctions().findGroupVisibility(resultObject);
 		
 							// A group without a renderer counts as hidden only when its group
 							// visibility is 0 and it was never added.
-							if(tempValTest == 0 && refMan.visibilityFunctions().addedObjects[tempObject.transform.GetInstanceID()] == null)  isVisible = false;
+							if(groupVisibility == 0 && refMan.visibilityFunctions().addedObjects[resultObject.transform.GetInstanceID()] == null)  isVisible = false;
 						}
 						else
 						{
-							isVisible = tempObject.renderer.enabled;
+							isVisible = resultObject.renderer.enabled;
 						}
 						
 						
 						GUI.Label(new Rect(230, (currentItem * searchItemHeight + topMargin), 100, searchItemHeight), (tempList[i] as ResultObject).system, "SearchText");
-						string tempObjectStr = (tempList[i] as ResultObject).origStr;
-						Vector2 tempStrSize = GUI.skin.GetStyle("SearchText").CalcSize(new GUIContent(tempObjectStr));
+						string resultName = (tempList[i] as ResultObject).origStr;
+						Vector2 nameSize = GUI.skin.GetStyle("SearchText").CalcSize(new GUIContent(resultName));
 						
 						// Labels wider than 220 px are capped and wrapped to that width.
-						if(tempStrSize.x > (220))
+						if(nameSize.x > (220))
 						{
-							tempStrSize.x = 220;
-							tempStrSize.y = GUI.skin.GetStyle("SearchText").CalcHeight( new GUIContent(tempObjectStr), 220);	
+							nameSize.x = 220;
+							nameSize.y = GUI.skin.GetStyle("SearchText").CalcHeight( new GUIContent(resultName), 220);	
 						}
 						
 						if(!isVisible)
 						{
-							if(GUI.Button(new Rect(5, (currentItem * searchItemHeight + topMargin), tempStrSize.x, tempStrSize.y), tempObjectStr, "SearchText") || GUI.Button(new Rect(searchResultsRect.width - 91, (currentItem * searchItemHeight + topMargin), 32, searchItemHeight), "Add", "SearchText"))
+							if(GUI.Button(new Rect(5, (currentItem * searchItemHeight + topMargin), nameSize.x, nameSize.y), resultName, "SearchText") || GUI.Button(new Rect(searchResultsRect.width - 91, (currentItem * searchItemHeight + topMargin), 32, searchItemHeight), "Add", "SearchText"))
 							{
 		
 								refMan.visibilityFunctions().showObjectByID((tempList[i] as ResultObject).val.ToString());
@@ -2670,7 +2666,7 @@ public class GUIController : MonoBehaviour
 						}
 						else
 						{
-							if(GUI.Button(new Rect(5, (currentItem * searchItemHeight + topMargin), tempStrSize.x, tempStrSize.y), tempObjectStr, "SearchText") || GUI.Button(new Rect(searchResultsRect.width - 103, (currentItem * searchItemHeight + topMargin), 42, searchItemHeight), "Select", "SearchText"))
+							if(GUI.Button(new Rect(5, (currentItem * searchItemHeight + topMargin), nameSize.x, nameSize.y), resultName, "SearchText") || GUI.Button(new Rect(searchResultsRect.width - 103, (currentItem * searchItemHeight + topMargin), 42, searchItemHeight), "Select", "SearchText"))
 							{	
 								// With multiple select on, the existing selection is kept.
 								if(!refMan.main_VB().shiftDown) refMan.selectionFunctions().deselectAll("placeholder");
