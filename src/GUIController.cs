@@ -1439,16 +1439,13 @@ public class GUIController : MonoBehaviour
 	public void drawPopupContent()
 	{	
 		string definitionString;
-		float tempHeightTwo;
+		float textHeight;
 
 		if(activePopup == "DEFINITIONS")
 		{
 			if(refMan.selectionFunctions().lastSelectedObject != null)
 			{
 				string ID = refMan.utilityFunctions().getID(refMan.selectionFunctions().lastSelectedObject.gameObject);
-				definitionString = string.Empty;
-				tempHeightTwo = 0;
-				
 				// A Hashtable returns null for a missing key, so unknown IDs fall through to the
 				// placeholder text.
 				if(refMan.systemLoader().definitionsHash[ID] != null)
@@ -1463,16 +1460,16 @@ public class GUIController : MonoBehaviour
 				// Text height is measured at full screen width. The panel sits above the bottom
 				// bar with 50 px extra for the header. For example, 40 px of text with a 59 px bar
 				// gives y = H-149 and height 90.
-				tempHeightTwo = standardSkin.GetStyle("definitionPortText").CalcHeight(new GUIContent(definitionString), Screen.width);
+				textHeight = standardSkin.GetStyle("definitionPortText").CalcHeight(new GUIContent(definitionString), Screen.width);
 				
-				definitionRect = new Rect(0, Screen.height - (tempHeightTwo + bottomBarHeight + 50), Screen.width, tempHeightTwo + 50);
+				definitionRect = new Rect(0, Screen.height - (textHeight + bottomBarHeight + 50), Screen.width, textHeight + 50);
 			}
 			else
 			{
 				definitionString = "Select a structure to view its definition.";
-				tempHeightTwo = standardSkin.GetStyle("definitionPortText").CalcHeight(new GUIContent(definitionString), Screen.width);
+				textHeight = standardSkin.GetStyle("definitionPortText").CalcHeight(new GUIContent(definitionString), Screen.width);
 				
-				definitionRect = new Rect(0, Screen.height - (tempHeightTwo + bottomBarHeight + 50), Screen.width, tempHeightTwo + 50);
+				definitionRect = new Rect(0, Screen.height - (textHeight + bottomBarHeight + 50), Screen.width, textHeight + 50);
 				
 			}
 			
@@ -1480,12 +1477,10 @@ public class GUIController : MonoBehaviour
 		}
 		else if(activePopup == "ACTION_INFO")
 		{
-			definitionString = string.Empty;
-			tempHeightTwo = 0;
 			definitionString = refMan.animationMan().getCurrentInfo();
-			tempHeightTwo = standardSkin.GetStyle("definitionPortText").CalcHeight(new GUIContent(definitionString), Screen.width);
+			textHeight = standardSkin.GetStyle("definitionPortText").CalcHeight(new GUIContent(definitionString), Screen.width);
 			
-			definitionRect = new Rect(0, Screen.height - (tempHeightTwo + bottomBarHeight + 50), Screen.width, tempHeightTwo + 50);
+			definitionRect = new Rect(0, Screen.height - (textHeight + bottomBarHeight + 50), Screen.width, textHeight + 50);
 			
 			drawActionInfo(definitionRect);
 		}
@@ -2566,18 +2561,18 @@ public class GUIController : MonoBehaviour
 		
 		if(showSearchResults && !refMan.searchFunctions().isSearching())
 		{
-			UnityScript.Lang.Array tempList = refMan.searchFunctions().getLatestResults();
+			UnityScript.Lang.Array results = refMan.searchFunctions().getLatestResults();
 			
 			int max, min;
 			
 			//Adjust the rect based on the items in the list...
-			if(tempList != null)
+			if(results != null)
 			{
-				if(tempList.length <= resultsPerPage)
+				if(results.length <= resultsPerPage)
 				{
 					// Short lists fit their content. For example, 3 results give 3*44 + 14 = 146,
 					// and 0 results would give 14, which is raised to one row of 44.
-					searchResultsHeight = tempList.length * searchItemHeight + topMargin;
+					searchResultsHeight = results.length * searchItemHeight + topMargin;
 					if(searchResultsHeight == topMargin) searchResultsHeight = searchItemHeight;
 				}
 				else
@@ -2585,26 +2580,26 @@ public class GUIController : MonoBehaviour
 					int rows = 0;
 					
 					// Longer lists show a full page plus one row.
-					if(tempList.length >= resultsPerPage * (resultsPage+1)) rows = resultsPerPage + 1;
-					else rows = (tempList.length%resultsPerPage) + 1;
+					if(results.length >= resultsPerPage * (resultsPage+1)) rows = resultsPerPage + 1;
+					else rows = (results.length%resultsPerPage) + 1;
 					
 					searchResultsHeight = rows * searchItemHeight;
 				}
 				
 				searchResultsRect = new Rect(Screen.width - (searchResultsWidth + 21), Screen.height - searchResultsHeight - bottomBarHeight, searchResultsWidth, searchResultsHeight+ 2);
 				
-				searchScrollPosition = GUI.BeginScrollView(searchResultsRect, searchScrollPosition, new Rect(0, 0, searchResultsWidth, tempList.length * searchItemHeight), false, false);
+				searchScrollPosition = GUI.BeginScrollView(searchResultsRect, searchScrollPosition, new Rect(0, 0, searchResultsWidth, results.length * searchItemHeight), false, false);
 				
-				if(tempList.length > 0)
+				if(results.length > 0)
 				{
-					GUI.Box(new Rect(0, 0, searchResultsRect.width - 1, tempList.length * searchItemHeight), string.Empty, "BorderBox");
+					GUI.Box(new Rect(0, 0, searchResultsRect.width - 1, results.length * searchItemHeight), string.Empty, "BorderBox");
 					
 					//Only draw the results near the current scroll position...
-					int topItem = (int)Mathf.Floor( (searchScrollPosition.y / (float)(tempList.length * searchItemHeight)) * ((float)tempList.length - 1) ); 
+					int topItem = (int)Mathf.Floor( (searchScrollPosition.y / (float)(results.length * searchItemHeight)) * ((float)results.length - 1) ); 
 					
-					min = Mathf.Clamp(topItem - ( resultsPerPage * 1), 0, tempList.length - 1);
+					min = Mathf.Clamp(topItem - ( resultsPerPage * 1), 0, results.length - 1);
 					
-					max = Mathf.Clamp(topItem + ( resultsPerPage * 2), 0, tempList.length - 1);
+					max = Mathf.Clamp(topItem + ( resultsPerPage * 2), 0, results.length - 1);
 					
 					for(int i = min; i <= max; i++)
 					{	
@@ -2617,7 +2612,7 @@ public class GUIController : MonoBehaviour
 						
 						// A result whose object is not in the hash is treated as not visible and
 						// offers Add.
-						resultObject = ((GameObject)refMan.xmlFunctions().gamObjHash[(tempList[i] as ResultObject).val]);
+						resultObject = ((GameObject)refMan.xmlFunctions().gamObjHash[(results[i] as ResultObject).val]);
 						
 						if(resultObject == null)
 						{
@@ -2638,8 +2633,8 @@ public class GUIController : MonoBehaviour
 						}
 						
 						
-						GUI.Label(new Rect(230, (currentItem * searchItemHeight + topMargin), 100, searchItemHeight), (tempList[i] as ResultObject).system, "SearchText");
-						string resultName = (tempList[i] as ResultObject).origStr;
+						GUI.Label(new Rect(230, (currentItem * searchItemHeight + topMargin), 100, searchItemHeight), (results[i] as ResultObject).system, "SearchText");
+						string resultName = (results[i] as ResultObject).origStr;
 						Vector2 nameSize = GUI.skin.GetStyle("SearchText").CalcSize(new GUIContent(resultName));
 						
 						// Labels wider than 220 px are capped and wrapped to that width.
@@ -2654,14 +2649,14 @@ public class GUIController : MonoBehaviour
 							if(GUI.Button(new Rect(5, (currentItem * searchItemHeight + topMargin), nameSize.x, nameSize.y), resultName, "SearchText") || GUI.Button(new Rect(searchResultsRect.width - 91, (currentItem * searchItemHeight + topMargin), 32, searchItemHeight), "Add", "SearchText"))
 							{
 		
-								refMan.visibilityFunctions().showObjectByID((tempList[i] as ResultObject).val.ToString());
+								refMan.visibilityFunctions().showObjectByID((results[i] as ResultObject).val.ToString());
 								
 								showSearchResults = false;
 								
 								toggleButtons(string.Empty);
 								
 								addedTime = Time.time;
-								addedDisplay = ((tempList[i] as ResultObject).origStr);
+								addedDisplay = ((results[i] as ResultObject).origStr);
 							}
 						}
 						else
@@ -2670,9 +2665,9 @@ public class GUIController : MonoBehaviour
 							{	
 								// With multiple select on, the existing selection is kept.
 								if(!refMan.main_VB().shiftDown) refMan.selectionFunctions().deselectAll("placeholder");
-								refMan.visibilityFunctions().showObjectByID((tempList[i] as ResultObject).val.ToString());
-								refMan.selectionFunctions().selectObjectByID((tempList[i] as ResultObject).val.ToString());
-								refMan.selectionFunctions().lastSelectedObject = ((GameObject)refMan.xmlFunctions().gamObjHash[(tempList[i] as ResultObject).val]);
+								refMan.visibilityFunctions().showObjectByID((results[i] as ResultObject).val.ToString());
+								refMan.selectionFunctions().selectObjectByID((results[i] as ResultObject).val.ToString());
+								refMan.selectionFunctions().lastSelectedObject = ((GameObject)refMan.xmlFunctions().gamObjHash[(results[i] as ResultObject).val]);
 								
 								showSearchResults = false;
 								
@@ -2685,11 +2680,11 @@ public class GUIController : MonoBehaviour
 						if(GUI.Button(new Rect(searchResultsRect.width - 59, (currentItem * searchItemHeight + topMargin), 37, searchItemHeight), "Go To", "SearchText"))
 						{
 							refMan.selectionFunctions().deselectAll("placeholder");
-							refMan.selectionFunctions().selectObjectByID((tempList[i] as ResultObject).val.ToString());
+							refMan.selectionFunctions().selectObjectByID((results[i] as ResultObject).val.ToString());
 							refMan.visibilityFunctions().setZoomVisibility();
-							refMan.visibilityFunctions().showObjectByID((tempList[i] as ResultObject).val.ToString());
-							refMan.visibilityFunctions().zoomObjectByID((tempList[i] as ResultObject).val.ToString());
-							refMan.selectionFunctions().lastSelectedObject = ((GameObject)refMan.xmlFunctions().gamObjHash[(tempList[i] as ResultObject).val]);
+							refMan.visibilityFunctions().showObjectByID((results[i] as ResultObject).val.ToString());
+							refMan.visibilityFunctions().zoomObjectByID((results[i] as ResultObject).val.ToString());
+							refMan.selectionFunctions().lastSelectedObject = ((GameObject)refMan.xmlFunctions().gamObjHash[(results[i] as ResultObject).val]);
 							
 							showSearchResults = false;
 							
@@ -2714,28 +2709,28 @@ public class GUIController : MonoBehaviour
 					
 					// The 27 index entries take 1/27 of the list height each, clamped between 20
 					// and 25 px.
-					float tempAZheight = Mathf.Max(Mathf.Min(searchResultsRect.height / 27, 25), 20);
+					float indexItemHeight = Mathf.Max(Mathf.Min(searchResultsRect.height / 27, 25), 20);
 					
-					int startY = (int)(searchResultsRect.y + searchResultsRect.height - tempAZheight * subIndex.length);
+					int startY = (int)(searchResultsRect.y + searchResultsRect.height - indexItemHeight * subIndex.length);
 					
-					GUI.Box(new Rect(searchResultsRect.x + searchResultsRect.width + 1, startY, 20,(tempAZheight * subIndex.length)),string.Empty, "BorderBox");
+					GUI.Box(new Rect(searchResultsRect.x + searchResultsRect.width + 1, startY, 20,(indexItemHeight * subIndex.length)),string.Empty, "BorderBox");
 					
 					for(int i = 0; i < subIndex.length; i++)
 					{	
-						if(GUI.Button(new Rect(searchResultsRect.x + searchResultsRect.width + 1, startY + tempAZheight * i, 20, 20), string.Concat( "  ", subIndex[i]), "SearchText"))
+						if(GUI.Button(new Rect(searchResultsRect.x + searchResultsRect.width + 1, startY + indexItemHeight * i, 20, 20), "  " + subIndex[i], "SearchText"))
 						{
 							int j = 0;
 							
 							int selectIndex = -1;
 							string firstLetter = null;
 								
-							for(j = 0; j < tempList.length; j++)
+							for(j = 0; j < results.length; j++)
 							{
 								// The list is searched in order. A letter jumps to the first
 								// result whose first character compares >= it. "0" jumps to the
 								// first result that compares <= "0". With no match, it jumps to
 								// the last result.
-								firstLetter = (tempList[j] as ResultObject).origStr.Substring(0, 1).ToLower();
+								firstLetter = (results[j] as ResultObject).origStr.Substring(0, 1).ToLower();
 									
 								if(subIndex[i] as string == "0")
 								{
@@ -2758,14 +2753,14 @@ public class GUIController : MonoBehaviour
 								
 							}
 								
-							if(selectIndex == -1) selectIndex = tempList.length - 1;
+							if(selectIndex == -1) selectIndex = results.length - 1;
 							
 							// Scrolls so the matched row is at the top.
 							searchScrollPosition.y = selectIndex * searchItemHeight;
 						}
 					}
 					
-					AZIndexRect = new Rect(searchResultsRect.x + searchResultsRect.width + 1, startY, 20,(tempAZheight * subIndex.length));
+					AZIndexRect = new Rect(searchResultsRect.x + searchResultsRect.width + 1, startY, 20,(indexItemHeight * subIndex.length));
 				}
 				
 				GUI.Box(new Rect(searchResultsRect.x, searchResultsRect.y, searchResultsRect.width, 1), string.Empty, "BlackBox");
