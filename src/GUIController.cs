@@ -961,7 +961,7 @@ public class GUIController : MonoBehaviour
 		
 		// i accumulates the height of the stacked buttons. Its final value becomes controlRect's
 		// height at the end of the method.
-		float i = new float();
+		float i = 0;
 		if(navActive)
 		{	
 			i = 0;
@@ -1165,19 +1165,19 @@ public class GUIController : MonoBehaviour
 		
 		int numberOfItems = 8;
 		
-		float buttonWidth = (int)55;
-		float buttonHeight = (int)55;
+		float buttonWidth = 55;
+		float buttonHeight = 55;
 		
 		// Eight equal slots. For example, width 1024 gives 128 per slot, and a 55-wide button is
 		// centred with (128-55)/2 = 36.5.
-		float itemWidth = (float)drawRegion.width / (float)numberOfItems;
+		float itemWidth = drawRegion.width / numberOfItems;
 		
 		GUI.Box(new Rect(0,0,drawRegion.width, drawRegion.height), string.Empty, "BarBackground");
 		
 		if(bottomActive)
 		{
 			float xCoord = 0 * itemWidth + (itemWidth - buttonWidth) / 2;
-			float yCoord = ((float)(drawRegion.height) - buttonHeight) / 2f + 3;
+			float yCoord = (drawRegion.height - buttonHeight) / 2f + 3;
 			
 			
 			if(GUI.Button(new Rect(xCoord, yCoord, 45, 50), string.Empty, "HomeBtn"))
@@ -1317,17 +1317,17 @@ public class GUIController : MonoBehaviour
 		// advanced twice.
 		int numberOfItems = 9;
 		
-		float buttonWidth = (int)55;
-		float buttonHeight = (int)55;
+		float buttonWidth = 55;
+		float buttonHeight = 55;
 		
-		float itemWidth = (float)drawRegion.width / (float)numberOfItems;
+		float itemWidth = drawRegion.width / numberOfItems;
 		
 		GUI.Box(new Rect(0,0,drawRegion.width, drawRegion.height), string.Empty, "BarBackground");
 		
 		if(bottomActive)
 		{
 			float xCoord = 0 * itemWidth + (itemWidth - buttonWidth) / 2;
-			float yCoord = ((float)(drawRegion.height) - buttonHeight) / 2f + 3;
+			float yCoord = (drawRegion.height - buttonHeight) / 2f + 3;
 			
 			//Home...
 			if(GUI.Button(new Rect(xCoord, yCoord, 45, 50), string.Empty, "HomeBtn"))
@@ -1759,14 +1759,13 @@ public class GUIController : MonoBehaviour
 		int row4 = 245;
 		int row8 = 434;
 		
-		string testStr = string.Empty;
+		string introText = string.Empty;
 		
 		int addContent = 0;
 		
 		contactCloseButton = new Rect(Screen.width - 50, 3, 42, 25);
 		
-		string str1 = "Customer service and feedback is very important to our success! Let us know what you like about our products, tell us if the app isn't performing as expected, or share ideas for making the app better. Here are a number of ways to get in touch.";
-		testStr = str1;
+		introText = "Customer service and feedback is very important to our success! Let us know what you like about our products, tell us if the app isn't performing as expected, or share ideas for making the app better. Here are a number of ways to get in touch.";
 		
 		
 		string textureType = string.Empty;
@@ -1819,7 +1818,7 @@ public class GUIController : MonoBehaviour
 		GUI.Box(new Rect(0, 30, currentWidth, rectHeight), string.Empty, "definitionLandText");
 		
 		GUI.Box(new Rect(20, 30*1.5f, currentWidth, rectHeight), "Contact Us", "boldContactText");
-		GUI.Box(new Rect(20, 30*2.5f, currentWidth - 20*2, rectHeight), testStr, contentStyle);
+		GUI.Box(new Rect(20, 30*2.5f, currentWidth - 20*2, rectHeight), introText, contentStyle);
 		
 		GUI.Box(new Rect(padX, (row1 + addContent), currentWidth - padX*2, 1), string.Empty, "blueBoxSolid");
 		GUI.Box(new Rect(padX, (row2 + addContent), currentWidth - padX*2, 1), string.Empty, "blueBoxSolid");
@@ -1842,7 +1841,7 @@ public class GUIController : MonoBehaviour
 		}
 		
 		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row1 + contentRow1 + addContent), currentWidth, rectHeight), "Customer Service", "boldContactText");
-		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row1 + contentRow2 + addContent), currentWidth, rectHeight), string.Concat("Email Customer Service with a question, problem, ", "compliment or suggestion."), contentStyle);
+		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row1 + contentRow2 + addContent), currentWidth, rectHeight), "Email Customer Service with a question, problem, compliment or suggestion.", contentStyle);
 
 		if(GUI.Button(new Rect(padX + iconPadX, (row3 + iconPadY + addContent), iconWidth, boxHeight), (Texture)Resources.Load("contact/" + textureType + "/sign_up"+checkDarkMode), "noBG") ||
 		   GUI.Button(new Rect(padX, (row3 + addContent), (iconWidth + iconPadX*2), (boxHeight + iconPadY*2)), string.Empty, "noBG"))
@@ -1851,7 +1850,7 @@ public class GUIController : MonoBehaviour
 		}
 		
 		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row3 + contentRow1 + addContent), currentWidth, rectHeight), "Sign Up", "boldContactText");
-		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row3 + contentRow2 + addContent), currentWidth, rectHeight), string.Concat("Sign up for our newsletter. Get information about ", "product updates and special offers."), contentStyle);
+		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row3 + contentRow2 + addContent), currentWidth, rectHeight), "Sign up for our newsletter. Get information about product updates and special offers.", contentStyle);
 		
 		if(GUI.Button(new Rect(padX + iconPadX, (row4 + iconPadY + addContent - 5), iconWidth, boxHeight), (Texture)Resources.Load("contact/" + textureType + "/facebook"+checkDarkMode), "noBG") ||
 		   GUI.Button(new Rect(padX, (row4 + iconPadY + addContent - 17), (iconWidth + iconPadX*2), (boxHeight + 15)), string.Empty, "noBG"))
@@ -1884,7 +1883,7 @@ public class GUIController : MonoBehaviour
 		}
 		
 		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row4 + contentRow1 + addContent + 47), currentWidth, rectHeight), "Join Us", "boldContactText");
-		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row4 + contentRow2 + addContent + 47), currentWidth, rectHeight), string.Concat("Keep up with us online."), contentStyle);
+		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row4 + contentRow2 + addContent + 47), currentWidth, rectHeight), "Keep up with us online.", contentStyle);
 		
 
 		if(GUI.Button(contactCloseButton, string.Empty, "closeBtn"))
@@ -1916,7 +1915,7 @@ public class GUIController : MonoBehaviour
 		else checkDarkMode = "_dark";
 		
 		// The background texture is drawn outside the group at the full popup rect.
-		GUI.Box(drawRegion, (Texture)Resources.Load( string.Concat(string.Empty, textureType, "/more", checkDarkMode) ), "noBG");
+		GUI.Box(drawRegion, (Texture)Resources.Load( textureType + "/more" + checkDarkMode ), "noBG");
 		
 		GUI.BeginGroup(drawRegion);
 		
@@ -2489,12 +2488,12 @@ public class GUIController : MonoBehaviour
 							// The sound key is the part of the name after "~". Names without "~"
 							// play nothing.
 							int indexOfScrub = obj.name.IndexOf("~");
-							string str = null;
+							string soundID = null;
 							
 							if(indexOfScrub != -1)
 							{
-								str = obj.name.Substring(indexOfScrub+1, obj.name.Length - (indexOfScrub+1));
-								refMan.proMan().playSound(str);
+								soundID = obj.name.Substring(indexOfScrub+1, obj.name.Length - (indexOfScrub+1));
+								refMan.proMan().playSound(soundID);
 							}
 							
 						}
@@ -2812,7 +2811,7 @@ public class GUIController : MonoBehaviour
 	{
 		int height = 0;
 		
-		string addStr = string.Concat(objName, " added to view.");
+		string addStr = objName + " added to view.";
 		
 		float objWidth = searchResultsWidth;
 		
