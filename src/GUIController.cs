@@ -300,9 +300,9 @@ public class GUIController : MonoBehaviour
 		
 		// Joystick scale is inversely proportional to the current screen height. For example,
 		// initScreenHeight 768 and height 1024 give 0.225 * 0.75 = 0.16875 on every axis.
-		float r = 0.225f * refMan.main_VB().initScreenHeight/ Screen.height;
+		float joystickSize = 0.225f * refMan.main_VB().initScreenHeight/ Screen.height;
 		Vector3 joystickScale = refMan.main_VB().joystick.transform.localScale;
-		joystickScale.x = r;
+		joystickScale.x = joystickSize;
 		joystickScale.y = joystickScale.x;
 		joystickScale.z = joystickScale.x;
 		refMan.main_VB().joystick.transform.localScale = joystickScale;
@@ -619,7 +619,7 @@ public class GUIController : MonoBehaviour
 			
 			for (int i = 0; i < pane.options.Count; i++)
 			{
-				ViewlistObject tempOption = pane.options[i];
+				ViewlistObject option = pane.options[i];
 				
 				if(GUI.Button(new Rect(0,(i * 78), scrollpanelRect.width, 78),
 					pane.options[i].name))
@@ -629,16 +629,16 @@ public class GUIController : MonoBehaviour
 					// An option with a file opens a nested pane. An option with only a uID either
 					// builds a pane of that muscle's actions or loads the view and closes the
 					// menu. An option with neither only resets the scroll.
-					if(tempOption.file != null && tempOption.file != string.Empty)
+					if(option.file != null && option.file != string.Empty)
 					{
-						refMan.quickviewLoader().nextViewlistPane(tempOption);
+						refMan.quickviewLoader().nextViewlistPane(option);
 					}
-					else if (tempOption.uID != null && tempOption.uID != string.Empty)
+					else if (option.uID != null && option.uID != string.Empty)
 					{
-						if(tempOption.type == "openToNewPaneWithActions") refMan.quickviewLoader().makeViewlistPaneForMuscleWithItsActions(tempOption);
+						if(option.type == "openToNewPaneWithActions") refMan.quickviewLoader().makeViewlistPaneForMuscleWithItsActions(option);
 						else
 						{
-							refMan.quickviewLoader().loadViewWithID(tempOption.uID);
+							refMan.quickviewLoader().loadViewWithID(option.uID);
 							showViewlistMenu = false;
 						}
 					}
@@ -766,8 +766,8 @@ public class GUIController : MonoBehaviour
 				}
 			}
 			
-			int tempy = 0;
-			int tempx = 0;
+			int cellOffsetY = 0;
+			int cellOffsetX = 0;
 			
 			
 			for(i = 0; i < contentCols; i++)
@@ -781,19 +781,19 @@ public class GUIController : MonoBehaviour
 					int contentWidth = (int)(contentStyle.CalcSize(refMan.externalAssetFunctions().storeContentArray[i, l]).x / screenshotRatio);
 					int contentHeight = (int)(contentStyle.CalcSize(refMan.externalAssetFunctions().storeContentArray[i, l]).y / screenshotRatio);
 
-					tempy = 0;
-					tempx = 0;
+					cellOffsetY = 0;
+					cellOffsetX = 0;
 					
 					if(refMan.externalAssetFunctions().storeCenterArray[i, l] == true)
 					{
-						tempx = (widthCol - (contentWidth * screenshotRatio)) / 2;
+						cellOffsetX = (widthCol - (contentWidth * screenshotRatio)) / 2;
 						// Vertical centring adds on top of the half-gap already applied in the Box
 						// y below, with the ratio undone so doubled-size content still lands
 						// centred.
-						tempy = (heightRow - contentHeight * screenshotRatio) / 2 - (heightRow - contentHeight) / 2 / screenshotRatio;
+						cellOffsetY = (heightRow - contentHeight * screenshotRatio) / 2 - (heightRow - contentHeight) / 2 / screenshotRatio;
 					}
 					
-					GUI.Box(new Rect(((marginLR) + i * widthCol + tempx), (l * heightRow) + marginTB + ((heightRow - contentHeight) / 2) / screenshotRatio + 30 + tempy, widthCol - tempx, heightRow - ((heightRow - contentHeight) / 2)), refMan.externalAssetFunctions().storeContentArray[i, l], "storeContent");
+					GUI.Box(new Rect(((marginLR) + i * widthCol + cellOffsetX), (l * heightRow) + marginTB + ((heightRow - contentHeight) / 2) / screenshotRatio + 30 + cellOffsetY, widthCol - cellOffsetX, heightRow - ((heightRow - contentHeight) / 2)), refMan.externalAssetFunctions().storeContentArray[i, l], "storeContent");
 					// An invisible button over the whole cell makes the entire cell clickable.
 					if(GUI.Button(new Rect((marginLR) + i * widthCol, (l * heightRow) + marginTB + 30, widthCol, heightRow), string.Empty, "noBG"))
 					{
@@ -1014,38 +1014,38 @@ public class GUIController : MonoBehaviour
 			}
 			else if (refMan.animationMan().animationModeIsOn() == testing)
 			{
-				List<ActionSubview> tempSubviews = refMan.animationMan().getCurrentActionAnimationObject().subviews;
+				List<ActionSubview> subviews = refMan.animationMan().getCurrentActionAnimationObject().subviews;
 				
-				int tempHeight = 32;
+				int buttonHeight = 32;
 				
-				String tempStyle = "Button";
-				for(int l = 0; l < tempSubviews.Count; l++)
+				string buttonStyle = "Button";
+				for(int l = 0; l < subviews.Count; l++)
 				{
 					
-					if(l == refMan.animationMan().currentSubIndex) tempStyle = "DownedThumbBtn";
-					else tempStyle = "ThumbBtn";
+					if(l == refMan.animationMan().currentSubIndex) buttonStyle = "DownedThumbBtn";
+					else buttonStyle = "ThumbBtn";
 					
 					// Each subview button is at least 32 px, or the text height plus 8. A
 					// thumbnail adds 40 px on screens under 768 high and 60 px otherwise.
-					tempHeight = (int)Mathf.Max(32, GUI.skin.GetStyle(tempStyle).CalcHeight(new GUIContent(tempSubviews[l].subviewName), 108) + 8);
+					buttonHeight = (int)Mathf.Max(32, GUI.skin.GetStyle(buttonStyle).CalcHeight(new GUIContent(subviews[l].subviewName), 108) + 8);
 					
-					if(tempSubviews[l].thumbnail != null)
+					if(subviews[l].thumbnail != null)
 					{
-						if(Screen.height < 768) tempHeight += 40;
-						else tempHeight += 60;
+						if(Screen.height < 768) buttonHeight += 40;
+						else buttonHeight += 60;
 					}
 					
 					// Subview switching is disabled while the contact panel is open. GUI.enabled
 					// is restored after each button so later controls stay active.
 					if(activePopup == "CONTACT") GUI.enabled = false;
 
-					if(GUI.Button(new Rect(0, i, 108, tempHeight), new GUIContent(tempSubviews[l].subviewName, tempSubviews[l].thumbnail), tempStyle))
+					if(GUI.Button(new Rect(0, i, 108, buttonHeight), new GUIContent(subviews[l].subviewName, subviews[l].thumbnail), buttonStyle))
 					{
 						refMan.animationMan().switchToSubview(l);
 					}
 					
 					
-					i += tempHeight;
+					i += buttonHeight;
 					
 					GUI.enabled = true;
 				}
@@ -2054,20 +2054,20 @@ public class GUIController : MonoBehaviour
 			GUI.Box(new Rect(0, 50, drawRegion.width, drawRegion.height - 50), definitionString, "DefinitionText");
 			
 			//Button links to animations...
-			float tempButtonWidth = 0;
+			float linkWidth = 0;
 			
 			for(int i = 0; i < definitionActionIDs.Count; i++)
 			{	
 				if(refMan.animationMan().getActionAnimationObject(definitionActionIDs[i]) != null)
 				{
-					tempButtonWidth = GUI.skin.GetStyle("DefinitionLink").CalcSize(new GUIContent("Watch "+refMan.animationMan().getActionAnimationObject(definitionActionIDs[i]).name.ToLower()+" action")).x;
+					linkWidth = GUI.skin.GetStyle("DefinitionLink").CalcSize(new GUIContent("Watch "+refMan.animationMan().getActionAnimationObject(definitionActionIDs[i]).name.ToLower()+" action")).x;
 					
 					
 					ActionAnimationObject aao;
 					
 					// Links stack from the bottom edge. Entry i sits (count - i) * 30 above it, so
 					// the last entry is 30 px from the bottom.
-					if(GUI.Button(new Rect(20, drawRegion.height - (definitionActionIDs.Count - (i)) * 30, tempButtonWidth, 30), "Watch "+refMan.animationMan().getActionAnimationObject(definitionActionIDs[i]).name.ToLower()+" action", "DefinitionLink"))
+					if(GUI.Button(new Rect(20, drawRegion.height - (definitionActionIDs.Count - (i)) * 30, linkWidth, 30), "Watch "+refMan.animationMan().getActionAnimationObject(definitionActionIDs[i]).name.ToLower()+" action", "DefinitionLink"))
 					{
 						
 						aao = refMan.animationMan().getActionAnimationObject(definitionActionIDs[i]);
@@ -2324,7 +2324,7 @@ public class GUIController : MonoBehaviour
 	{
 		GUI.skin = topAreaSkin;
 		
-		int tempWidth = 0;
+		int rowWidth = 0;
 		int prevWidth = 0;
 		int prevWidthBold = 0;
 		
@@ -2381,7 +2381,7 @@ public class GUIController : MonoBehaviour
 			
 			GUILayout.Space(((xOffset + startPadLeftAndRight)));
 			
-			tempWidth = 0;
+			rowWidth = 0;
 			prevWidth = 0;
 			prevWidthBold = 0;
 			preString = string.Empty;
@@ -2403,7 +2403,7 @@ public class GUIController : MonoBehaviour
 					// preString holds the text of the current row so its width can be measured for
 					// wrapping.
 					preString += adjustName + " > ";
-					tempWidth = (int)GUI.skin.GetStyle("BarText").CalcSize(new GUIContent(preString)).x;
+					rowWidth = (int)GUI.skin.GetStyle("BarText").CalcSize(new GUIContent(preString)).x;
 				}
 				else
 				{
@@ -2413,8 +2413,8 @@ public class GUIController : MonoBehaviour
 					preString += adjustName;
 					
 					//Add the speaker button's width...
-					if(pronounceMode) tempWidth = prevWidth + prevWidthBold + 26;
-					else tempWidth = prevWidth + prevWidthBold;
+					if(pronounceMode) rowWidth = prevWidth + prevWidthBold + 26;
+					else rowWidth = prevWidth + prevWidthBold;
 				}
 				
 				if(j != 0)
@@ -2422,7 +2422,7 @@ public class GUIController : MonoBehaviour
 					// When the row would overflow the screen minus padding, a new horizontal row
 					// is started with its own background strip. That segment then begins the new
 					// row's text.
-					if(tempWidth > Screen.width - startPadLeftAndRight*2)
+					if(rowWidth > Screen.width - startPadLeftAndRight*2)
 					{
 						GUILayout.EndHorizontal();
 						
@@ -2455,7 +2455,7 @@ public class GUIController : MonoBehaviour
 				else
 				{
 				
-					if(tempWidth > Screen.width - 5 * 2)
+					if(rowWidth > Screen.width - startPadLeftAndRight*2)
 					{
 						GUILayout.EndHorizontal();
 						
@@ -3082,9 +3082,9 @@ public class GUIController : MonoBehaviour
 				refMan.main_VB().q = refMan.main_VB().GUICamera.camera.ScreenToWorldPoint(refMan.main_VB().p);
 				refMan.main_VB().joystick.transform.position = refMan.main_VB().q;
 				
-				float tempScaleJoy = 0.225f * refMan.main_VB().initScreenHeight / Screen.height;
+				float joystickSize = 0.225f * refMan.main_VB().initScreenHeight / Screen.height;
 				Vector3 joystickScale = refMan.main_VB().joystick.transform.localScale;
-				joystickScale.x = tempScaleJoy;
+				joystickScale.x = joystickSize;
 				joystickScale.y = joystickScale.x;
 				joystickScale.z = joystickScale.x;
 				refMan.main_VB().joystick.transform.localScale = joystickScale;
@@ -3154,7 +3154,7 @@ public class GUIController : MonoBehaviour
 				}
 				
 				// Within the bottom 59 px, the bar area, the system cursor is used too.
-				if(!(Input.mousePosition.y > 59))
+				if(!(Input.mousePosition.y > bottomBarHeight))
 				{
 					if(!(Input.mousePosition.y < 0))
 					{
