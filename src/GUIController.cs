@@ -120,7 +120,7 @@ public class GUIController : MonoBehaviour
 	private int searchResultsWidth = 416;
 	private bool searchFlag = false;
 	
-	private string tempString = string.Empty;
+	private string lastSearchString = string.Empty;
 	
 	private string removeSpacesString = string.Empty;
 	
@@ -278,7 +278,7 @@ public class GUIController : MonoBehaviour
 		searchString = string.Empty;
 		
 		
-		tempString = searchString;
+		lastSearchString = searchString;
 		
 		
 		kbWasOpened = false;
@@ -1555,7 +1555,7 @@ public class GUIController : MonoBehaviour
 				{
 					searchString = searchString.Replace("\n", string.Empty);
 					
-					tempString = searchString;
+					lastSearchString = searchString;
 					
 					
 					removeSpacesString = searchString.Replace(" ", string.Empty);
@@ -1601,7 +1601,7 @@ public class GUIController : MonoBehaviour
 				// The popup is closed through toggleButtons while the result list stays up.
 				toggleButtons(string.Empty);
 				
-				tempString = string.Empty;
+				lastSearchString = string.Empty;
 			}
 			
 			GUI.EndGroup();

@@ -234,7 +234,7 @@ public class guiMenu : MonoBehaviour
 	private float searchResultsHeight = 0;
 	private int searchResultsWidth = 394;
 	
-	private string tempString = "";
+	private string lastSearchString = "";
 	private string removeSpacesString = "";
 	private bool kbWasOpened = false;
 	private string searchingIndicator = "";
@@ -381,7 +381,7 @@ public class guiMenu : MonoBehaviour
 		searchTexture.texture = searchTex;
 				
 		searchString = "";
-		tempString = searchString;
+		lastSearchString = searchString;
 		
 		kbWasOpened = false;
 		
@@ -1086,7 +1086,7 @@ public class guiMenu : MonoBehaviour
 							
 							if(GUI.Button(new Rect(searchRect.x - 40, 5, 40, 32), "Search"))
 							{
-								tempString = searchString;
+								lastSearchString = searchString;
 								removeSpacesString = searchString.Replace(" ", "") ;
 				
 								// Spaces do not count toward the 3-character minimum. "a b"
@@ -1122,11 +1122,11 @@ public class guiMenu : MonoBehaviour
 				{
 					// After the on-screen keyboard closes, a changed string or a gender change
 					// starts a new search. An unchanged string only re-shows the existing results.
-					if(tempString != searchString || searchFunctionsReference.changedGender == true)
+					if(lastSearchString != searchString || searchFunctionsReference.changedGender == true)
 					{
 						kbWasOpened = false;
 				
-						tempString = searchString;
+						lastSearchString = searchString;
 						removeSpacesString = searchString.Replace(" ", "") ;
 		
 						if(removeSpacesString.Length > 2)
@@ -1141,11 +1141,11 @@ public class guiMenu : MonoBehaviour
 							stringTooSmall = true;
 						}
 					}
-					else if(tempString == searchString)
+					else if(lastSearchString == searchString)
 					{
 						kbWasOpened = false;
 	
-						tempString = searchString;
+						lastSearchString = searchString;
 						removeSpacesString = searchString.Replace(" ", "") ;
 		
 						if(removeSpacesString.Length > 2)
@@ -2282,7 +2282,7 @@ public class guiMenu : MonoBehaviour
 		
 		if(GUI.Button(new Rect((searchTypeRect.width - 150) / 2, 75, 150, 32), "Full Index"))
 		{
-			// The full index reuses the results panel and turns on the A–Z column. tempString is
+			// The full index reuses the results panel and turns on the A–Z column. lastSearchString is
 			// cleared so the keyboard path treats any later text as new.
 			searchFunctionsReference.returnAlphabeticalIndex();
 			
@@ -2292,7 +2292,7 @@ public class guiMenu : MonoBehaviour
 			
 			searchTypeFlag = false;
 			
-			tempString = "";	
+			lastSearchString = "";	
 		}
 		
 		if(GUI.Button(new Rect(searchTypeRect.width - 65, 0, 65, 30), "", "noBG")) searchTypeFlag = false;
