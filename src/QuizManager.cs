@@ -117,10 +117,10 @@ public class QuizManager : MonoBehaviour
 		
 		for(int i = 0; i < quizzes.Count; i++)
 		{
-			Texture2D tempTex = Resources.Load(THUMBNAILS_LOCATION + quizzes[i].id) as Texture2D;
-			if(tempTex == null) tempTex = Resources.Load(THUMBNAILS_LOCATION + DEFAULT_THUMBNAIL) as Texture2D;
+			Texture2D thumbnail = Resources.Load(THUMBNAILS_LOCATION + quizzes[i].id) as Texture2D;
+			if(thumbnail == null) thumbnail = Resources.Load(THUMBNAILS_LOCATION + DEFAULT_THUMBNAIL) as Texture2D;
 			
-			if(GUI.Button(new Rect(10 + (i % 5) * 80, 10 + (i / 5) * 105, 72, 100), new GUIContent((i+1) + ". " + quizzes[i].fullName, tempTex), "quickviewsThumb"))
+			if(GUI.Button(new Rect(10 + (i % 5) * 80, 10 + (i / 5) * 105, 72, 100), new GUIContent((i+1) + ". " + quizzes[i].fullName, thumbnail), "quickviewsThumb"))
 			{
 				runQuizWithID(quizzes[i].id);
 			}

@@ -845,13 +845,13 @@ public class guiMenu : MonoBehaviour
 				float left = 0;
 				float joystickX = 76;
 				
-				float top2 = 0;
+				float top = 0;
 				
 				Debug.Log("Quizzing: " + quizzingMode);
 				
 				if(quizzingMode == true)
 				{
-					top2 = 0;
+					top = 0;
 				}
 				else
 				{
@@ -859,12 +859,12 @@ public class guiMenu : MonoBehaviour
 					// is 43/1024 ≈ 0.042 and the bottom bar 59/1024 ≈ 0.058, which leaves a
 					// viewport about 0.90 tall. In quizzing mode the top bar is not drawn, so it
 					// is not reserved.
-					top2 =  topBarHeight / float.Parse(Screen.height+"");
+					top =  topBarHeight / float.Parse(Screen.height+"");
 				}
 	
 				float bottom = (bottomBarHeight/float.Parse(Screen.height+""));
 				
-				mainScriptReference.mainCamera.camera.rect = new Rect(left, bottom, 1-left, 1-(top2+bottom));
+				mainScriptReference.mainCamera.camera.rect = new Rect(left, bottom, 1-left, 1-(top+bottom));
 				
 				// The joystick's screen position is turned into a world point by the GUI camera at
 				// depth 5, 170 px below the top of the screen.
@@ -1294,22 +1294,22 @@ public class guiMenu : MonoBehaviour
 								
 								GUI.Label(new Rect(230, j*searchItemHeight + dropHeight, 100, searchItemHeight), (results[i] as ResultObject).system, "resultsText"); 
 								
-								string tempStr = (results[i] as ResultObject).origStr;							
+								string resultName = (results[i] as ResultObject).origStr;							
 
-								Vector2 itemDimensions = GUI.skin.GetStyle("resultsText").CalcSize(new GUIContent(tempStr));
+								Vector2 itemDimensions = GUI.skin.GetStyle("resultsText").CalcSize(new GUIContent(resultName));
 								// Long names are capped at 220 px wide and wrapped to the matching
 								// height, so they do not run into the system column at x 230.
 								if(itemDimensions.x > 220) 
 								{
 									itemDimensions.x = 220;
-									itemDimensions.y = GUI.skin.GetStyle("resultsText").CalcHeight(new GUIContent(tempStr), 220);
+									itemDimensions.y = GUI.skin.GetStyle("resultsText").CalcHeight(new GUIContent(resultName), 220);
 								}
 																
 								//unclickable because it's already there..
 								if(!visible)
 								{
 									//ADD BUTTON
-									if(GUI.Button(new Rect(5, j*searchItemHeight + dropHeight, itemDimensions.x, itemDimensions.y), tempStr, "resultsText") ||
+									if(GUI.Button(new Rect(5, j*searchItemHeight + dropHeight, itemDimensions.x, itemDimensions.y), resultName, "resultsText") ||
 									GUI.Button(new Rect(searchResultsRect.width - 69, j*searchItemHeight + dropHeight, 32, searchItemHeight), "Add", "resultsText"))
 									{
 										visibilityFunctionsReference.showObjectByID((results[i] as ResultObject).val.ToString());
@@ -1322,7 +1322,7 @@ public class guiMenu : MonoBehaviour
 								//CLICKABLE, done in by sections so select has rounded corners..
 								else 
 								{
-									if(GUI.Button(new Rect(5, j*searchItemHeight + dropHeight, itemDimensions.x, itemDimensions.y), tempStr, "resultsText") ||
+									if(GUI.Button(new Rect(5, j*searchItemHeight + dropHeight, itemDimensions.x, itemDimensions.y), resultName, "resultsText") ||
 									GUI.Button(new Rect(searchResultsRect.width - 81, j*searchItemHeight + dropHeight, 42, searchItemHeight), "Select", "resultsText"))
 									{
 										// Without multiple-select, choosing a result replaces the
@@ -1789,9 +1789,9 @@ public class guiMenu : MonoBehaviour
 			{
 				// The label is the entry minus its last 7 characters, so every systems entry must
 				// be at least 7 characters long.
-				if(GUI.Button(new Rect(13, 8 + (i*37), 128, 32), (systems[i] as string).Substring(0, (systems[i] as string).Length - 7)))
+				if(GUI.Button(new Rect(13, 8 + (i*37), 128, 32), systems[i].Substring(0, systems[i].Length - 7)))
 				{
-					obj = (GameObject)GameObject.Find(systems[i]);
+					obj = GameObject.Find(systems[i]);
 					
 					if(obj != null) 
 					{
@@ -1941,26 +1941,26 @@ public class guiMenu : MonoBehaviour
 			if(i >= 9) numeral = imagePath + (i+1);
 			else numeral = imagePath + "0" + (i+1);
 			
-			Texture2D tempTex = Resources.Load(numeral) as Texture2D;
+			Texture2D thumbnail = Resources.Load(numeral) as Texture2D;
 			
 			// If no gender-specific image exists, the "Male_" prefix is removed and the shared
 			// image is tried.
-			if(tempTex == null)
+			if(thumbnail == null)
 			{
 				numeral = numeral.Replace("Male_", "");
-				tempTex = Resources.Load(numeral) as Texture2D;
+				thumbnail = Resources.Load(numeral) as Texture2D;
 			}
 			
-			if(GUILayout.Button(new GUIContent((i+1) + ". " + (views[i] as QuickviewObject).name.ToString(), tempTex), "quickviewsThumb", GUILayout.Width(72), GUILayout.Height(100)))
+			if(GUILayout.Button(new GUIContent((i+1) + ". " + views[i].name.ToString(), thumbnail), "quickviewsThumb", GUILayout.Width(72), GUILayout.Height(100)))
 			{
 				// A tap that falls inside the open help page does not launch the thumbnail under
 				// it.
 				if(!touchingHelp())
 				{
-				quickviewsTimeline = (views[i] as QuickviewObject).timeline;
+				quickviewsTimeline = views[i].timeline;
 				timelineManagerFunctionsReference.initTimeline(quickviewsTimeline);
 				lastQuickviewsSelection = quickviewsSelection;
-				quickviewsFullName = (views[i] as QuickviewObject).name;
+				quickviewsFullName = views[i].name;
 				quickviewsSelection = "";
 				logoTexture.enabled = true;
 				}
@@ -1972,7 +1972,7 @@ public class guiMenu : MonoBehaviour
 					GUILayout.EndHorizontal();
 			}
 			
-			tempTex = null;
+			thumbnail = null;
 		}
 	}
 	
