@@ -418,13 +418,13 @@ public class GUIController : MonoBehaviour
 		
 		// Column width. 9/3 is integer division, giving 3, so a 1024-wide image yields 341.33 per
 		// column. The tile is centred with (341.33-256)/2 = 42.67 on each side.
-		float xCoord = imageWidth / (float)(itemsCount / xItems);
+		float columnWidth = imageWidth / (float)(itemsCount / xItems);
 		
 		
-		float tempxCoord = xOffset;
-		float tempyCoord = yOffset + imageHeight * 0.5f;
+		float tileX = xOffset;
+		float tileY = yOffset + imageHeight * 0.5f;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "StudyMuscles"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "StudyMuscles"))
 		{
 			// galleryMode is always true, so the quickview maker is loaded only when
 			// quickviewMakerMode is set. Otherwise the first viewlist opens.
@@ -442,9 +442,9 @@ public class GUIController : MonoBehaviour
 			helpFlag = false;
 		}
 		
-		tempxCoord += xCoord;
+		tileX += columnWidth;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "Actions"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "Actions"))
 		{
 			
 			lastChosenView = 6;
@@ -458,9 +458,9 @@ public class GUIController : MonoBehaviour
 			leaveHomeScreen();
 		}
 		
-		tempxCoord += xCoord;
+		tileX += columnWidth;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "MusclesAndActions"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "MusclesAndActions"))
 		{
 			lastChosenView = 7;
 			refMan.quickviewLoader().openViewlist(lastChosenView);
@@ -469,11 +469,11 @@ public class GUIController : MonoBehaviour
 			leaveHomeScreen();
 		}
 		
-		tempxCoord = xOffset;
+		tileX = xOffset;
 		// Each tile row steps down 115 reference pixels, scaled by the height ratio.
-		tempyCoord += 115 * ySizeRatio;
+		tileY += 115 * ySizeRatio;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "ReferenceRegions"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "ReferenceRegions"))
 		{
 			lastChosenView = 2;
 			refMan.quickviewLoader().openViewlist(lastChosenView);
@@ -485,9 +485,9 @@ public class GUIController : MonoBehaviour
 			leaveHomeScreen();
 		}
 		
-		tempxCoord += xCoord;
+		tileX += columnWidth;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "Attachments"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "Attachments"))
 		{
 			lastChosenView = 5;
 			refMan.quickviewLoader().openViewlist(lastChosenView);
@@ -499,9 +499,9 @@ public class GUIController : MonoBehaviour
 			leaveHomeScreen();
 		}
 		
-		tempxCoord += xCoord;
+		tileX += columnWidth;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "TakeQuiz"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "TakeQuiz"))
 		{
 			lastChosenView = 3;
 			refMan.quickviewLoader().openViewlist(lastChosenView);
@@ -516,10 +516,10 @@ public class GUIController : MonoBehaviour
 			leaveHomeScreen();
 		}
 		
-		tempxCoord = xOffset;
-		tempyCoord += 115 * ySizeRatio;
+		tileX = xOffset;
+		tileY += 115 * ySizeRatio;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "Index"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "Index"))
 		{
 			lastChosenView = 4;
 			refMan.quickviewLoader().openViewlist(lastChosenView);
@@ -531,9 +531,9 @@ public class GUIController : MonoBehaviour
 			leaveHomeScreen();
 		}
 		
-		tempxCoord += xCoord;
+		tileX += columnWidth;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "AccessHelp"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "AccessHelp"))
 		{
 			// A second press closes help and drops the loaded help page so its assets can be
 			// unloaded.
@@ -549,9 +549,9 @@ public class GUIController : MonoBehaviour
 			}
 		}
 		
-		tempxCoord += xCoord;
+		tileX += columnWidth;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "Store"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "Store"))
 		{
 			// Store assets load asynchronously. displayStore draws nothing until storeLoaded is
 			// set.
