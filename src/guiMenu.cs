@@ -911,7 +911,7 @@ public class guiMenu : MonoBehaviour
 				//up
 				if(!screenshotMode && joystickOn)
 				{
-					if(GUI.RepeatButton(new Rect(0 + 62, 104, arrowSize, arrowSize), new GUIContent("", "Up Arrow"), "arrowUp"))
+					if(GUI.RepeatButton(new Rect(0 + 62, navTop, arrowSize, arrowSize), new GUIContent("", "Up Arrow"), "arrowUp"))
 					{
 						// RepeatButton fires on every pass while held. The position and mouse-down
 						// checks keep the drag running only while the pointer is on screen and the
@@ -1868,7 +1868,7 @@ public class guiMenu : MonoBehaviour
 			if(qvStart == 0)
 			{
 				if(GUI.Button(new Rect(Screen.width - 30, (Screen.height - 75) / 2, 30, 75), "", "quickviewsNext") || 
-					GUI.Button(new Rect(Screen.width - 120, 0, 100, 43), "Go to Page 2 >", "topBarText"))
+					GUI.Button(new Rect(Screen.width - 120, 0, 100, topBarHeight), "Go to Page 2 >", "topBarText"))
 				{
 					print("NEXT!");
 					qvStart = 36;
@@ -1879,7 +1879,7 @@ public class guiMenu : MonoBehaviour
 			else
 			{
 				if(GUI.Button(new Rect(Screen.width - 30, (Screen.height - 75) / 2, 30, 75), "", "quickviewsPrev") || 
-					GUI.Button(new Rect(Screen.width - 131, 0, 110, 43), "< Back to Page 1", "topBarText"))
+					GUI.Button(new Rect(Screen.width - 131, 0, 110, topBarHeight), "< Back to Page 1", "topBarText"))
 				{
 					print("PREV!");
 					qvStart = 0;
