@@ -90,9 +90,7 @@ public class ExternalAssetFunctions : MonoBehaviour
 			textReader = new XmlTextReader(new StringReader(storeXML)); 
 			textReader.DtdProcessing = DtdProcessing.Prohibit;
 			while( textReader.Read() ) {
-				XmlNodeType nType = textReader.NodeType; 
-		
-				if( nType == XmlNodeType.Element ) {
+				if( textReader.NodeType == XmlNodeType.Element ) {
 					// Check for size
 					if( textReader.GetAttribute("height") != null ){
 						storeHeight = int.Parse(textReader.GetAttribute("height"));
