@@ -120,7 +120,7 @@ public class GUIController : MonoBehaviour
 	private int searchResultsWidth = 416;
 	private bool searchFlag = false;
 	
-	private string tempString = string.Empty;
+	private string lastSearchString = string.Empty;
 	
 	private string removeSpacesString = string.Empty;
 	
@@ -278,7 +278,7 @@ public class GUIController : MonoBehaviour
 		searchString = string.Empty;
 		
 		
-		tempString = searchString;
+		lastSearchString = searchString;
 		
 		
 		kbWasOpened = false;
@@ -300,9 +300,9 @@ public class GUIController : MonoBehaviour
 		
 		// Joystick scale is inversely proportional to the current screen height. For example,
 		// initScreenHeight 768 and height 1024 give 0.225 * 0.75 = 0.16875 on every axis.
-		float r = 0.225f * refMan.main_VB().initScreenHeight/ Screen.height;
+		float joystickSize = 0.225f * refMan.main_VB().initScreenHeight/ Screen.height;
 		Vector3 joystickScale = refMan.main_VB().joystick.transform.localScale;
-		joystickScale.x = r;
+		joystickScale.x = joystickSize;
 		joystickScale.y = joystickScale.x;
 		joystickScale.z = joystickScale.x;
 		refMan.main_VB().joystick.transform.localScale = joystickScale;
@@ -418,13 +418,13 @@ public class GUIController : MonoBehaviour
 		
 		// Column width. 9/3 is integer division, giving 3, so a 1024-wide image yields 341.33 per
 		// column. The tile is centred with (341.33-256)/2 = 42.67 on each side.
-		float xCoord = imageWidth / (float)(itemsCount / xItems);
+		float columnWidth = imageWidth / (float)(itemsCount / xItems);
 		
 		
-		float tempxCoord = xOffset;
-		float tempyCoord = yOffset + imageHeight * 0.5f;
+		float tileX = xOffset;
+		float tileY = yOffset + imageHeight * 0.5f;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "StudyMuscles"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "StudyMuscles"))
 		{
 			// galleryMode is always true, so the quickview maker is loaded only when
 			// quickviewMakerMode is set. Otherwise the first viewlist opens.
@@ -442,9 +442,9 @@ public class GUIController : MonoBehaviour
 			helpFlag = false;
 		}
 		
-		tempxCoord += xCoord;
+		tileX += columnWidth;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "Actions"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "Actions"))
 		{
 			
 			lastChosenView = 6;
@@ -458,9 +458,9 @@ public class GUIController : MonoBehaviour
 			leaveHomeScreen();
 		}
 		
-		tempxCoord += xCoord;
+		tileX += columnWidth;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "MusclesAndActions"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "MusclesAndActions"))
 		{
 			lastChosenView = 7;
 			refMan.quickviewLoader().openViewlist(lastChosenView);
@@ -469,11 +469,11 @@ public class GUIController : MonoBehaviour
 			leaveHomeScreen();
 		}
 		
-		tempxCoord = xOffset;
+		tileX = xOffset;
 		// Each tile row steps down 115 reference pixels, scaled by the height ratio.
-		tempyCoord += 115 * ySizeRatio;
+		tileY += 115 * ySizeRatio;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "ReferenceRegions"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "ReferenceRegions"))
 		{
 			lastChosenView = 2;
 			refMan.quickviewLoader().openViewlist(lastChosenView);
@@ -485,9 +485,9 @@ public class GUIController : MonoBehaviour
 			leaveHomeScreen();
 		}
 		
-		tempxCoord += xCoord;
+		tileX += columnWidth;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "Attachments"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "Attachments"))
 		{
 			lastChosenView = 5;
 			refMan.quickviewLoader().openViewlist(lastChosenView);
@@ -499,9 +499,9 @@ public class GUIController : MonoBehaviour
 			leaveHomeScreen();
 		}
 		
-		tempxCoord += xCoord;
+		tileX += columnWidth;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "TakeQuiz"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "TakeQuiz"))
 		{
 			lastChosenView = 3;
 			refMan.quickviewLoader().openViewlist(lastChosenView);
@@ -516,10 +516,10 @@ public class GUIController : MonoBehaviour
 			leaveHomeScreen();
 		}
 		
-		tempxCoord = xOffset;
-		tempyCoord += 115 * ySizeRatio;
+		tileX = xOffset;
+		tileY += 115 * ySizeRatio;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "Index"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "Index"))
 		{
 			lastChosenView = 4;
 			refMan.quickviewLoader().openViewlist(lastChosenView);
@@ -531,9 +531,9 @@ public class GUIController : MonoBehaviour
 			leaveHomeScreen();
 		}
 		
-		tempxCoord += xCoord;
+		tileX += columnWidth;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "AccessHelp"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "AccessHelp"))
 		{
 			// A second press closes help and drops the loaded help page so its assets can be
 			// unloaded.
@@ -549,9 +549,9 @@ public class GUIController : MonoBehaviour
 			}
 		}
 		
-		tempxCoord += xCoord;
+		tileX += columnWidth;
 		
-		if(GUI.Button(new Rect(tempxCoord + ((xCoord - xSize) / 2), tempyCoord, xSize, ySize), string.Empty, "Store"))
+		if(GUI.Button(new Rect(tileX + ((columnWidth - xSize) / 2), tileY, xSize, ySize), string.Empty, "Store"))
 		{
 			// Store assets load asynchronously. displayStore draws nothing until storeLoaded is
 			// set.
@@ -619,7 +619,7 @@ public class GUIController : MonoBehaviour
 			
 			for (int i = 0; i < pane.options.Count; i++)
 			{
-				ViewlistObject tempOption = pane.options[i];
+				ViewlistObject option = pane.options[i];
 				
 				if(GUI.Button(new Rect(0,(i * 78), scrollpanelRect.width, 78),
 					pane.options[i].name))
@@ -629,16 +629,16 @@ public class GUIController : MonoBehaviour
 					// An option with a file opens a nested pane. An option with only a uID either
 					// builds a pane of that muscle's actions or loads the view and closes the
 					// menu. An option with neither only resets the scroll.
-					if(tempOption.file != null && tempOption.file != string.Empty)
+					if(option.file != null && option.file != string.Empty)
 					{
-						refMan.quickviewLoader().nextViewlistPane(tempOption);
+						refMan.quickviewLoader().nextViewlistPane(option);
 					}
-					else if (tempOption.uID != null && tempOption.uID != string.Empty)
+					else if (option.uID != null && option.uID != string.Empty)
 					{
-						if(tempOption.type == "openToNewPaneWithActions") refMan.quickviewLoader().makeViewlistPaneForMuscleWithItsActions(tempOption);
+						if(option.type == "openToNewPaneWithActions") refMan.quickviewLoader().makeViewlistPaneForMuscleWithItsActions(option);
 						else
 						{
-							refMan.quickviewLoader().loadViewWithID(tempOption.uID);
+							refMan.quickviewLoader().loadViewWithID(option.uID);
 							showViewlistMenu = false;
 						}
 					}
@@ -766,8 +766,8 @@ public class GUIController : MonoBehaviour
 				}
 			}
 			
-			int tempy = 0;
-			int tempx = 0;
+			int cellOffsetY = 0;
+			int cellOffsetX = 0;
 			
 			
 			for(i = 0; i < contentCols; i++)
@@ -781,19 +781,19 @@ public class GUIController : MonoBehaviour
 					int contentWidth = (int)(contentStyle.CalcSize(refMan.externalAssetFunctions().storeContentArray[i, l]).x / screenshotRatio);
 					int contentHeight = (int)(contentStyle.CalcSize(refMan.externalAssetFunctions().storeContentArray[i, l]).y / screenshotRatio);
 
-					tempy = 0;
-					tempx = 0;
+					cellOffsetY = 0;
+					cellOffsetX = 0;
 					
 					if(refMan.externalAssetFunctions().storeCenterArray[i, l] == true)
 					{
-						tempx = (widthCol - (contentWidth * screenshotRatio)) / 2;
+						cellOffsetX = (widthCol - (contentWidth * screenshotRatio)) / 2;
 						// Vertical centring adds on top of the half-gap already applied in the Box
 						// y below, with the ratio undone so doubled-size content still lands
 						// centred.
-						tempy = (heightRow - contentHeight * screenshotRatio) / 2 - (heightRow - contentHeight) / 2 / screenshotRatio;
+						cellOffsetY = (heightRow - contentHeight * screenshotRatio) / 2 - (heightRow - contentHeight) / 2 / screenshotRatio;
 					}
 					
-					GUI.Box(new Rect(((marginLR) + i * widthCol + tempx), (l * heightRow) + marginTB + ((heightRow - contentHeight) / 2) / screenshotRatio + 30 + tempy, widthCol - tempx, heightRow - ((heightRow - contentHeight) / 2)), refMan.externalAssetFunctions().storeContentArray[i, l], "storeContent");
+					GUI.Box(new Rect(((marginLR) + i * widthCol + cellOffsetX), (l * heightRow) + marginTB + ((heightRow - contentHeight) / 2) / screenshotRatio + 30 + cellOffsetY, widthCol - cellOffsetX, heightRow - ((heightRow - contentHeight) / 2)), refMan.externalAssetFunctions().storeContentArray[i, l], "storeContent");
 					// An invisible button over the whole cell makes the entire cell clickable.
 					if(GUI.Button(new Rect((marginLR) + i * widthCol, (l * heightRow) + marginTB + 30, widthCol, heightRow), string.Empty, "noBG"))
 					{
@@ -961,7 +961,7 @@ public class GUIController : MonoBehaviour
 		
 		// i accumulates the height of the stacked buttons. Its final value becomes controlRect's
 		// height at the end of the method.
-		float i = new float();
+		float i = 0;
 		if(navActive)
 		{	
 			i = 0;
@@ -1014,38 +1014,38 @@ public class GUIController : MonoBehaviour
 			}
 			else if (refMan.animationMan().animationModeIsOn() == testing)
 			{
-				List<ActionSubview> tempSubviews = refMan.animationMan().getCurrentActionAnimationObject().subviews;
+				List<ActionSubview> subviews = refMan.animationMan().getCurrentActionAnimationObject().subviews;
 				
-				int tempHeight = 32;
+				int buttonHeight = 32;
 				
-				String tempStyle = "Button";
-				for(int l = 0; l < tempSubviews.Count; l++)
+				string buttonStyle = "Button";
+				for(int l = 0; l < subviews.Count; l++)
 				{
 					
-					if(l == refMan.animationMan().currentSubIndex) tempStyle = "DownedThumbBtn";
-					else tempStyle = "ThumbBtn";
+					if(l == refMan.animationMan().currentSubIndex) buttonStyle = "DownedThumbBtn";
+					else buttonStyle = "ThumbBtn";
 					
 					// Each subview button is at least 32 px, or the text height plus 8. A
 					// thumbnail adds 40 px on screens under 768 high and 60 px otherwise.
-					tempHeight = (int)Mathf.Max(32, GUI.skin.GetStyle(tempStyle).CalcHeight(new GUIContent(tempSubviews[l].subviewName), 108) + 8);
+					buttonHeight = (int)Mathf.Max(32, GUI.skin.GetStyle(buttonStyle).CalcHeight(new GUIContent(subviews[l].subviewName), 108) + 8);
 					
-					if(tempSubviews[l].thumbnail != null)
+					if(subviews[l].thumbnail != null)
 					{
-						if(Screen.height < 768) tempHeight += 40;
-						else tempHeight += 60;
+						if(Screen.height < 768) buttonHeight += 40;
+						else buttonHeight += 60;
 					}
 					
 					// Subview switching is disabled while the contact panel is open. GUI.enabled
 					// is restored after each button so later controls stay active.
 					if(activePopup == "CONTACT") GUI.enabled = false;
 
-					if(GUI.Button(new Rect(0, i, 108, tempHeight), new GUIContent(tempSubviews[l].subviewName, tempSubviews[l].thumbnail), tempStyle))
+					if(GUI.Button(new Rect(0, i, 108, buttonHeight), new GUIContent(subviews[l].subviewName, subviews[l].thumbnail), buttonStyle))
 					{
 						refMan.animationMan().switchToSubview(l);
 					}
 					
 					
-					i += tempHeight;
+					i += buttonHeight;
 					
 					GUI.enabled = true;
 				}
@@ -1165,19 +1165,19 @@ public class GUIController : MonoBehaviour
 		
 		int numberOfItems = 8;
 		
-		float buttonWidth = (int)55;
-		float buttonHeight = (int)55;
+		float buttonWidth = 55;
+		float buttonHeight = 55;
 		
 		// Eight equal slots. For example, width 1024 gives 128 per slot, and a 55-wide button is
 		// centred with (128-55)/2 = 36.5.
-		float itemWidth = (float)drawRegion.width / (float)numberOfItems;
+		float itemWidth = drawRegion.width / numberOfItems;
 		
 		GUI.Box(new Rect(0,0,drawRegion.width, drawRegion.height), string.Empty, "BarBackground");
 		
 		if(bottomActive)
 		{
 			float xCoord = 0 * itemWidth + (itemWidth - buttonWidth) / 2;
-			float yCoord = ((float)(drawRegion.height) - buttonHeight) / 2f + 3;
+			float yCoord = (drawRegion.height - buttonHeight) / 2f + 3;
 			
 			
 			if(GUI.Button(new Rect(xCoord, yCoord, 45, 50), string.Empty, "HomeBtn"))
@@ -1317,17 +1317,17 @@ public class GUIController : MonoBehaviour
 		// advanced twice.
 		int numberOfItems = 9;
 		
-		float buttonWidth = (int)55;
-		float buttonHeight = (int)55;
+		float buttonWidth = 55;
+		float buttonHeight = 55;
 		
-		float itemWidth = (float)drawRegion.width / (float)numberOfItems;
+		float itemWidth = drawRegion.width / numberOfItems;
 		
 		GUI.Box(new Rect(0,0,drawRegion.width, drawRegion.height), string.Empty, "BarBackground");
 		
 		if(bottomActive)
 		{
 			float xCoord = 0 * itemWidth + (itemWidth - buttonWidth) / 2;
-			float yCoord = ((float)(drawRegion.height) - buttonHeight) / 2f + 3;
+			float yCoord = (drawRegion.height - buttonHeight) / 2f + 3;
 			
 			//Home...
 			if(GUI.Button(new Rect(xCoord, yCoord, 45, 50), string.Empty, "HomeBtn"))
@@ -1439,16 +1439,13 @@ public class GUIController : MonoBehaviour
 	public void drawPopupContent()
 	{	
 		string definitionString;
-		float tempHeightTwo;
+		float textHeight;
 
 		if(activePopup == "DEFINITIONS")
 		{
 			if(refMan.selectionFunctions().lastSelectedObject != null)
 			{
 				string ID = refMan.utilityFunctions().getID(refMan.selectionFunctions().lastSelectedObject.gameObject);
-				definitionString = string.Empty;
-				tempHeightTwo = 0;
-				
 				// A Hashtable returns null for a missing key, so unknown IDs fall through to the
 				// placeholder text.
 				if(refMan.systemLoader().definitionsHash[ID] != null)
@@ -1463,16 +1460,16 @@ public class GUIController : MonoBehaviour
 				// Text height is measured at full screen width. The panel sits above the bottom
 				// bar with 50 px extra for the header. For example, 40 px of text with a 59 px bar
 				// gives y = H-149 and height 90.
-				tempHeightTwo = standardSkin.GetStyle("definitionPortText").CalcHeight(new GUIContent(definitionString), Screen.width);
+				textHeight = standardSkin.GetStyle("definitionPortText").CalcHeight(new GUIContent(definitionString), Screen.width);
 				
-				definitionRect = new Rect(0, Screen.height - (tempHeightTwo + bottomBarHeight + 50), Screen.width, tempHeightTwo + 50);
+				definitionRect = new Rect(0, Screen.height - (textHeight + bottomBarHeight + 50), Screen.width, textHeight + 50);
 			}
 			else
 			{
 				definitionString = "Select a structure to view its definition.";
-				tempHeightTwo = standardSkin.GetStyle("definitionPortText").CalcHeight(new GUIContent(definitionString), Screen.width);
+				textHeight = standardSkin.GetStyle("definitionPortText").CalcHeight(new GUIContent(definitionString), Screen.width);
 				
-				definitionRect = new Rect(0, Screen.height - (tempHeightTwo + bottomBarHeight + 50), Screen.width, tempHeightTwo + 50);
+				definitionRect = new Rect(0, Screen.height - (textHeight + bottomBarHeight + 50), Screen.width, textHeight + 50);
 				
 			}
 			
@@ -1480,12 +1477,10 @@ public class GUIController : MonoBehaviour
 		}
 		else if(activePopup == "ACTION_INFO")
 		{
-			definitionString = string.Empty;
-			tempHeightTwo = 0;
 			definitionString = refMan.animationMan().getCurrentInfo();
-			tempHeightTwo = standardSkin.GetStyle("definitionPortText").CalcHeight(new GUIContent(definitionString), Screen.width);
+			textHeight = standardSkin.GetStyle("definitionPortText").CalcHeight(new GUIContent(definitionString), Screen.width);
 			
-			definitionRect = new Rect(0, Screen.height - (tempHeightTwo + bottomBarHeight + 50), Screen.width, tempHeightTwo + 50);
+			definitionRect = new Rect(0, Screen.height - (textHeight + bottomBarHeight + 50), Screen.width, textHeight + 50);
 			
 			drawActionInfo(definitionRect);
 		}
@@ -1560,7 +1555,7 @@ public class GUIController : MonoBehaviour
 				{
 					searchString = searchString.Replace("\n", string.Empty);
 					
-					tempString = searchString;
+					lastSearchString = searchString;
 					
 					
 					removeSpacesString = searchString.Replace(" ", string.Empty);
@@ -1606,7 +1601,7 @@ public class GUIController : MonoBehaviour
 				// The popup is closed through toggleButtons while the result list stays up.
 				toggleButtons(string.Empty);
 				
-				tempString = string.Empty;
+				lastSearchString = string.Empty;
 			}
 			
 			GUI.EndGroup();
@@ -1764,14 +1759,13 @@ public class GUIController : MonoBehaviour
 		int row4 = 245;
 		int row8 = 434;
 		
-		string testStr = string.Empty;
+		string introText = string.Empty;
 		
 		int addContent = 0;
 		
 		contactCloseButton = new Rect(Screen.width - 50, 3, 42, 25);
 		
-		string str1 = "Customer service and feedback is very important to our success! Let us know what you like about our products, tell us if the app isn't performing as expected, or share ideas for making the app better. Here are a number of ways to get in touch.";
-		testStr = str1;
+		introText = "Customer service and feedback is very important to our success! Let us know what you like about our products, tell us if the app isn't performing as expected, or share ideas for making the app better. Here are a number of ways to get in touch.";
 		
 		
 		string textureType = string.Empty;
@@ -1824,7 +1818,7 @@ public class GUIController : MonoBehaviour
 		GUI.Box(new Rect(0, 30, currentWidth, rectHeight), string.Empty, "definitionLandText");
 		
 		GUI.Box(new Rect(20, 30*1.5f, currentWidth, rectHeight), "Contact Us", "boldContactText");
-		GUI.Box(new Rect(20, 30*2.5f, currentWidth - 20*2, rectHeight), testStr, contentStyle);
+		GUI.Box(new Rect(20, 30*2.5f, currentWidth - 20*2, rectHeight), introText, contentStyle);
 		
 		GUI.Box(new Rect(padX, (row1 + addContent), currentWidth - padX*2, 1), string.Empty, "blueBoxSolid");
 		GUI.Box(new Rect(padX, (row2 + addContent), currentWidth - padX*2, 1), string.Empty, "blueBoxSolid");
@@ -1847,7 +1841,7 @@ public class GUIController : MonoBehaviour
 		}
 		
 		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row1 + contentRow1 + addContent), currentWidth, rectHeight), "Customer Service", "boldContactText");
-		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row1 + contentRow2 + addContent), currentWidth, rectHeight), string.Concat("Email Customer Service with a question, problem, ", "compliment or suggestion."), contentStyle);
+		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row1 + contentRow2 + addContent), currentWidth, rectHeight), "Email Customer Service with a question, problem, compliment or suggestion.", contentStyle);
 
 		if(GUI.Button(new Rect(padX + iconPadX, (row3 + iconPadY + addContent), iconWidth, boxHeight), (Texture)Resources.Load("contact/" + textureType + "/sign_up"+checkDarkMode), "noBG") ||
 		   GUI.Button(new Rect(padX, (row3 + addContent), (iconWidth + iconPadX*2), (boxHeight + iconPadY*2)), string.Empty, "noBG"))
@@ -1856,7 +1850,7 @@ public class GUIController : MonoBehaviour
 		}
 		
 		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row3 + contentRow1 + addContent), currentWidth, rectHeight), "Sign Up", "boldContactText");
-		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row3 + contentRow2 + addContent), currentWidth, rectHeight), string.Concat("Sign up for our newsletter. Get information about ", "product updates and special offers."), contentStyle);
+		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row3 + contentRow2 + addContent), currentWidth, rectHeight), "Sign up for our newsletter. Get information about product updates and special offers.", contentStyle);
 		
 		if(GUI.Button(new Rect(padX + iconPadX, (row4 + iconPadY + addContent - 5), iconWidth, boxHeight), (Texture)Resources.Load("contact/" + textureType + "/facebook"+checkDarkMode), "noBG") ||
 		   GUI.Button(new Rect(padX, (row4 + iconPadY + addContent - 17), (iconWidth + iconPadX*2), (boxHeight + 15)), string.Empty, "noBG"))
@@ -1889,7 +1883,7 @@ public class GUIController : MonoBehaviour
 		}
 		
 		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row4 + contentRow1 + addContent + 47), currentWidth, rectHeight), "Join Us", "boldContactText");
-		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row4 + contentRow2 + addContent + 47), currentWidth, rectHeight), string.Concat("Keep up with us online."), contentStyle);
+		GUI.Box(new Rect(padX + iconPadX + bgPaddingLeftX, (row4 + contentRow2 + addContent + 47), currentWidth, rectHeight), "Keep up with us online.", contentStyle);
 		
 
 		if(GUI.Button(contactCloseButton, string.Empty, "closeBtn"))
@@ -1921,7 +1915,7 @@ public class GUIController : MonoBehaviour
 		else checkDarkMode = "_dark";
 		
 		// The background texture is drawn outside the group at the full popup rect.
-		GUI.Box(drawRegion, (Texture)Resources.Load( string.Concat(string.Empty, textureType, "/more", checkDarkMode) ), "noBG");
+		GUI.Box(drawRegion, (Texture)Resources.Load( textureType + "/more" + checkDarkMode ), "noBG");
 		
 		GUI.BeginGroup(drawRegion);
 		
@@ -2060,20 +2054,20 @@ public class GUIController : MonoBehaviour
 			GUI.Box(new Rect(0, 50, drawRegion.width, drawRegion.height - 50), definitionString, "DefinitionText");
 			
 			//Button links to animations...
-			float tempButtonWidth = 0;
+			float linkWidth = 0;
 			
 			for(int i = 0; i < definitionActionIDs.Count; i++)
 			{	
 				if(refMan.animationMan().getActionAnimationObject(definitionActionIDs[i]) != null)
 				{
-					tempButtonWidth = GUI.skin.GetStyle("DefinitionLink").CalcSize(new GUIContent("Watch "+refMan.animationMan().getActionAnimationObject(definitionActionIDs[i]).name.ToLower()+" action")).x;
+					linkWidth = GUI.skin.GetStyle("DefinitionLink").CalcSize(new GUIContent("Watch "+refMan.animationMan().getActionAnimationObject(definitionActionIDs[i]).name.ToLower()+" action")).x;
 					
 					
 					ActionAnimationObject aao;
 					
 					// Links stack from the bottom edge. Entry i sits (count - i) * 30 above it, so
 					// the last entry is 30 px from the bottom.
-					if(GUI.Button(new Rect(20, drawRegion.height - (definitionActionIDs.Count - (i)) * 30, tempButtonWidth, 30), "Watch "+refMan.animationMan().getActionAnimationObject(definitionActionIDs[i]).name.ToLower()+" action", "DefinitionLink"))
+					if(GUI.Button(new Rect(20, drawRegion.height - (definitionActionIDs.Count - (i)) * 30, linkWidth, 30), "Watch "+refMan.animationMan().getActionAnimationObject(definitionActionIDs[i]).name.ToLower()+" action", "DefinitionLink"))
 					{
 						
 						aao = refMan.animationMan().getActionAnimationObject(definitionActionIDs[i]);
@@ -2232,30 +2226,28 @@ public class GUIController : MonoBehaviour
 		
 		if(topActive)
 		{
-			string tempyt = string.Empty;
+			string viewName = string.Empty;
 			
 			if(!quizzingMode)
 			{
-				tempyt = null;
-				
 				if(refMan.animationMan().animationModeIsOn() == testing)
 				{
 					// Produces "<view name>: <subview> view".
-					tempyt = System.String.Concat(System.String.Concat(System.String.Concat(refMan.quickviewLoader().quickviewsFullName, ": "), refMan.animationMan().getCurrentActionSubviewName()), " view");
+					viewName = refMan.quickviewLoader().quickviewsFullName + ": " + refMan.animationMan().getCurrentActionSubviewName() + " view";
 					
-					GUI.Box(new Rect(5, (drawRegion.height/4), 300, (drawRegion.height/2)), tempyt, "ViewName");
+					GUI.Box(new Rect(5, (drawRegion.height/4), 300, (drawRegion.height/2)), viewName, "ViewName");
 				}
 				else if(refMan.animationMan().animationModeIsOn() != true)
 				{
-					tempyt = refMan.quickviewLoader().quickviewsFullName;
+					viewName = refMan.quickviewLoader().quickviewsFullName;
 					
 					// While drawing, the view name is a plain box, so clicking it cannot reload
 					// the view.
 					if(refMan.telestrater().telestraterIsActive() == testing)
 					{
-						GUI.Box(new Rect(5, (drawRegion.height/4), 300, (drawRegion.height/2)), tempyt, "ViewName");
+						GUI.Box(new Rect(5, (drawRegion.height/4), 300, (drawRegion.height/2)), viewName, "ViewName");
 					}
-					else if(GUI.Button(new Rect(5, (drawRegion.height/4), 300, (drawRegion.height/2)), tempyt, "ViewName"))
+					else if(GUI.Button(new Rect(5, (drawRegion.height/4), 300, (drawRegion.height/2)), viewName, "ViewName"))
 					{
 						if(!showViewlistMenu) refMan.quickviewLoader().reloadView();
 					}
@@ -2263,9 +2255,9 @@ public class GUIController : MonoBehaviour
 			}
 			else
 			{
-				tempyt = refMan.quickviewLoader().quickviewsFullName;
+				viewName = refMan.quickviewLoader().quickviewsFullName;
 				
-				if(GUI.Button(new Rect(5, (drawRegion.height/4), 300, (drawRegion.height/2)), tempyt, "ViewName"))
+				if(GUI.Button(new Rect(5, (drawRegion.height/4), 300, (drawRegion.height/2)), viewName, "ViewName"))
 				{
 					//Reload...
 					refMan.selectionFunctions().deselectAll("placeholder");
@@ -2332,7 +2324,7 @@ public class GUIController : MonoBehaviour
 	{
 		GUI.skin = topAreaSkin;
 		
-		int tempWidth = 0;
+		int rowWidth = 0;
 		int prevWidth = 0;
 		int prevWidthBold = 0;
 		
@@ -2389,7 +2381,7 @@ public class GUIController : MonoBehaviour
 			
 			GUILayout.Space(((xOffset + startPadLeftAndRight)));
 			
-			tempWidth = 0;
+			rowWidth = 0;
 			prevWidth = 0;
 			prevWidthBold = 0;
 			preString = string.Empty;
@@ -2411,7 +2403,7 @@ public class GUIController : MonoBehaviour
 					// preString holds the text of the current row so its width can be measured for
 					// wrapping.
 					preString += adjustName + " > ";
-					tempWidth = (int)GUI.skin.GetStyle("BarText").CalcSize(new GUIContent(preString)).x;
+					rowWidth = (int)GUI.skin.GetStyle("BarText").CalcSize(new GUIContent(preString)).x;
 				}
 				else
 				{
@@ -2421,8 +2413,8 @@ public class GUIController : MonoBehaviour
 					preString += adjustName;
 					
 					//Add the speaker button's width...
-					if(pronounceMode) tempWidth = prevWidth + prevWidthBold + 26;
-					else tempWidth = prevWidth + prevWidthBold;
+					if(pronounceMode) rowWidth = prevWidth + prevWidthBold + 26;
+					else rowWidth = prevWidth + prevWidthBold;
 				}
 				
 				if(j != 0)
@@ -2430,7 +2422,7 @@ public class GUIController : MonoBehaviour
 					// When the row would overflow the screen minus padding, a new horizontal row
 					// is started with its own background strip. That segment then begins the new
 					// row's text.
-					if(tempWidth > Screen.width - startPadLeftAndRight*2)
+					if(rowWidth > Screen.width - startPadLeftAndRight*2)
 					{
 						GUILayout.EndHorizontal();
 						
@@ -2463,7 +2455,7 @@ public class GUIController : MonoBehaviour
 				else
 				{
 				
-					if(tempWidth > Screen.width - 5 * 2)
+					if(rowWidth > Screen.width - startPadLeftAndRight*2)
 					{
 						GUILayout.EndHorizontal();
 						
@@ -2496,12 +2488,12 @@ public class GUIController : MonoBehaviour
 							// The sound key is the part of the name after "~". Names without "~"
 							// play nothing.
 							int indexOfScrub = obj.name.IndexOf("~");
-							string str = null;
+							string soundID = null;
 							
 							if(indexOfScrub != -1)
 							{
-								str = obj.name.Substring(indexOfScrub+1, obj.name.Length - (indexOfScrub+1));
-								refMan.proMan().playSound(str);
+								soundID = obj.name.Substring(indexOfScrub+1, obj.name.Length - (indexOfScrub+1));
+								refMan.proMan().playSound(soundID);
 							}
 							
 						}
@@ -2568,18 +2560,18 @@ public class GUIController : MonoBehaviour
 		
 		if(showSearchResults && !refMan.searchFunctions().isSearching())
 		{
-			UnityScript.Lang.Array tempList = refMan.searchFunctions().getLatestResults();
+			UnityScript.Lang.Array results = refMan.searchFunctions().getLatestResults();
 			
 			int max, min;
 			
 			//Adjust the rect based on the items in the list...
-			if(tempList != null)
+			if(results != null)
 			{
-				if(tempList.length <= resultsPerPage)
+				if(results.length <= resultsPerPage)
 				{
 					// Short lists fit their content. For example, 3 results give 3*44 + 14 = 146,
 					// and 0 results would give 14, which is raised to one row of 44.
-					searchResultsHeight = tempList.length * searchItemHeight + topMargin;
+					searchResultsHeight = results.length * searchItemHeight + topMargin;
 					if(searchResultsHeight == topMargin) searchResultsHeight = searchItemHeight;
 				}
 				else
@@ -2587,96 +2579,94 @@ public class GUIController : MonoBehaviour
 					int rows = 0;
 					
 					// Longer lists show a full page plus one row.
-					if(tempList.length >= resultsPerPage * (resultsPage+1)) rows = resultsPerPage + 1;
-					else rows = (tempList.length%resultsPerPage) + 1;
+					if(results.length >= resultsPerPage * (resultsPage+1)) rows = resultsPerPage + 1;
+					else rows = (results.length%resultsPerPage) + 1;
 					
 					searchResultsHeight = rows * searchItemHeight;
 				}
 				
 				searchResultsRect = new Rect(Screen.width - (searchResultsWidth + 21), Screen.height - searchResultsHeight - bottomBarHeight, searchResultsWidth, searchResultsHeight+ 2);
 				
-				searchScrollPosition = GUI.BeginScrollView(searchResultsRect, searchScrollPosition, new Rect(0, 0, searchResultsWidth, tempList.length * searchItemHeight), false, false);
+				searchScrollPosition = GUI.BeginScrollView(searchResultsRect, searchScrollPosition, new Rect(0, 0, searchResultsWidth, results.length * searchItemHeight), false, false);
 				
-				if(tempList.length > 0)
+				if(results.length > 0)
 				{
-					GUI.Box(new Rect(0, 0, searchResultsRect.width - 1, tempList.length * searchItemHeight), string.Empty, "BorderBox");
+					GUI.Box(new Rect(0, 0, searchResultsRect.width - 1, results.length * searchItemHeight), string.Empty, "BorderBox");
 					
 					//Only draw the results near the current scroll position...
-					int tempMinTest = (int)Mathf.Floor( ((float)searchScrollPosition.y / (float)(tempList.length * searchItemHeight)) * ((float)tempList.length - 1) ); 
+					int topItem = (int)Mathf.Floor( (searchScrollPosition.y / (float)(results.length * searchItemHeight)) * ((float)results.length - 1) ); 
 					
-					min = (int)Mathf.Clamp(tempMinTest - ( resultsPerPage * 1), 0, tempList.length - 1);
+					min = Mathf.Clamp(topItem - ( resultsPerPage * 1), 0, results.length - 1);
 					
-					max = (int)Mathf.Clamp(tempMinTest + ( resultsPerPage * 2), 0, tempList.length - 1);
+					max = Mathf.Clamp(topItem + ( resultsPerPage * 2), 0, results.length - 1);
 					
 					for(int i = min; i <= max; i++)
 					{	
-						int currentItem = 0;
-						currentItem = i;
+						int currentItem = i;
 						
-						GameObject tempObject = null;
+						GameObject resultObject = null;
 						
 						
 						bool isVisible = true;
 						
 						// A result whose object is not in the hash is treated as not visible and
 						// offers Add.
-						tempObject = ((GameObject)refMan.xmlFunctions().gamObjHash[(tempList[i] as ResultObject).val]);
+						resultObject = ((GameObject)refMan.xmlFunctions().gamObjHash[(results[i] as ResultObject).val]);
 						
-						if(tempObject == null)
+						if(resultObject == null)
 						{
 							isVisible = false;
 						}
-						else if(tempObject.renderer == null)
+						else if(resultObject.renderer == null)
 						{
 							
-							int tempValTest = 0;
-							tempValTest = refMan.utilityFunctions().findGroupVisibility(tempObject);
+							int groupVisibility = refMan.utilityFunctions().findGroupVisibility(resultObject);
 		
 							// A group without a renderer counts as hidden only when its group
 							// visibility is 0 and it was never added.
-							if(tempValTest == 0 && refMan.visibilityFunctions().addedObjects[tempObject.transform.GetInstanceID()] == null)  isVisible = false;
+							if(groupVisibility == 0 && refMan.visibilityFunctions().addedObjects[resultObject.transform.GetInstanceID()] == null)  isVisible = false;
 						}
 						else
 						{
-							isVisible = tempObject.renderer.enabled;
+							isVisible = resultObject.renderer.enabled;
 						}
 						
 						
-						GUI.Label(new Rect(230, (currentItem * searchItemHeight + topMargin), 100, searchItemHeight), (tempList[i] as ResultObject).system, "SearchText");
-						string tempObjectStr = (tempList[i] as ResultObject).origStr;
-						Vector2 tempStrSize = GUI.skin.GetStyle("SearchText").CalcSize(new GUIContent(tempObjectStr));
+						GUI.Label(new Rect(230, (currentItem * searchItemHeight + topMargin), 100, searchItemHeight), (results[i] as ResultObject).system, "SearchText");
+						string resultName = (results[i] as ResultObject).origStr;
+						Vector2 nameSize = GUI.skin.GetStyle("SearchText").CalcSize(new GUIContent(resultName));
 						
 						// Labels wider than 220 px are capped and wrapped to that width.
-						if(tempStrSize.x > (220))
+						if(nameSize.x > (220))
 						{
-							tempStrSize.x = 220;
-							tempStrSize.y = GUI.skin.GetStyle("SearchText").CalcHeight( new GUIContent(tempObjectStr), 220);	
+							nameSize.x = 220;
+							nameSize.y = GUI.skin.GetStyle("SearchText").CalcHeight( new GUIContent(resultName), 220);	
 						}
 						
 						if(!isVisible)
 						{
-							if(GUI.Button(new Rect(5, (currentItem * searchItemHeight + topMargin), tempStrSize.x, tempStrSize.y), tempObjectStr, "SearchText") || GUI.Button(new Rect(searchResultsRect.width - 91, (currentItem * searchItemHeight + topMargin), 32, searchItemHeight), "Add", "SearchText"))
+							if(GUI.Button(new Rect(5, (currentItem * searchItemHeight + topMargin), nameSize.x, nameSize.y), resultName, "SearchText") || GUI.Button(new Rect(searchResultsRect.width - 91, (currentItem * searchItemHeight + topMargin), 32, searchItemHeight), "Add", "SearchText"))
 							{
 		
-								refMan.visibilityFunctions().showObjectByID((tempList[i] as ResultObject).val.ToString());
+								refMan.visibilityFunctions().showObjectByID((results[i] as ResultObject).val.ToString());
 								
 								showSearchResults = false;
 								
 								toggleButtons(string.Empty);
 								
 								addedTime = Time.time;
-								addedDisplay = ((tempList[i] as ResultObject).origStr);
+								addedDisplay = ((results[i] as ResultObject).origStr);
 							}
 						}
 						else
 						{
-							if(GUI.Button(new Rect(5, (currentItem * searchItemHeight + topMargin), tempStrSize.x, tempStrSize.y), tempObjectStr, "SearchText") || GUI.Button(new Rect(searchResultsRect.width - 103, (currentItem * searchItemHeight + topMargin), 42, searchItemHeight), "Select", "SearchText"))
+							if(GUI.Button(new Rect(5, (currentItem * searchItemHeight + topMargin), nameSize.x, nameSize.y), resultName, "SearchText") || GUI.Button(new Rect(searchResultsRect.width - 103, (currentItem * searchItemHeight + topMargin), 42, searchItemHeight), "Select", "SearchText"))
 							{	
 								// With multiple select on, the existing selection is kept.
 								if(!refMan.main_VB().shiftDown) refMan.selectionFunctions().deselectAll("placeholder");
-								refMan.visibilityFunctions().showObjectByID((tempList[i] as ResultObject).val.ToString());
-								refMan.selectionFunctions().selectObjectByID((tempList[i] as ResultObject).val.ToString());
-								refMan.selectionFunctions().lastSelectedObject = ((GameObject)refMan.xmlFunctions().gamObjHash[(tempList[i] as ResultObject).val]);
+								refMan.visibilityFunctions().showObjectByID((results[i] as ResultObject).val.ToString());
+								refMan.selectionFunctions().selectObjectByID((results[i] as ResultObject).val.ToString());
+								refMan.selectionFunctions().lastSelectedObject = ((GameObject)refMan.xmlFunctions().gamObjHash[(results[i] as ResultObject).val]);
 								
 								showSearchResults = false;
 								
@@ -2689,11 +2679,11 @@ public class GUIController : MonoBehaviour
 						if(GUI.Button(new Rect(searchResultsRect.width - 59, (currentItem * searchItemHeight + topMargin), 37, searchItemHeight), "Go To", "SearchText"))
 						{
 							refMan.selectionFunctions().deselectAll("placeholder");
-							refMan.selectionFunctions().selectObjectByID((tempList[i] as ResultObject).val.ToString());
+							refMan.selectionFunctions().selectObjectByID((results[i] as ResultObject).val.ToString());
 							refMan.visibilityFunctions().setZoomVisibility();
-							refMan.visibilityFunctions().showObjectByID((tempList[i] as ResultObject).val.ToString());
-							refMan.visibilityFunctions().zoomObjectByID((tempList[i] as ResultObject).val.ToString());
-							refMan.selectionFunctions().lastSelectedObject = ((GameObject)refMan.xmlFunctions().gamObjHash[(tempList[i] as ResultObject).val]);
+							refMan.visibilityFunctions().showObjectByID((results[i] as ResultObject).val.ToString());
+							refMan.visibilityFunctions().zoomObjectByID((results[i] as ResultObject).val.ToString());
+							refMan.selectionFunctions().lastSelectedObject = ((GameObject)refMan.xmlFunctions().gamObjHash[(results[i] as ResultObject).val]);
 							
 							showSearchResults = false;
 							
@@ -2718,28 +2708,28 @@ public class GUIController : MonoBehaviour
 					
 					// The 27 index entries take 1/27 of the list height each, clamped between 20
 					// and 25 px.
-					float tempAZheight = Mathf.Max(Mathf.Min(searchResultsRect.height / 27, 25), 20);
+					float indexItemHeight = Mathf.Max(Mathf.Min(searchResultsRect.height / 27, 25), 20);
 					
-					int startY = (int)(searchResultsRect.y + searchResultsRect.height - tempAZheight * subIndex.length);
+					int startY = (int)(searchResultsRect.y + searchResultsRect.height - indexItemHeight * subIndex.length);
 					
-					GUI.Box(new Rect(searchResultsRect.x + searchResultsRect.width + 1, startY, 20,(tempAZheight * subIndex.length)),string.Empty, "BorderBox");
+					GUI.Box(new Rect(searchResultsRect.x + searchResultsRect.width + 1, startY, 20,(indexItemHeight * subIndex.length)),string.Empty, "BorderBox");
 					
 					for(int i = 0; i < subIndex.length; i++)
 					{	
-						if(GUI.Button(new Rect(searchResultsRect.x + searchResultsRect.width + 1, startY + tempAZheight * i, 20, 20), string.Concat( "  ", subIndex[i]), "SearchText"))
+						if(GUI.Button(new Rect(searchResultsRect.x + searchResultsRect.width + 1, startY + indexItemHeight * i, 20, 20), "  " + subIndex[i], "SearchText"))
 						{
 							int j = 0;
 							
 							int selectIndex = -1;
 							string firstLetter = null;
 								
-							for(j = 0; j < tempList.length; j++)
+							for(j = 0; j < results.length; j++)
 							{
 								// The list is searched in order. A letter jumps to the first
 								// result whose first character compares >= it. "0" jumps to the
 								// first result that compares <= "0". With no match, it jumps to
 								// the last result.
-								firstLetter = (tempList[j] as ResultObject).origStr.Substring(0, 1).ToLower();
+								firstLetter = (results[j] as ResultObject).origStr.Substring(0, 1).ToLower();
 									
 								if(subIndex[i] as string == "0")
 								{
@@ -2762,14 +2752,14 @@ public class GUIController : MonoBehaviour
 								
 							}
 								
-							if(selectIndex == -1) selectIndex = tempList.length - 1;
+							if(selectIndex == -1) selectIndex = results.length - 1;
 							
 							// Scrolls so the matched row is at the top.
 							searchScrollPosition.y = selectIndex * searchItemHeight;
 						}
 					}
 					
-					AZIndexRect = new Rect(searchResultsRect.x + searchResultsRect.width + 1, startY, 20,(tempAZheight * subIndex.length));
+					AZIndexRect = new Rect(searchResultsRect.x + searchResultsRect.width + 1, startY, 20,(indexItemHeight * subIndex.length));
 				}
 				
 				GUI.Box(new Rect(searchResultsRect.x, searchResultsRect.y, searchResultsRect.width, 1), string.Empty, "BlackBox");
@@ -2821,7 +2811,7 @@ public class GUIController : MonoBehaviour
 	{
 		int height = 0;
 		
-		string addStr = string.Concat(objName, " added to view.");
+		string addStr = objName + " added to view.";
 		
 		float objWidth = searchResultsWidth;
 		
@@ -3092,9 +3082,9 @@ public class GUIController : MonoBehaviour
 				refMan.main_VB().q = refMan.main_VB().GUICamera.camera.ScreenToWorldPoint(refMan.main_VB().p);
 				refMan.main_VB().joystick.transform.position = refMan.main_VB().q;
 				
-				float tempScaleJoy = 0.225f * refMan.main_VB().initScreenHeight / Screen.height;
+				float joystickSize = 0.225f * refMan.main_VB().initScreenHeight / Screen.height;
 				Vector3 joystickScale = refMan.main_VB().joystick.transform.localScale;
-				joystickScale.x = tempScaleJoy;
+				joystickScale.x = joystickSize;
 				joystickScale.y = joystickScale.x;
 				joystickScale.z = joystickScale.x;
 				refMan.main_VB().joystick.transform.localScale = joystickScale;
@@ -3164,7 +3154,7 @@ public class GUIController : MonoBehaviour
 				}
 				
 				// Within the bottom 59 px, the bar area, the system cursor is used too.
-				if(!(Input.mousePosition.y > 59))
+				if(!(Input.mousePosition.y > bottomBarHeight))
 				{
 					if(!(Input.mousePosition.y < 0))
 					{
