@@ -76,12 +76,12 @@ public class ViewLoader : MonoBehaviour
 	virtual public void readQuickviews(string fileName, System.Collections.Hashtable views)
 	{
 		TextAsset textAsset = Resources.Load(("qv_files/" + fileName)) as TextAsset;
-		string tempStr = string.Empty;
-		string tempStr2 = string.Empty;
-		string tempStr3 = string.Empty;
-		string tempStr4 = string.Empty;
-		string tempStr5 = string.Empty;
-		string tempStr6 = string.Empty;
+		string viewName = string.Empty;
+		string viewTimeline = string.Empty;
+		string viewID = string.Empty;
+		string extra = string.Empty;
+		string region = string.Empty;
+		string subregion = string.Empty;
 		if (textAsset != null)
 		{
 			textReader = new System.Xml.XmlTextReader(new System.IO.StringReader(textAsset.text));
@@ -90,23 +90,23 @@ public class ViewLoader : MonoBehaviour
 				System.Xml.XmlNodeType nType = textReader.NodeType;
 				if (nType == System.Xml.XmlNodeType.Element)
 				{
-					tempStr = textReader.GetAttribute("name");
-					tempStr3 = textReader.GetAttribute("id");
-					tempStr4 = textReader.GetAttribute("extra");
-					tempStr5 = textReader.GetAttribute("region");
-					tempStr6 = textReader.GetAttribute("subregion");
+					viewName = textReader.GetAttribute("name");
+					viewID = textReader.GetAttribute("id");
+					extra = textReader.GetAttribute("extra");
+					region = textReader.GetAttribute("region");
+					subregion = textReader.GetAttribute("subregion");
 					// Only elements carrying a name attribute become views, which skips the root
 					// and any wrapper elements.
-					if (tempStr != null)
+					if (viewName != null)
 						if (textReader.Read())
 						{
-							tempStr2 = textReader.Value;
+							viewTimeline = textReader.Value;
 							// Hashtable.Add throws on a repeated id, so every id must be unique
 							// within one file; a duplicate stops the whole read loop and leaves
 							// the later views of that file unloaded.
 							views.Add(
-								tempStr3,
-								new QuickviewObject(tempStr2, tempStr, tempStr3, tempStr4, tempStr5, tempStr6));
+								viewID,
+								new QuickviewObject(viewTimeline, viewName, viewID, extra, region, subregion));
 						}
 				}
 				else
@@ -120,12 +120,12 @@ public class ViewLoader : MonoBehaviour
 	{
 		Debug.Log("File: " + fileURL);
 		TextAsset textAsset = Resources.Load(fileURL) as TextAsset;
-		string tempStr = string.Empty;
-		string tempStr2 = string.Empty;
-		string tempStr3 = string.Empty;
-		string tempStr4 = string.Empty;
-		string tempStr5 = string.Empty;
-		string tempStr6 = string.Empty;
+		string itemName = string.Empty;
+		string itemID = string.Empty;
+		string itemType = string.Empty;
+		string itemFile = string.Empty;
+		string thumb = string.Empty;
+		string actions = string.Empty;
 		if (textAsset != null)
 		{
 			textReader = new System.Xml.XmlTextReader(new System.IO.StringReader(textAsset.text));
@@ -134,26 +134,26 @@ public class ViewLoader : MonoBehaviour
 				System.Xml.XmlNodeType nType = textReader.NodeType;
 				if (nType == System.Xml.XmlNodeType.Element)
 				{
-					tempStr = textReader.GetAttribute("name");
-					tempStr2 = textReader.GetAttribute("id");
-					tempStr3 = textReader.GetAttribute("type");
-					tempStr4 = textReader.GetAttribute("file");
-					tempStr5 = textReader.GetAttribute("thumb");
-					tempStr6 = textReader.GetAttribute("actions");
+					itemName = textReader.GetAttribute("name");
+					itemID = textReader.GetAttribute("id");
+					itemType = textReader.GetAttribute("type");
+					itemFile = textReader.GetAttribute("file");
+					thumb = textReader.GetAttribute("thumb");
+					actions = textReader.GetAttribute("actions");
 					// A missing thumb falls back to the id, and a missing id falls back to the
 					// thumb, so an entry needs at least one of the two to be listed.
-					if (tempStr5 == null)
-						tempStr5 = tempStr2;
-					if (tempStr2 == null)
-						if (tempStr5 != null)
-							tempStr2 = tempStr5;
+					if (thumb == null)
+						thumb = itemID;
+					if (itemID == null)
+						if (thumb != null)
+							itemID = thumb;
 					// The actions attribute is normalized to empty so list items never hold a null
 					// action string.
-					if (tempStr6 == null)
-						tempStr6 = string.Empty;
+					if (actions == null)
+						actions = string.Empty;
                     // Entries without either an id or a thumb are dropped silently.
-                    if (tempStr2 != null) {
-						views.Add(new ViewlistObject(tempStr2, tempStr, tempStr3, tempStr4, tempStr5, tempStr6));
+                    if (itemID != null) {
+						views.Add(new ViewlistObject(itemID, itemName, itemType, itemFile, thumb, actions));
                     }
 				}
 				else
@@ -171,8 +171,8 @@ public class ViewLoader : MonoBehaviour
 		Debug.Log("Help File: " + fileURL);
 		TextAsset textAsset = Resources.Load(fileURL) as TextAsset;
 		bool isInfoPage = false;
-		string tempStr = string.Empty;
-		string tempStr2 = string.Empty;
+		string header = string.Empty;
+		string body = string.Empty;
 		System.Collections.Generic.List<HelpItem> helpBeans = new System.Collections.Generic.List<HelpItem>();
 		if (textAsset != null)
 		{
@@ -185,22 +185,22 @@ public class ViewLoader : MonoBehaviour
 					if (textReader.Name == "helpcontent")
 					{
 						isInfoPage = true;
-						tempStr = textReader.GetAttribute("title");
+						header = textReader.GetAttribute("title");
 						// An info page uses its title both as header and as body key; other
 						// elements take their first child node's text as body.
-						tempStr2 = textReader.GetAttribute("title");
+						body = textReader.GetAttribute("title");
 					}
 					else
 					{
 						isInfoPage = false;
-						tempStr = textReader.GetAttribute("header");
+						header = textReader.GetAttribute("header");
 						if (textReader.Read())
-							tempStr2 = textReader.Value;
+							body = textReader.Value;
 					}
 					// An item is kept only when a body value was found, so an element with no
 					// following node value is skipped.
-					if (tempStr2 != null)
-						helpBeans.Add(new HelpItem(isInfoPage, tempStr, tempStr2));
+					if (body != null)
+						helpBeans.Add(new HelpItem(isInfoPage, header, body));
 				}
 				else
 				{
