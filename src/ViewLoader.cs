@@ -295,7 +295,7 @@ public class ViewLoader : MonoBehaviour
 		// Strips the extension and anything after it, because Resources.Load takes asset paths
 		// without the extension; for example "qv_arm.xml" loads "xml/qv_arm".
 		if (choice.file.IndexOf(".xml") >= 0)
-			fileURL += choice.file.Substring(0, (choice.file.IndexOf(".xml") - 0));
+			fileURL += choice.file.Substring(0, choice.file.IndexOf(".xml"));
 		else
 			fileURL += choice.file;
 		System.Collections.Generic.List<ViewlistObject> theList = new System.Collections.Generic.List<ViewlistObject>();
@@ -430,7 +430,6 @@ public class ViewLoader : MonoBehaviour
 	}
 	virtual public void executeAction(ActionAnimationObject actObj)
 	{
-		bool enableRender = true;
 		if (!RuntimeServices.EqualityOperator(actObj, null))
 		{
 			// When the first subview has a camera position, only a camera move is kept as the
@@ -456,7 +455,7 @@ public class ViewLoader : MonoBehaviour
 			if (this.anatomyComponent == null)
 				this.anatomyComponent = GameObject.Find("Body/Anatomy/component");
 			// The static body model is hidden while the action animation plays.
-			if (this.anatomyComponent != null && this.anatomyComponent.active == enableRender)
+			if (this.anatomyComponent != null && this.anatomyComponent.active == true)
 				this.anatomyComponent.SetActiveRecursively(false);
 			
 			refMan.main_VB().shiftDown = false;
@@ -520,9 +519,8 @@ public class ViewLoader : MonoBehaviour
 	}
 	virtual public void loadViewWithID(string vID)
 	{
-		bool remained = true;
 		// Views are only run once the timeline manager is initialized; earlier calls do nothing.
-		if (refMan.timelineManager().initialized == remained)
+		if (refMan.timelineManager().initialized)
 		{
 			Debug.Log("Choosing a QV...");
 
@@ -680,8 +678,7 @@ public class ViewLoader : MonoBehaviour
 	}
 	public virtual void Update()
 	{
-		bool remained = true;
-		if (refMan.timelineManager().initialized == remained
+		if (refMan.timelineManager().initialized
 			&& PlayerPrefs.GetInt("_choseQV") == 1)
 		{
 			Debug.Log("Choosing a QV...");
