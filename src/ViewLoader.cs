@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 [Serializable]
 public class ViewLoader : MonoBehaviour
 {
@@ -405,7 +404,7 @@ public class ViewLoader : MonoBehaviour
 		quickviewsSelection = string.Empty;
 		if (choseFirstView == false)
 			choseFirstView = true;
-		if (!RuntimeServices.EqualityOperator(qvObj, null))
+		if (qvObj != null)
 		{
 			refMan.timelineManager().initTimeline(quickviewsTimeline);
 			if (viewCategory == "MUSCLES")
@@ -430,12 +429,12 @@ public class ViewLoader : MonoBehaviour
 	}
 	virtual public void executeAction(ActionAnimationObject actObj)
 	{
-		if (!RuntimeServices.EqualityOperator(actObj, null))
+		if (actObj != null)
 		{
 			// When the first subview has a camera position, only a camera move is kept as the
 			// view, so reloading restores the camera but not the action's full timeline; this
 			// needs at least one subview.
-			if (actObj.subviews[0].cameraPos != string.Empty && (!RuntimeServices.EqualityOperator(actObj.subviews[0].cameraPos, null)))
+			if (actObj.subviews[0].cameraPos != string.Empty && actObj.subviews[0].cameraPos != null)
 			{
 				lastQuickviewsObject = new QuickviewObject((("{0|1|cameraMove|" + actObj.subviews[0].cameraPos) + "}"), actObj.name, actObj.uID, null, actObj.region, null);
 				quickviewsTimeline = ("{0|1|cameraMove|" + actObj.subviews[0].cameraPos) + "}";
@@ -466,7 +465,7 @@ public class ViewLoader : MonoBehaviour
 	}
 	virtual public void reloadView()
 	{
-		if (!RuntimeServices.EqualityOperator(lastQuickviewsObject, null))
+		if (lastQuickviewsObject != null)
 		{
 			// A quiz is rerun from its start rather than replaying the stored timeline.
 			if (refMan.quizManager().doesQuizWithIDExist(lastQuickviewsObject.uID))
@@ -495,7 +494,7 @@ public class ViewLoader : MonoBehaviour
 	}
 	virtual public void reloadPins()
 	{
-		if (!RuntimeServices.EqualityOperator(lastQuickviewsObject, null))
+		if (lastQuickviewsObject != null)
 		{
 			if (viewCategory == "MUSCLES")
 			{
@@ -654,7 +653,7 @@ public class ViewLoader : MonoBehaviour
 																else {
                                                                     Debug.Log("Checking...");
 																	ActionAnimationObject actionAnimation = refMan.animationMan().getActionAnimationObject(vID);
-																	if (!RuntimeServices.EqualityOperator(actionAnimation, null)) {
+																	if (actionAnimation != null) {
 																		Debug.Log("Found it in action animations.");
 																		this.executeAction(actionAnimation);
 																	}
@@ -809,7 +808,7 @@ public class ViewLoader : MonoBehaviour
                                                                 {
                                                                     Debug.Log("Checking...");
 																	ActionAnimationObject actionAnimation = refMan.animationMan().getActionAnimationObject(qvID);
-																	if (!RuntimeServices.EqualityOperator(actionAnimation, null))
+																	if (actionAnimation != null)
                                                                     {
                                                                         Debug.Log("Found it in action animations.");
 																		this.executeAction(actionAnimation);
