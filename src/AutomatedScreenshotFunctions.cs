@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class AutomatedScreenshotFunctions : MonoBehaviour
@@ -32,10 +31,10 @@ public class AutomatedScreenshotFunctions : MonoBehaviour
 		refMan.main_VB().wheel.guiTexture.enabled = false;
 		// viewsArray and namesArray are read by the same index, so both must keep the same length
 		// and order.
-		viewsArray = new UnityScript.Lang.Array((IEnumerable)new Hashtable[] {refMan.quickviewLoader().abdomenViews, refMan.quickviewLoader().hipViews, refMan.quickviewLoader().pelvisViews, refMan.quickviewLoader().legViews, refMan.quickviewLoader().footViews});
+		viewsArray = new UnityScript.Lang.Array(new Hashtable[] {refMan.quickviewLoader().abdomenViews, refMan.quickviewLoader().hipViews, refMan.quickviewLoader().pelvisViews, refMan.quickviewLoader().legViews, refMan.quickviewLoader().footViews});
 		// Every region writes into one folder, so view uIDs must differ across regions or later
 		// files overwrite earlier ones.
-		namesArray = new UnityScript.Lang.Array((IEnumerable)new string[] {"screenshots/AllViews/", "screenshots/AllViews/", "screenshots/AllViews/", "screenshots/AllViews/", "screenshots/AllViews/"});
+		namesArray = new UnityScript.Lang.Array(new string[] {"screenshots/AllViews/", "screenshots/AllViews/", "screenshots/AllViews/", "screenshots/AllViews/", "screenshots/AllViews/"});
 		StartCoroutine_Auto(shootViews());
 	}
 	
@@ -55,7 +54,7 @@ public class AutomatedScreenshotFunctions : MonoBehaviour
 				yield return new WaitForEndOfFrame();
 				timelineManagerFunctionsReference.initialized = false;
 				refMan.timelineManager().initTimeline(view.timeline);
-				string imagePath = RuntimeServices.op_Addition(RuntimeServices.op_Addition(imageName, view.uID), ".png");
+				string imagePath = imageName + view.uID + ".png";
 				// Fixed pause first, because the camera may not have set animating yet right after
 				// initTimeline.
 				yield return new WaitForSeconds(2);
@@ -83,7 +82,7 @@ public class AutomatedScreenshotFunctions : MonoBehaviour
 			yield return new WaitForEndOfFrame();
 			timelineManagerFunctionsReference.initialized = false;
 			refMan.timelineManager().initTimeline(view.timelineString);
-			string imagePath = RuntimeServices.op_Addition(RuntimeServices.op_Addition(imageName, view.id), ".png");
+			string imagePath = imageName + view.id + ".png";
 			yield return new WaitForSeconds(2);
 			if (cameraFunctionsReference.animating == true) {
 				while (cameraFunctionsReference.animating == true) {
@@ -107,22 +106,22 @@ public class AutomatedScreenshotFunctions : MonoBehaviour
 			string theTimeline = null;
 			// A non-empty camera position on the first subview is wrapped as a single cameraMove
 			// timeline in place of the action's own timeline.
-			if (view.subviews[0].cameraPos != string.Empty && view.subviews[0].cameraPos != (string)null) {
-				theTimeline = RuntimeServices.op_Addition(RuntimeServices.op_Addition("{0|1|cameraMove|", view.subviews[0].cameraPos), "}");
+			if (view.subviews[0].cameraPos != string.Empty && view.subviews[0].cameraPos != null) {
+				theTimeline = "{0|1|cameraMove|" + view.subviews[0].cameraPos + "}";
 			}
 			else {
 				theTimeline = view.timeline;
 			}
 			refMan.timelineManager().initTimeline(theTimeline);
 			GameObject anatomyComponent = GameObject.Find("Body/Anatomy/component");
-			if (anatomyComponent != (GameObject)null && anatomyComponent.active == true) {
+			if (anatomyComponent != null && anatomyComponent.active == true) {
 				anatomyComponent.SetActiveRecursively(false);
 			}
 			refMan.animationMan().loadAnimation(view.uID);
 			for (int k = 0; k < view.subviews.Count; k++) {
 				refMan.animationMan().switchToSubview(k);
 				// For uID "abc" and k = 2 this gives "screenshots/AllViews/abcsub2.png".
-				string imagePath = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(imageName, view.uID), "sub"), (object)k), ".png");
+				string imagePath = imageName + view.uID + "sub" + k + ".png";
 				// Subviews get a longer pause than views before the animating check.
 				yield return new WaitForSeconds(4);
 				if (cameraFunctionsReference.animating == true) {
