@@ -52,16 +52,6 @@ namespace Boo.Lang.Runtime
 			return (int)Coerce(value, typeof(int));
 		}
 
-		public static string op_Addition(string lhs, string rhs)
-		{
-			return lhs + rhs;
-		}
-
-		public static string op_Addition(string lhs, object rhs)
-		{
-			return lhs + rhs;
-		}
-
 		private static bool IsNumeric(Type type)
 		{
 			TypeCode code = Type.GetTypeCode(type);
