@@ -229,27 +229,24 @@ public class ActionViewBuilder : MonoBehaviour {
 			timelineStr += "{0||disableRender|" + gm.name + "}";
 
 		}else{
-			foreach (Transform tGmender in gm.transform) {
-				checkObjectVisibility(tGmender.gameObject);
+			foreach (Transform child in gm.transform) {
+				checkObjectVisibility(child.gameObject);
 			}
 		}
 
 	}
 
 	public bool  checkGroupVisibility (GameObject gm){
-		Transform tGm;
 		bool checkBool = true;
-		bool truebool = true;
 
-		if(gm.renderer != null && gm.renderer.enabled == truebool){
+		if(gm.renderer != null && gm.renderer.enabled == true){
 			checkBool = false;
 			return checkBool;
 		}else if(gm.renderer == null){
 
-			foreach (Transform tGmender in gm.transform) {
-				tGm = tGmender;
+			foreach (Transform child in gm.transform) {
 
-				if(!checkGroupVisibility(tGm.gameObject)){
+				if(!checkGroupVisibility(child.gameObject)){
 					checkBool = false;
 				}
 			}
@@ -261,7 +258,6 @@ public class ActionViewBuilder : MonoBehaviour {
 	}
 
 	public bool  checkObjectTransparency (GameObject gm){
-		Transform tGm;
 
 		bool checkBool = true;
 
@@ -269,9 +265,8 @@ public class ActionViewBuilder : MonoBehaviour {
 		// pass if all their children pass.
 		if(gm.tag == "transObject" || gm.renderer == null){
 
-			foreach (Transform tGmender in gm.transform) {
-				tGm = tGmender;
-				if(!checkObjectTransparency(tGm.gameObject)){
+			foreach (Transform child in gm.transform) {
+				if(!checkObjectTransparency(child.gameObject)){
 
 					checkBool = false;
 				}
