@@ -151,17 +151,17 @@ public class ActionViewBuilder : MonoBehaviour {
 	}
 
 	public void  drawQuickviewMakerControls (){
-		GUI.Box(new Rect(new Rect(195,35, 100, 30)),"Region");
+		GUI.Box(new Rect(195,35, 100, 30),"Region");
 
 		qvRegion = GUI.TextField(new Rect(5,35, 190, 30),qvRegion);
 
 
-		GUI.Box(new Rect(new Rect(195,70, 100, 30)),"Subregion");
+		GUI.Box(new Rect(195,70, 100, 30),"Subregion");
 
 		qvSubregion = GUI.TextField(new Rect(5,70, 190, 30),qvSubregion);
 
 
-		GUI.Box(new Rect(new Rect(195,105, 100, 30)),"View Name");
+		GUI.Box(new Rect(195,105, 100, 30),"View Name");
 
 		qvName = GUI.TextField(new Rect(5,105, 190, 30),qvName);
 
