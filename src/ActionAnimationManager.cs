@@ -289,9 +289,8 @@ public class ActionAnimationManager : MonoBehaviour
 	
 	public void enableLoopMode(bool setting)
 	{
-		bool onVal = true;
 		if(loadedAnimation != null)
-			if(setting == onVal)
+			if(setting)
 				loadedAnimation.wrapMode = WrapMode.Loop;
 			else
 				loadedAnimation.wrapMode = WrapMode.Once;

@@ -195,10 +195,9 @@ public virtual void checkObjectVisibility(GameObject gm){
 /// returns true.
 /// </summary>
 public virtual bool checkGroupVisibility(GameObject gm){
-  bool  state = true;
   bool  isVisible = true;
   //if parent has visible renderer
-  if (gm.renderer != null && gm.renderer.enabled == state) //renderer true means object is visible
+  if (gm.renderer != null && gm.renderer.enabled == true) //renderer true means object is visible
     isVisible = false;
   //else if (need to check for null because renderer component is optional)
   else if (gm.renderer == null){
