@@ -27,7 +27,7 @@ public class Alphabetizer : MonoBehaviour {
 		// root.
 		TextAsset txt = Resources.Load("qv_files/" + fileName) as TextAsset;
 		
-		string data = "";
+		string nameString = "";
 		
 		string txtString = "";
 		string idString = "";
@@ -35,29 +35,29 @@ public class Alphabetizer : MonoBehaviour {
 		string regionString = "";
 		string subregionString = "";
 		
-		XmlTextReader attValue = null;
+		XmlTextReader reader = null;
 		if(txt != null){
 			
-			attValue = new XmlTextReader(new StringReader(txt.text));
-			while(attValue.Read()){
-				switch(attValue.NodeType) {
+			reader = new XmlTextReader(new StringReader(txt.text));
+			while(reader.Read()){
+				switch(reader.NodeType) {
 				case XmlNodeType.Element:
 					
-						data = attValue.GetAttribute("name");
-						idString = attValue.GetAttribute("id");
-						extraString = attValue.GetAttribute("extra");
-						regionString = attValue.GetAttribute("region");
-						subregionString = attValue.GetAttribute("subregion");
+						nameString = reader.GetAttribute("name");
+						idString = reader.GetAttribute("id");
+						extraString = reader.GetAttribute("extra");
+						regionString = reader.GetAttribute("region");
+						subregionString = reader.GetAttribute("subregion");
 						
 						
-						if(data != null){
+						if(nameString != null){
 							// The node right after the element is taken as its timeline text. This
 							// assumes the text follows directly.
-							if(attValue.Read()){
+							if(reader.Read()){
 								
-									txtString = attValue.Value;
+									txtString = reader.Value;
 
-									views.Add(new QuickviewObject(txtString,data,idString, extraString, regionString, subregionString));
+									views.Add(new QuickviewObject(txtString,nameString,idString, extraString, regionString, subregionString));
 								
 							}
 						}
@@ -77,8 +77,7 @@ public class Alphabetizer : MonoBehaviour {
 		sortedList = new ArrayList();
 		
 		QuickviewObject obj = null;
-		int pos;
-		pos = 0;
+		int pos = 0;
 		for(var i = 0; i < views.Count; i++){
 			pos = 0;
 			
