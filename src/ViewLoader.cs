@@ -108,9 +108,6 @@ public class ViewLoader : MonoBehaviour
 								new QuickviewObject(viewTimeline, viewName, viewID, extra, region, subregion));
 						}
 				}
-				else
-				{
-				}
 			}
 		}
 		textAsset = null;
@@ -155,9 +152,6 @@ public class ViewLoader : MonoBehaviour
 						views.Add(new ViewlistObject(itemID, itemName, itemType, itemFile, thumb, actions));
                     }
 				}
-				else
-				{
-				}
 			}
 		}
 		else
@@ -201,9 +195,6 @@ public class ViewLoader : MonoBehaviour
 					if (body != null)
 						helpBeans.Add(new HelpItem(isInfoPage, header, body));
 				}
-				else
-				{
-				}
 			}
 		}
 		else
@@ -226,7 +217,6 @@ public class ViewLoader : MonoBehaviour
             System.Collections.Generic.List<ViewlistObject> theList = new System.Collections.Generic.List<ViewlistObject>();
             // Each top-level open starts a fresh pane stack, so back navigation never returns past
             // this root list.
-            navList = null;
             navList = new System.Collections.Generic.List<NavPane>();
             string theName = string.Empty;
             if (viewType == 1)
