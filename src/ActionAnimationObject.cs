@@ -11,14 +11,14 @@ public class ActionAnimationObject
     /// <summary>
     /// Region comes before point cache here, unlike the field order.
     /// </summary>
-    public ActionAnimationObject(string t, string n, string u, string f, string r, string p)
+    public ActionAnimationObject(string newTimeline, string newName, string newUID, string newFileName, string newRegion, string newPointcache)
     {
-        this.timeline = t;
-        this.name = n;
-        this.uID = u;
-        this.fileName = f;
-        this.region = r;
-        this.pointcache = p;
+        this.timeline = newTimeline;
+        this.name = newName;
+        this.uID = newUID;
+        this.fileName = newFileName;
+        this.region = newRegion;
+        this.pointcache = newPointcache;
         this.subviews = new List<ActionSubview>();
     }
 
