@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 [Serializable]
 public class ViewLoader : MonoBehaviour
 {
@@ -76,12 +75,12 @@ public class ViewLoader : MonoBehaviour
 	virtual public void readQuickviews(string fileName, System.Collections.Hashtable views)
 	{
 		TextAsset textAsset = Resources.Load(("qv_files/" + fileName)) as TextAsset;
-		string tempStr = string.Empty;
-		string tempStr2 = string.Empty;
-		string tempStr3 = string.Empty;
-		string tempStr4 = string.Empty;
-		string tempStr5 = string.Empty;
-		string tempStr6 = string.Empty;
+		string viewName = string.Empty;
+		string viewTimeline = string.Empty;
+		string viewID = string.Empty;
+		string extra = string.Empty;
+		string region = string.Empty;
+		string subregion = string.Empty;
 		if (textAsset != null)
 		{
 			textReader = new System.Xml.XmlTextReader(new System.IO.StringReader(textAsset.text));
@@ -90,27 +89,24 @@ public class ViewLoader : MonoBehaviour
 				System.Xml.XmlNodeType nType = textReader.NodeType;
 				if (nType == System.Xml.XmlNodeType.Element)
 				{
-					tempStr = textReader.GetAttribute("name");
-					tempStr3 = textReader.GetAttribute("id");
-					tempStr4 = textReader.GetAttribute("extra");
-					tempStr5 = textReader.GetAttribute("region");
-					tempStr6 = textReader.GetAttribute("subregion");
+					viewName = textReader.GetAttribute("name");
+					viewID = textReader.GetAttribute("id");
+					extra = textReader.GetAttribute("extra");
+					region = textReader.GetAttribute("region");
+					subregion = textReader.GetAttribute("subregion");
 					// Only elements carrying a name attribute become views, which skips the root
 					// and any wrapper elements.
-					if (tempStr != null)
+					if (viewName != null)
 						if (textReader.Read())
 						{
-							tempStr2 = textReader.Value;
+							viewTimeline = textReader.Value;
 							// Hashtable.Add throws on a repeated id, so every id must be unique
 							// within one file; a duplicate stops the whole read loop and leaves
 							// the later views of that file unloaded.
 							views.Add(
-								tempStr3,
-								new QuickviewObject(tempStr2, tempStr, tempStr3, tempStr4, tempStr5, tempStr6));
+								viewID,
+								new QuickviewObject(viewTimeline, viewName, viewID, extra, region, subregion));
 						}
-				}
-				else
-				{
 				}
 			}
 		}
@@ -120,12 +116,12 @@ public class ViewLoader : MonoBehaviour
 	{
 		Debug.Log("File: " + fileURL);
 		TextAsset textAsset = Resources.Load(fileURL) as TextAsset;
-		string tempStr = string.Empty;
-		string tempStr2 = string.Empty;
-		string tempStr3 = string.Empty;
-		string tempStr4 = string.Empty;
-		string tempStr5 = string.Empty;
-		string tempStr6 = string.Empty;
+		string itemName = string.Empty;
+		string itemID = string.Empty;
+		string itemType = string.Empty;
+		string itemFile = string.Empty;
+		string thumb = string.Empty;
+		string actions = string.Empty;
 		if (textAsset != null)
 		{
 			textReader = new System.Xml.XmlTextReader(new System.IO.StringReader(textAsset.text));
@@ -134,30 +130,27 @@ public class ViewLoader : MonoBehaviour
 				System.Xml.XmlNodeType nType = textReader.NodeType;
 				if (nType == System.Xml.XmlNodeType.Element)
 				{
-					tempStr = textReader.GetAttribute("name");
-					tempStr2 = textReader.GetAttribute("id");
-					tempStr3 = textReader.GetAttribute("type");
-					tempStr4 = textReader.GetAttribute("file");
-					tempStr5 = textReader.GetAttribute("thumb");
-					tempStr6 = textReader.GetAttribute("actions");
+					itemName = textReader.GetAttribute("name");
+					itemID = textReader.GetAttribute("id");
+					itemType = textReader.GetAttribute("type");
+					itemFile = textReader.GetAttribute("file");
+					thumb = textReader.GetAttribute("thumb");
+					actions = textReader.GetAttribute("actions");
 					// A missing thumb falls back to the id, and a missing id falls back to the
 					// thumb, so an entry needs at least one of the two to be listed.
-					if (tempStr5 == null)
-						tempStr5 = tempStr2;
-					if (tempStr2 == null)
-						if (tempStr5 != null)
-							tempStr2 = tempStr5;
+					if (thumb == null)
+						thumb = itemID;
+					if (itemID == null)
+						if (thumb != null)
+							itemID = thumb;
 					// The actions attribute is normalized to empty so list items never hold a null
 					// action string.
-					if (tempStr6 == null)
-						tempStr6 = string.Empty;
+					if (actions == null)
+						actions = string.Empty;
                     // Entries without either an id or a thumb are dropped silently.
-                    if (tempStr2 != null) {
-						views.Add(new ViewlistObject(tempStr2, tempStr, tempStr3, tempStr4, tempStr5, tempStr6));
+                    if (itemID != null) {
+						views.Add(new ViewlistObject(itemID, itemName, itemType, itemFile, thumb, actions));
                     }
-				}
-				else
-				{
 				}
 			}
 		}
@@ -171,8 +164,8 @@ public class ViewLoader : MonoBehaviour
 		Debug.Log("Help File: " + fileURL);
 		TextAsset textAsset = Resources.Load(fileURL) as TextAsset;
 		bool isInfoPage = false;
-		string tempStr = string.Empty;
-		string tempStr2 = string.Empty;
+		string header = string.Empty;
+		string body = string.Empty;
 		System.Collections.Generic.List<HelpItem> helpBeans = new System.Collections.Generic.List<HelpItem>();
 		if (textAsset != null)
 		{
@@ -185,25 +178,22 @@ public class ViewLoader : MonoBehaviour
 					if (textReader.Name == "helpcontent")
 					{
 						isInfoPage = true;
-						tempStr = textReader.GetAttribute("title");
+						header = textReader.GetAttribute("title");
 						// An info page uses its title both as header and as body key; other
 						// elements take their first child node's text as body.
-						tempStr2 = textReader.GetAttribute("title");
+						body = textReader.GetAttribute("title");
 					}
 					else
 					{
 						isInfoPage = false;
-						tempStr = textReader.GetAttribute("header");
+						header = textReader.GetAttribute("header");
 						if (textReader.Read())
-							tempStr2 = textReader.Value;
+							body = textReader.Value;
 					}
 					// An item is kept only when a body value was found, so an element with no
 					// following node value is skipped.
-					if (tempStr2 != null)
-						helpBeans.Add(new HelpItem(isInfoPage, tempStr, tempStr2));
-				}
-				else
-				{
+					if (body != null)
+						helpBeans.Add(new HelpItem(isInfoPage, header, body));
 				}
 			}
 		}
@@ -227,7 +217,6 @@ public class ViewLoader : MonoBehaviour
             System.Collections.Generic.List<ViewlistObject> theList = new System.Collections.Generic.List<ViewlistObject>();
             // Each top-level open starts a fresh pane stack, so back navigation never returns past
             // this root list.
-            navList = null;
             navList = new System.Collections.Generic.List<NavPane>();
             string theName = string.Empty;
             if (viewType == 1)
@@ -295,7 +284,7 @@ public class ViewLoader : MonoBehaviour
 		// Strips the extension and anything after it, because Resources.Load takes asset paths
 		// without the extension; for example "qv_arm.xml" loads "xml/qv_arm".
 		if (choice.file.IndexOf(".xml") >= 0)
-			fileURL += choice.file.Substring(0, (choice.file.IndexOf(".xml") - 0));
+			fileURL += choice.file.Substring(0, choice.file.IndexOf(".xml"));
 		else
 			fileURL += choice.file;
 		System.Collections.Generic.List<ViewlistObject> theList = new System.Collections.Generic.List<ViewlistObject>();
@@ -405,7 +394,7 @@ public class ViewLoader : MonoBehaviour
 		quickviewsSelection = string.Empty;
 		if (choseFirstView == false)
 			choseFirstView = true;
-		if (!RuntimeServices.EqualityOperator(qvObj, null))
+		if (qvObj != null)
 		{
 			refMan.timelineManager().initTimeline(quickviewsTimeline);
 			if (viewCategory == "MUSCLES")
@@ -430,13 +419,12 @@ public class ViewLoader : MonoBehaviour
 	}
 	virtual public void executeAction(ActionAnimationObject actObj)
 	{
-		bool enableRender = true;
-		if (!RuntimeServices.EqualityOperator(actObj, null))
+		if (actObj != null)
 		{
 			// When the first subview has a camera position, only a camera move is kept as the
 			// view, so reloading restores the camera but not the action's full timeline; this
 			// needs at least one subview.
-			if (actObj.subviews[0].cameraPos != string.Empty && (!RuntimeServices.EqualityOperator(actObj.subviews[0].cameraPos, null)))
+			if (actObj.subviews[0].cameraPos != string.Empty && actObj.subviews[0].cameraPos != null)
 			{
 				lastQuickviewsObject = new QuickviewObject((("{0|1|cameraMove|" + actObj.subviews[0].cameraPos) + "}"), actObj.name, actObj.uID, null, actObj.region, null);
 				quickviewsTimeline = ("{0|1|cameraMove|" + actObj.subviews[0].cameraPos) + "}";
@@ -456,7 +444,7 @@ public class ViewLoader : MonoBehaviour
 			if (this.anatomyComponent == null)
 				this.anatomyComponent = GameObject.Find("Body/Anatomy/component");
 			// The static body model is hidden while the action animation plays.
-			if (this.anatomyComponent != null && this.anatomyComponent.active == enableRender)
+			if (this.anatomyComponent != null && this.anatomyComponent.active == true)
 				this.anatomyComponent.SetActiveRecursively(false);
 			
 			refMan.main_VB().shiftDown = false;
@@ -467,7 +455,7 @@ public class ViewLoader : MonoBehaviour
 	}
 	virtual public void reloadView()
 	{
-		if (!RuntimeServices.EqualityOperator(lastQuickviewsObject, null))
+		if (lastQuickviewsObject != null)
 		{
 			// A quiz is rerun from its start rather than replaying the stored timeline.
 			if (refMan.quizManager().doesQuizWithIDExist(lastQuickviewsObject.uID))
@@ -496,7 +484,7 @@ public class ViewLoader : MonoBehaviour
 	}
 	virtual public void reloadPins()
 	{
-		if (!RuntimeServices.EqualityOperator(lastQuickviewsObject, null))
+		if (lastQuickviewsObject != null)
 		{
 			if (viewCategory == "MUSCLES")
 			{
@@ -520,9 +508,8 @@ public class ViewLoader : MonoBehaviour
 	}
 	virtual public void loadViewWithID(string vID)
 	{
-		bool remained = true;
 		// Views are only run once the timeline manager is initialized; earlier calls do nothing.
-		if (refMan.timelineManager().initialized == remained)
+		if (refMan.timelineManager().initialized)
 		{
 			Debug.Log("Choosing a QV...");
 
@@ -656,7 +643,7 @@ public class ViewLoader : MonoBehaviour
 																else {
                                                                     Debug.Log("Checking...");
 																	ActionAnimationObject actionAnimation = refMan.animationMan().getActionAnimationObject(vID);
-																	if (!RuntimeServices.EqualityOperator(actionAnimation, null)) {
+																	if (actionAnimation != null) {
 																		Debug.Log("Found it in action animations.");
 																		this.executeAction(actionAnimation);
 																	}
@@ -680,8 +667,7 @@ public class ViewLoader : MonoBehaviour
 	}
 	public virtual void Update()
 	{
-		bool remained = true;
-		if (refMan.timelineManager().initialized == remained
+		if (refMan.timelineManager().initialized
 			&& PlayerPrefs.GetInt("_choseQV") == 1)
 		{
 			Debug.Log("Choosing a QV...");
@@ -812,7 +798,7 @@ public class ViewLoader : MonoBehaviour
                                                                 {
                                                                     Debug.Log("Checking...");
 																	ActionAnimationObject actionAnimation = refMan.animationMan().getActionAnimationObject(qvID);
-																	if (!RuntimeServices.EqualityOperator(actionAnimation, null))
+																	if (actionAnimation != null)
                                                                     {
                                                                         Debug.Log("Found it in action animations.");
 																		this.executeAction(actionAnimation);
