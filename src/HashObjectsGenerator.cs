@@ -55,20 +55,18 @@ public class HashObjectsGenerator  {
 	/// </summary>
 	public virtual UnityScript.Lang.Array  loopTransforms ( GameObject rootObject  )
 	{
-		UnityScript.Lang.Array v;
-		v = new UnityScript.Lang.Array();
+		UnityScript.Lang.Array sortedChildren = new UnityScript.Lang.Array();
 		if ( rootObject != null )
 		{
-			ArrayList stuff7;
-			stuff7 = new ArrayList();
+			ArrayList childList = new ArrayList();
 			foreach ( Transform transform in rootObject.transform )
 			{
-				stuff7.Add( transform );
+				childList.Add( transform );
 			}
-			stuff7.Sort( new NameComparer() );
-			v = new UnityScript.Lang.Array( stuff7 );
+			childList.Sort( new NameComparer() );
+			sortedChildren = new UnityScript.Lang.Array( childList );
 		}
-		return v;
+		return sortedChildren;
 	}
 
 	//hashing

@@ -50,23 +50,23 @@ public class XMLFunctions : MonoBehaviour {
 	/// </summary>
 	public virtual UnityScript.Lang.Array loopTransforms( GameObject rootObject ) {
 
-		UnityScript.Lang.Array loopTransforms = new UnityScript.Lang.Array();
+		UnityScript.Lang.Array sortedChildren = new UnityScript.Lang.Array();
 			
 			if (rootObject != null) {
-				ArrayList goalArray = new ArrayList();
+				ArrayList childList = new ArrayList();
 				
 				foreach (Transform trans in rootObject.transform)
 				{
-					goalArray.Add(trans);
+					childList.Add(trans);
 					
 				}
 		
-				goalArray.Sort(new NameComparer());		
-				loopTransforms = new UnityScript.Lang.Array(goalArray);
+				childList.Sort(new NameComparer());		
+				sortedChildren = new UnityScript.Lang.Array(childList);
 				
 			}
 			
-		return loopTransforms;
+		return sortedChildren;
 	}
 	
 	
