@@ -97,9 +97,7 @@ public class HashObjectsGenerator  {
 
 	public virtual void  buildChildren ( Transform node, int firstTime, int closeGroup  )
 	{
-		UnityScript.Lang.Array kids;
-		int num;
-		kids = loopTransforms( node.gameObject );
+		UnityScript.Lang.Array kids = loopTransforms( node.gameObject );
 		if ( node.childCount > 0 )
 		{
 			// A node with children is hashed and coloured, except the first one reached in a
@@ -112,9 +110,9 @@ public class HashObjectsGenerator  {
 			{
 				componentSkipper = 1;
 			}
-			for( num = 0; num < kids.length; num++ )
+			for( int i = 0; i < kids.length; i++ )
 			{
-				buildChildren( (Transform)kids[ num ], firstTime, 1 );
+				buildChildren( (Transform)kids[ i ], firstTime, 1 );
 			}
 		}
 		// Leaves go through buildM. A leaf directly under "Saved Views" is passed a count one
@@ -156,8 +154,7 @@ public class HashObjectsGenerator  {
 		// every table and get no textures (getIndividualColor still stores their shaders).
 		if ( objectTransform.parent && objectTransform.parent.name != "Body" && objectTransform.parent.name != "Saved Views" )
 		{
-			string objName;
-			objName = objectTransform.gameObject.name;
+			string objName = objectTransform.gameObject.name;
 			//skipping annoying objects here
 			if ( objName != "component" && objName != "Attachments" && objName != "PointCacheAnimations" && objName != "Animation" && objName != "Diaphragm#Thorax7~100097pc" )
    			{
@@ -185,8 +182,8 @@ public class HashObjectsGenerator  {
 					// Names read from renderer.materials carry Unity's " (Instance)" suffix, which
 					// is why the case labels include it. Names not listed fall to default and only
 					// get their shader stored.
-					string thisShader = objectTransform.renderer.materials[i].name;
-					switch (thisShader)
+					string materialName = objectTransform.renderer.materials[i].name;
+					switch (materialName)
 					{
 						//Muscular System
 						case "Abdomen (Instance)" : 
