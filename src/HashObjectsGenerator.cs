@@ -362,7 +362,6 @@ public class HashObjectsGenerator  {
 	  	Color secretColor;
 		if ( obj.renderer != null )
 		{
-			secretColor = new Color();
 			// The count rises before use, so the first colour comes from count 1. Each component
 			// is one base-17 digit of the count times 15. count/17 and count/289 are integer
 			// divisions, so Floor changes nothing. Count 20 gives (45, 15, 0). Counts 1 to 4912
@@ -370,8 +369,8 @@ public class HashObjectsGenerator  {
 			// colours.
 			colorCount++;
 			redComponent = 15 * colorCount % 255;
-			greenComponent = 15 * Mathf.Floor( (float)(colorCount / 17) ) % 255;
-			blueComponent = 15 * Mathf.Floor( (float)(colorCount / 289) ) % 255;
+			greenComponent = 15 * Mathf.Floor( colorCount / 17 ) % 255;
+			blueComponent = 15 * Mathf.Floor( colorCount / 289 ) % 255;
 			// Scaled to 0–1 and rounded to six decimals, so 45 becomes 0.176471.
 			redFloat = Mathf.Round( redComponent / 255 * 1000000 )  / 1000000;
 			greenFloat = Mathf.Round( greenComponent / 255 * 1000000 )  / 1000000;
@@ -394,14 +393,13 @@ public class HashObjectsGenerator  {
 				mat.shader = (Shader)groupUnderConstruction.shadersHash[ mat.name ];
 				// _OrigColor and _OrigTex are written again after the restore, using the colour
 				// and texture read under the restored shader.
-				mat.SetColor("_SpecColor", new Color(0.2745098f, 0.2745098f, 0.2745098f, (float)1));
+				mat.SetColor("_SpecColor", new Color(0.2745098f, 0.2745098f, 0.2745098f, 1));
 				mat.SetColor( "_OrigColor", mat.color );
 				mat.SetTexture( "_OrigTex", mat.mainTexture );
 			}			
-			Vector3 colorVect;
 			// The key uses the 0–255 components, not the rounded floats, so a lookup must build
 			// the same Vector3, such as (45, 15, 0).
-			colorVect = new Vector3( redComponent, greenComponent, blueComponent );
+			Vector3 colorVect = new Vector3( redComponent, greenComponent, blueComponent );
 
 			//hashing
 			groupUnderConstruction.colorsHash[ colorVect ] = obj;
