@@ -21,7 +21,7 @@ public class HashObjectsGroup {
 }
 
 /// <summary>
-/// Walks a model hierarchy and fills one HashObjectsGroup per build. colorCount and firstTime are
+/// Walks a model hierarchy and fills one HashObjectsGroup per build. colorCount and loadIndex are
 /// never reset here, so a second build continues the colour sequence instead of starting over.
 /// </summary>
 [System.Serializable]
@@ -30,7 +30,7 @@ public class HashObjectsGenerator  {
 	
 	HashObjectsGroup groupUnderConstruction;
 
-	int firstTime;
+	int loadIndex;
 	int componentSkipper;
 
 	public int colorCount;
@@ -91,11 +91,11 @@ public class HashObjectsGenerator  {
 		// secret colour.
 		componentSkipper = 0;
 		addToGamObjHash( rootObject.transform );
-		buildChildren( rootObject.transform, firstTime, 0 );
-		firstTime++;
+		buildChildren( rootObject.transform, loadIndex, 0 );
+		loadIndex++;
 	}
 
-	public virtual void  buildChildren ( Transform node, int firstTime, int closeGroup  )
+	public virtual void  buildChildren ( Transform node, int loadIndex, int closeGroup  )
 	{
 		UnityScript.Lang.Array kids = loopTransforms( node.gameObject );
 		if ( node.childCount > 0 )
@@ -112,7 +112,7 @@ public class HashObjectsGenerator  {
 			}
 			for( int i = 0; i < kids.length; i++ )
 			{
-				buildChildren( (Transform)kids[ i ], firstTime, 1 );
+				buildChildren( (Transform)kids[ i ], loadIndex, 1 );
 			}
 		}
 		// Leaves go through buildM. A leaf directly under "Saved Views" is passed a count one
@@ -121,11 +121,11 @@ public class HashObjectsGenerator  {
 		{
 			if ( node.parent.name == "Saved Views" )
 			{
-				buildM( node, firstTime+1 );
+				buildM( node, loadIndex+1 );
 			}
 			else
 			{
-				buildM( node, firstTime );
+				buildM( node, loadIndex );
 			}
 		}
 	}
@@ -138,7 +138,7 @@ public class HashObjectsGenerator  {
 		getIndividualColor( buildNow.gameObject );
 	}
 	
-	public virtual void  buildM ( Transform buildNow, int firstTime  )
+	public virtual void  buildM ( Transform buildNow, int loadIndex  )
 	{	
 		addToGamObjHash( buildNow );
 		// This tag is set before colouring, and getIndividualColor replaces it with "secretObject"

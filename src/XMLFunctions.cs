@@ -11,7 +11,7 @@ public class XMLFunctions : MonoBehaviour {
 	/// <summary>
 	/// Counts how many models xmlGen has processed; passed down to buildM as a load index.
 	/// </summary>
-	private int firstTime = 0;	
+	private int loadIndex = 0;	
 	
 	public Hashtable gamObjHash;	/**<initializing hashtable for gameobjects*/
 	public Hashtable shaderHash;	/**<initializing hashtable for shaders*/
@@ -75,7 +75,7 @@ public class XMLFunctions : MonoBehaviour {
 	/// Walks the hierarchy depth first. A node with children becomes a g element and its leaves go
 	/// through buildM; closeGroup is 0 only for the root call.
 	/// </summary>
-	public virtual void buildChildren(Transform node, int firstTime, int closeGroup) {			
+	public virtual void buildChildren(Transform node, int loadIndex, int closeGroup) {			
 		UnityScript.Lang.Array children; 
 		
 		children = loopTransforms( node.gameObject ); 
@@ -94,7 +94,7 @@ public class XMLFunctions : MonoBehaviour {
 			}
 			
 			for (int i=0; i<children.length; i++){							
-				buildChildren((Transform)children[i], firstTime, 1);
+				buildChildren((Transform)children[i], loadIndex, 1);
 			}	
 			// A group is closed only when it was opened by a caller passing 1, or when it is Saved
 			// Views, which is always opened.
@@ -106,10 +106,10 @@ public class XMLFunctions : MonoBehaviour {
 		// parent has no children and its parent name is not saved views 
 		if (node.childCount < 1 && node.parent.name == "Saved Views") {					
 			// Leaves under Saved Views get the next load index rather than the current one.
-			buildM(node, firstTime + 1);
+			buildM(node, loadIndex + 1);
 		} 
 		else if (node.childCount < 1) {
-			buildM(node, firstTime);
+			buildM(node, loadIndex);
 		}
 	}
 	
@@ -125,13 +125,13 @@ public class XMLFunctions : MonoBehaviour {
 		//add to gamObjHash so we can identify rootObject for further processing
 		addToGamObjHash ( rootObject.transform );
 		
-		buildChildren( rootObject.transform, firstTime, 0 ); //build components of model
+		buildChildren( rootObject.transform, loadIndex, 0 ); //build components of model
 		
 		// Collects renderers under this script's object, not only under rootObject.
 		mainScriptReference.allRenderers = gameObject.GetComponentsInChildren(typeof(Renderer));
 		
 		// Raised once per model so the next call passes a higher index down.
-		firstTime ++;
+		loadIndex ++;
 		chunkCount = -1;
 	}
 
@@ -173,7 +173,7 @@ public class XMLFunctions : MonoBehaviour {
 	/// <summary>
 	/// Leaves are tagged xmlObject and given their own colour setup after being indexed.
 	/// </summary>
-	public virtual void buildM(Transform buildNow, int firstTime) {				
+	public virtual void buildM(Transform buildNow, int loadIndex) {				
 		addToGamObjHash(buildNow);
 		
 		buildNow.gameObject.tag = "xmlObject";					
