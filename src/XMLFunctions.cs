@@ -103,7 +103,7 @@ public class XMLFunctions : MonoBehaviour {
 			}
 		}
 		
-		// parent has no children and its parent name is not saved views 
+		// node has no children and its parent is Saved Views
 		if (node.childCount < 1 && node.parent.name == "Saved Views") {					
 			// Leaves under Saved Views get the next load index rather than the current one.
 			buildM(node, loadIndex + 1);
@@ -391,7 +391,6 @@ public class XMLFunctions : MonoBehaviour {
 					
 					shaderHash[  objectTransform.renderer.materials[ d ].name  ] = objectTransform.renderer.materials[ d ].shader;
 					
-					//function is here: selectModel.js
 					if(refMan){
 						// The swapper is asked to check every material of the object, textured
 						// here or not.
