@@ -54,7 +54,7 @@ using UnityScript.Lang;
 	string searchTerm;
 	Hashtable inputVector;
 	Array resultArray;
-	float idx;
+	int idx;
 	string initiator = "#";
 	string terminator = "%";
 	Array lastResult;				
@@ -107,7 +107,7 @@ using UnityScript.Lang;
 			//sort the results
 			if(idx>=textData.length)
 			{			
-				Array h = new Array();
+				Array sortedResults = new Array();
 				//sort the search results
 				float max = -1;			
 				int currInd = 0;
@@ -125,13 +125,13 @@ using UnityScript.Lang;
 							currInd = i;
 						}						
 					}
-					h.Push(resultArray[currInd]);		
+					sortedResults.Push(resultArray[currInd]);		
 					resultArray.RemoveAt(currInd);
 				}
 				 
 				// lastResult is replaced only when a search finishes, so readers see the previous
 				// results until then.
-				lastResult = h;			
+				lastResult = sortedResults;			
 				searchOn = false;							
 			}									
 		}
@@ -326,33 +326,33 @@ using UnityScript.Lang;
 	}
 	
 	//process the result of the search
-	void searchData(float ti)
+	void searchData(int ti)
 	{						
 		//collect the relevant info and evaluated for matches
-		string system = this.findSystemName((int)((textData[(int)ti] as TextDataUnit).val));
-		ResultObject match = new ResultObject((textData[(int)ti] as TextDataUnit).key, (int)((textData[(int)ti] as TextDataUnit).val), 
-						this.cosineMeasure(inputVector, (tokenData[(int)ti] as Hashtable)), 
-						(textData[(int)ti] as TextDataUnit).origStr, system);
+		string system = this.findSystemName((int)((textData[ti] as TextDataUnit).val));
+		ResultObject match = new ResultObject((textData[ti] as TextDataUnit).key, (int)((textData[ti] as TextDataUnit).val), 
+						this.cosineMeasure(inputVector, (tokenData[ti] as Hashtable)), 
+						(textData[ti] as TextDataUnit).origStr, system);
 
 		// searchTerm has no spaces left after search(), so this split always gives one term.
 		Array searchTerms = (Array) searchTerm.Split(new char[] {' '});									
 		float matches = 0;
 						
 		//boost matches with distinct characteristics
-		for(float j=0; j<searchTerms.length; j++)
+		for(int j=0; j<searchTerms.length; j++)
 		{		
 			//len check
-			if((searchTerms[(int)j] as string).Length>= tokenSize)
+			if((searchTerms[j] as string).Length>= tokenSize)
 			{
 				// The later else-if branches run only when this IndexOf is -1, so those scores of
 				// 0.75 and 0.5 are never reached.
-				if((textData[(int)ti] as TextDataUnit).key.IndexOf(searchTerms[(int)j] as string)!=-1)
+				if((textData[ti] as TextDataUnit).key.IndexOf(searchTerms[j] as string)!=-1)
 					matches += 1;
 						
 				//and score as key start or end
-				else if((textData[(int)ti] as TextDataUnit).key.IndexOf(searchTerms[(int)j] as string)==0)
+				else if((textData[ti] as TextDataUnit).key.IndexOf(searchTerms[j] as string)==0)
 					matches += 0.75f;
-				else if((textData[(int)ti] as TextDataUnit).key.IndexOf(searchTerms[(int)j] as string)==(((textData[(int)ti] as TextDataUnit).key.Length)-1))
+				else if((textData[ti] as TextDataUnit).key.IndexOf(searchTerms[j] as string)==(((textData[ti] as TextDataUnit).key.Length)-1))
 					matches += 0.5f;
 			}		
 		}
@@ -413,7 +413,7 @@ using UnityScript.Lang;
 			else
 			{
 				float v = (float) stringCounter[substr];
-				stringCounter[substr] = (float) (v + 1.0f);
+				stringCounter[substr] = v + 1.0f;
 			}						
 		}
 			
