@@ -90,9 +90,8 @@ public class LoadingFunctions : MonoBehaviour{
 	// if you want to add something to an exception group, just run addExceptionGroup
 	void addExceptionGroup(string objName){
 		// Names not found are logged and skipped, so a missing structure never adds a null entry.
-		GameObject newException = null;
 		
-		newException = GameObject.Find(objName);
+		GameObject newException = GameObject.Find(objName);
 		
 		if(newException != null){
 			mainScriptReference.exceptionObjectGroups.Add(newException);
@@ -126,7 +125,6 @@ public class LoadingFunctions : MonoBehaviour{
 			systemLoadingBarReference.loadedFirstScene = true;
 
 		
-		GameObject temp = null;
 		
 		// load_content is read but does not change anything in this method.
 		int load_content = PlayerPrefs.GetInt("_load_content");
@@ -215,13 +213,12 @@ public class LoadingFunctions : MonoBehaviour{
 			
 			// Find returns null when "component" is absent, and the parent assignment would then
 			// throw; reparenting must come before xmlGen so sceneA contains the body parts.
-			temp = GameObject.Find("component");
-			temp.transform.parent = sceneA.transform; // Assign the body parts to Scene A :: original: (/dae/human/component)
-			temp.transform.position = sceneA.transform.position;
+			GameObject componentRoot = GameObject.Find("component");
+			componentRoot.transform.parent = sceneA.transform; // Assign the body parts to Scene A :: original: (/dae/human/component)
+			componentRoot.transform.position = sceneA.transform.position;
 			
 			// Pins, search and timeline are started after xmlGen, which receives sceneA.
 			xmlFunctionsReference.xmlGen(sceneA);
-			Hashtable gamObjHashref = xmlFunctionsReference.gamObjHash;
 			
 			referenceManager.pinManager().makePinRelations();
 	
@@ -270,7 +267,6 @@ public class LoadingFunctions : MonoBehaviour{
  	/// </summary>
  	public void initIndividualColor(GameObject obj){
  // this initializes each individual object
-       	Color temp;
        	// colorCount is shared with initColors and never reset here, so every call takes the next
        	// colour in the same sequence and count 0 (black) is never handed out.
        	colorCount++;
@@ -288,7 +284,7 @@ public class LoadingFunctions : MonoBehaviour{
 		greenFloat = Mathf.Round(greenComponent / 255 * 1000000)/1000000;
 		blueFloat = Mathf.Round(blueComponent / 255 * 1000000)/1000000;
         
-        temp = new Color(redFloat , greenFloat, blueFloat); // create a custom color
+        Color secretColor = new Color(redFloat , greenFloat, blueFloat); // create a custom color
 		
 		if(obj.renderer != null){
 			foreach(Material m in obj.renderer.materials){
@@ -296,7 +292,7 @@ public class LoadingFunctions : MonoBehaviour{
                     // property while a given shader is active, and the material finishes on
                     // secretShader.
                     m.shader = mainScriptReference.revealSecretShader; // set the shader to secret
-                    m.SetColor("_SecretColor", temp); // set the material's color to the secret color
+                    m.SetColor("_SecretColor", secretColor); // set the material's color to the secret color
                     m.shader = mainScriptReference.transSecretShader;
                     // m.color and m.mainTexture are read while transSecretShader is active, so
                     // they reflect what that shader exposes at this point.
@@ -324,7 +320,6 @@ public class LoadingFunctions : MonoBehaviour{
 	/// it continues colorCount rather than starting again.
 	/// </summary>
 	void initColors(){ // initialize all colors for referenced selection
-		Color temp;
 		
         GameObject[] xmlObjects = GameObject.FindGameObjectsWithTag("xmlObject");
 		
@@ -339,11 +334,11 @@ public class LoadingFunctions : MonoBehaviour{
 			greenFloat = Mathf.Round(greenComponent / 255 * 1000000)/1000000;
 			blueFloat = Mathf.Round(blueComponent / 255 * 1000000)/1000000;
             
-            temp = new Color(redFloat , greenFloat, blueFloat); // create a custom color
+            Color secretColor = new Color(redFloat , greenFloat, blueFloat); // create a custom color
 			if(x.renderer != null){
     			foreach(Material m in x.renderer.materials){
                     m.shader = mainScriptReference.revealSecretShader; // set the shader to secret
-                    m.SetColor("_SecretColor", temp); // set the material's color to the secret color
+                    m.SetColor("_SecretColor", secretColor); // set the material's color to the secret color
                     m.shader = mainScriptReference.transSecretShader;
                     m.SetColor("_OrigColor", m.color); // set the new shader's color to the old color
                     m.SetTexture("_OrigTex", m.mainTexture); // set the new shader's texture to the old texture
