@@ -62,8 +62,7 @@ public class systemLoadingBar : MonoBehaviour
         bg = GameObject.Find("systemLoadBarBg");
         fill = GameObject.Find("systemLoadBarFill");
         spinner = GameObject.Find("systemLoadSpinner");
-        GameObject body = null;
-        body = GameObject.Find("Body");
+        GameObject body = GameObject.Find("Body");
         refMan = (ReferenceManager)GameObject.Find("RefMan").GetComponent("ReferenceManager");
         timelineManagerFunctionsReference = (TimelineManagerFunctions)body.GetComponent("TimelineManagerFunctions");
         cannedAnimationFunctionsReference = (CannedAnimationFunctions)body.GetComponent("CannedAnimationFunctions");
@@ -93,7 +92,7 @@ public class systemLoadingBar : MonoBehaviour
                     if (currentAttributes != null) {
                         if (textReader.Read()) {
                             currentValue = textReader.Value;
-                            UnityScript.Lang.Array objectIdArray = (UnityScript.Lang.Array)currentAttributes.Split(("|")[0]);
+                            UnityScript.Lang.Array objectIdArray = (UnityScript.Lang.Array)currentAttributes.Split('|');
                             for (currentSplit = 0; currentSplit < objectIdArray.length; currentSplit++) {
                                 definitionsHash[objectIdArray[currentSplit]] = currentValue.Replace("[br]", "\n");
                             }
