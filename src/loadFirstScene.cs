@@ -36,11 +36,9 @@ public class loadFirstScene : MonoBehaviour
     }
     
     public void Update() {
-        bool showJSPrompt = true;
-        
         // Awake already sets jsStart to true, so this branch loads level 1 on the first frame the
         // level can be loaded, and clears it so the level loads once.
-        if (jsStart == showJSPrompt && Application.CanStreamedLevelBeLoaded(1)) {
+        if (jsStart && Application.CanStreamedLevelBeLoaded(1)) {
         Application.LoadLevel(1);
         jsStart = false;
         } else if (Application.CanStreamedLevelBeLoaded(1) && !pluginReady) {
