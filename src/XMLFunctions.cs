@@ -76,9 +76,7 @@ public class XMLFunctions : MonoBehaviour {
 	/// through buildM; closeGroup is 0 only for the root call.
 	/// </summary>
 	public virtual void buildChildren(Transform node, int loadIndex, int closeGroup) {			
-		UnityScript.Lang.Array children; 
-		
-		children = loopTransforms( node.gameObject ); 
+		UnityScript.Lang.Array children = loopTransforms( node.gameObject ); 
 		
 		// if the transform has more than 0 children - indicates a group (g)		
 		if(node.childCount > 0) {
@@ -142,11 +140,10 @@ public class XMLFunctions : MonoBehaviour {
 	/// </summary>
 	public virtual void chunkXMLCallback(string inValue)
 	{
-		string chunk = string.Empty;
 		chunkCount++;
 		// Substring throws once chunkCount * 14000 passes the string length, so calls must stop
 		// after the final chunk is sent.
-		chunk = xmlStr.Substring(chunkCount * 14000);
+		string chunk = xmlStr.Substring(chunkCount * 14000);
 		
 		// A remainder shorter than one chunk is the last piece, so the load state for the model's
 		// root id goes with it.
@@ -182,9 +179,9 @@ public class XMLFunctions : MonoBehaviour {
 	}
 	
 	public virtual void buildXMLHead(Transform buildNow ){
-		string goalObjName = buildNow.name;
+		string nodeName = buildNow.name;
 	
-		if (goalObjName == "Anatomy") {
+		if (nodeName == "Anatomy") {
 			
 			xmlStr += "<g id=\"" + buildNow.GetInstanceID() + "\" active=\"false\" size=\"5660\" lo=\"1\">" + buildNow.name + "</g>";					
 			// Queues the message id,2 for this node, appended at the end of the array.
