@@ -291,12 +291,10 @@ using UnityScript.Lang;
 	//system name in order to sort them based on the alphabetical index
 	string findSystemName(int objId){
 		
-		GameObject currGameObj = null;
-		GameObject system = null;
 		string firstWordOfSystemName = string.Empty;
 								
-		currGameObj = (xmlFunctionsReference.gamObjHash [objId]) as GameObject;
-		system = utilityFunctionsReference.findSystem(currGameObj);		
+		GameObject currGameObj = (xmlFunctionsReference.gamObjHash [objId]) as GameObject;
+		GameObject system = utilityFunctionsReference.findSystem(currGameObj);		
 					
 		// Only the first word of the system name is returned. A name with no space gives the name
 		// up to its hash.
