@@ -389,7 +389,7 @@ using UnityScript.Lang;
 		Hashtable stringCounter = new Hashtable();//holds the substring and the num of occurences which are the dimensions of the vector
 		
 		//make the token counters for the entire body
-		for(float i=-1; i<(str.Length-tokenSize + 2); i+=1)
+		for(int i=-1; i<(str.Length-tokenSize + 2); i+=1)
 		{						
 			string substr = string.Empty;
 			
@@ -400,10 +400,10 @@ using UnityScript.Lang;
 			}					
 			else if(i==(str.Length-tokenSize+1))
 			{
-				substr += str.Substring((int)(i), (int)(tokenSize-1));
+				substr += str.Substring(i, (int)(tokenSize-1));
 				substr += terminator;
 			}			
-			else substr += str.Substring((int)(i), (int)(tokenSize));
+			else substr += str.Substring(i, (int)(tokenSize));
 			
 			if(!stringCounter.ContainsKey(substr))
 				stringCounter.Add(substr, 1.0f);
