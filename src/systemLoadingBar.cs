@@ -230,8 +230,6 @@ public class systemLoadingBar : MonoBehaviour
                 if (levelProgress > 1) {
                     levelProgress = 1;
                 }
-                float levelPercent;
-                int count = 0;
                 if (!async.isDone) {
                     // Layout is rebuilt only when the orientation pref changes. lastOrientation
                     // starts at -1, so the first loading frame always builds it.
@@ -260,7 +258,7 @@ public class systemLoadingBar : MonoBehaviour
                         textOffset.y = 0-Screen.height+70;
                         textObject.guiText.pixelOffset = textOffset;
                     }
-                    levelPercent = Mathf.Round(levelProgress*100);
+                    float levelPercent = Mathf.Round(levelProgress*100);
                     // The first two messages last only until the rounded percentage reaches 1 and
                     // then 2 (about 0.2 s and 0.4 s). The long message then stays until 100%.
                     if (levelPercent < 1) textObject.guiText.text = "Loading Skeletal System...";
@@ -289,7 +287,7 @@ public class systemLoadingBar : MonoBehaviour
                     spinner.guiTexture.enabled = false;
                     Destroy(spinner);
                     Destroy(bg);
-                    for (count = 0; count < 8; count++) {
+                    for (int count = 0; count < 8; count++) {
                         spinnerTextures[count] = null;
                     }
                     bgPortrait = null;
