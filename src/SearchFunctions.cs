@@ -242,8 +242,8 @@ using UnityScript.Lang;
 		{		
 			// Needs xmlFunctionsReference.gamObjHash to already hold every entry's id, and
 			// findSystem to return a non-null object.
-			minStr = this.findSystemName((int)((textData[i] as TextDataUnit).val));
-			ResultObject currObj = new ResultObject((textData[i] as TextDataUnit).key, (int)((textData[i] as TextDataUnit).val), 1, (textData[i] as TextDataUnit).origStr, minStr);
+			string system = this.findSystemName((int)((textData[i] as TextDataUnit).val));
+			ResultObject currObj = new ResultObject((textData[i] as TextDataUnit).key, (int)((textData[i] as TextDataUnit).val), 1, (textData[i] as TextDataUnit).origStr, system);
 			
 			resultArray.push(currObj);				
 		}
