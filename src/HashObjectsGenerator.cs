@@ -21,7 +21,7 @@ public class HashObjectsGroup {
 }
 
 /// <summary>
-/// Walks a model hierarchy and fills one HashObjectsGroup per build. colorCount and firstTime are
+/// Walks a model hierarchy and fills one HashObjectsGroup per build. colorCount and loadIndex are
 /// never reset here, so a second build continues the colour sequence instead of starting over.
 /// </summary>
 [System.Serializable]
@@ -30,7 +30,7 @@ public class HashObjectsGenerator  {
 	
 	HashObjectsGroup groupUnderConstruction;
 
-	int firstTime;
+	int loadIndex;
 	int componentSkipper;
 
 	public int colorCount;
@@ -55,20 +55,18 @@ public class HashObjectsGenerator  {
 	/// </summary>
 	public virtual UnityScript.Lang.Array  loopTransforms ( GameObject rootObject  )
 	{
-		UnityScript.Lang.Array v;
-		v = new UnityScript.Lang.Array();
+		UnityScript.Lang.Array sortedChildren = new UnityScript.Lang.Array();
 		if ( rootObject != null )
 		{
-			ArrayList stuff7;
-			stuff7 = new ArrayList();
+			ArrayList childList = new ArrayList();
 			foreach ( Transform transform in rootObject.transform )
 			{
-				stuff7.Add( transform );
+				childList.Add( transform );
 			}
-			stuff7.Sort( new NameComparer() );
-			v = new UnityScript.Lang.Array( stuff7 );
+			childList.Sort( new NameComparer() );
+			sortedChildren = new UnityScript.Lang.Array( childList );
 		}
-		return v;
+		return sortedChildren;
 	}
 
 	//hashing
@@ -93,15 +91,13 @@ public class HashObjectsGenerator  {
 		// secret colour.
 		componentSkipper = 0;
 		addToGamObjHash( rootObject.transform );
-		buildChildren( rootObject.transform, firstTime, 0 );
-		firstTime++;
+		buildChildren( rootObject.transform, loadIndex, 0 );
+		loadIndex++;
 	}
 
-	public virtual void  buildChildren ( Transform node, int firstTime, int closeGroup  )
+	public virtual void  buildChildren ( Transform node, int loadIndex, int closeGroup  )
 	{
-		UnityScript.Lang.Array kids;
-		int num;
-		kids = loopTransforms( node.gameObject );
+		UnityScript.Lang.Array kids = loopTransforms( node.gameObject );
 		if ( node.childCount > 0 )
 		{
 			// A node with children is hashed and coloured, except the first one reached in a
@@ -114,9 +110,9 @@ public class HashObjectsGenerator  {
 			{
 				componentSkipper = 1;
 			}
-			for( num = 0; num < kids.length; num++ )
+			for( int i = 0; i < kids.length; i++ )
 			{
-				buildChildren( (Transform)kids[ num ], firstTime, 1 );
+				buildChildren( (Transform)kids[ i ], loadIndex, 1 );
 			}
 		}
 		// Leaves go through buildM. A leaf directly under "Saved Views" is passed a count one
@@ -125,11 +121,11 @@ public class HashObjectsGenerator  {
 		{
 			if ( node.parent.name == "Saved Views" )
 			{
-				buildM( node, firstTime+1 );
+				buildM( node, loadIndex+1 );
 			}
 			else
 			{
-				buildM( node, firstTime );
+				buildM( node, loadIndex );
 			}
 		}
 	}
@@ -142,7 +138,7 @@ public class HashObjectsGenerator  {
 		getIndividualColor( buildNow.gameObject );
 	}
 	
-	public virtual void  buildM ( Transform buildNow, int firstTime  )
+	public virtual void  buildM ( Transform buildNow, int loadIndex  )
 	{	
 		addToGamObjHash( buildNow );
 		// This tag is set before colouring, and getIndividualColor replaces it with "secretObject"
@@ -158,8 +154,7 @@ public class HashObjectsGenerator  {
 		// every table and get no textures (getIndividualColor still stores their shaders).
 		if ( objectTransform.parent && objectTransform.parent.name != "Body" && objectTransform.parent.name != "Saved Views" )
 		{
-			string objName;
-			objName = objectTransform.gameObject.name;
+			string objName = objectTransform.gameObject.name;
 			//skipping annoying objects here
 			if ( objName != "component" && objName != "Attachments" && objName != "PointCacheAnimations" && objName != "Animation" && objName != "Diaphragm#Thorax7~100097pc" )
    			{
@@ -187,8 +182,8 @@ public class HashObjectsGenerator  {
 					// Names read from renderer.materials carry Unity's " (Instance)" suffix, which
 					// is why the case labels include it. Names not listed fall to default and only
 					// get their shader stored.
-					string thisShader = objectTransform.renderer.materials[i].name;
-					switch (thisShader)
+					string materialName = objectTransform.renderer.materials[i].name;
+					switch (materialName)
 					{
 						//Muscular System
 						case "Abdomen (Instance)" : 
@@ -367,7 +362,6 @@ public class HashObjectsGenerator  {
 	  	Color secretColor;
 		if ( obj.renderer != null )
 		{
-			secretColor = new Color();
 			// The count rises before use, so the first colour comes from count 1. Each component
 			// is one base-17 digit of the count times 15. count/17 and count/289 are integer
 			// divisions, so Floor changes nothing. Count 20 gives (45, 15, 0). Counts 1 to 4912
@@ -375,8 +369,8 @@ public class HashObjectsGenerator  {
 			// colours.
 			colorCount++;
 			redComponent = 15 * colorCount % 255;
-			greenComponent = 15 * Mathf.Floor( (float)(colorCount / 17) ) % 255;
-			blueComponent = 15 * Mathf.Floor( (float)(colorCount / 289) ) % 255;
+			greenComponent = 15 * Mathf.Floor( colorCount / 17 ) % 255;
+			blueComponent = 15 * Mathf.Floor( colorCount / 289 ) % 255;
 			// Scaled to 0–1 and rounded to six decimals, so 45 becomes 0.176471.
 			redFloat = Mathf.Round( redComponent / 255 * 1000000 )  / 1000000;
 			greenFloat = Mathf.Round( greenComponent / 255 * 1000000 )  / 1000000;
@@ -399,14 +393,13 @@ public class HashObjectsGenerator  {
 				mat.shader = (Shader)groupUnderConstruction.shadersHash[ mat.name ];
 				// _OrigColor and _OrigTex are written again after the restore, using the colour
 				// and texture read under the restored shader.
-				mat.SetColor("_SpecColor", new Color(0.2745098f, 0.2745098f, 0.2745098f, (float)1));
+				mat.SetColor("_SpecColor", new Color(0.2745098f, 0.2745098f, 0.2745098f, 1));
 				mat.SetColor( "_OrigColor", mat.color );
 				mat.SetTexture( "_OrigTex", mat.mainTexture );
 			}			
-			Vector3 colorVect;
 			// The key uses the 0–255 components, not the rounded floats, so a lookup must build
 			// the same Vector3, such as (45, 15, 0).
-			colorVect = new Vector3( redComponent, greenComponent, blueComponent );
+			Vector3 colorVect = new Vector3( redComponent, greenComponent, blueComponent );
 
 			//hashing
 			groupUnderConstruction.colorsHash[ colorVect ] = obj;

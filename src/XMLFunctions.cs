@@ -11,7 +11,7 @@ public class XMLFunctions : MonoBehaviour {
 	/// <summary>
 	/// Counts how many models xmlGen has processed; passed down to buildM as a load index.
 	/// </summary>
-	private int firstTime = 0;	
+	private int loadIndex = 0;	
 	
 	public Hashtable gamObjHash;	/**<initializing hashtable for gameobjects*/
 	public Hashtable shaderHash;	/**<initializing hashtable for shaders*/
@@ -50,23 +50,23 @@ public class XMLFunctions : MonoBehaviour {
 	/// </summary>
 	public virtual UnityScript.Lang.Array loopTransforms( GameObject rootObject ) {
 
-		UnityScript.Lang.Array loopTransforms = new UnityScript.Lang.Array();
+		UnityScript.Lang.Array sortedChildren = new UnityScript.Lang.Array();
 			
 			if (rootObject != null) {
-				ArrayList goalArray = new ArrayList();
+				ArrayList childList = new ArrayList();
 				
 				foreach (Transform trans in rootObject.transform)
 				{
-					goalArray.Add(trans);
+					childList.Add(trans);
 					
 				}
 		
-				goalArray.Sort(new NameComparer());		
-				loopTransforms = new UnityScript.Lang.Array(goalArray);
+				childList.Sort(new NameComparer());		
+				sortedChildren = new UnityScript.Lang.Array(childList);
 				
 			}
 			
-		return loopTransforms;
+		return sortedChildren;
 	}
 	
 	
@@ -75,10 +75,8 @@ public class XMLFunctions : MonoBehaviour {
 	/// Walks the hierarchy depth first. A node with children becomes a g element and its leaves go
 	/// through buildM; closeGroup is 0 only for the root call.
 	/// </summary>
-	public virtual void buildChildren(Transform node, int firstTime, int closeGroup) {			
-		UnityScript.Lang.Array children; 
-		
-		children = loopTransforms( node.gameObject ); 
+	public virtual void buildChildren(Transform node, int loadIndex, int closeGroup) {			
+		UnityScript.Lang.Array children = loopTransforms( node.gameObject ); 
 		
 		// if the transform has more than 0 children - indicates a group (g)		
 		if(node.childCount > 0) {
@@ -94,7 +92,7 @@ public class XMLFunctions : MonoBehaviour {
 			}
 			
 			for (int i=0; i<children.length; i++){							
-				buildChildren((Transform)children[i], firstTime, 1);
+				buildChildren((Transform)children[i], loadIndex, 1);
 			}	
 			// A group is closed only when it was opened by a caller passing 1, or when it is Saved
 			// Views, which is always opened.
@@ -103,13 +101,13 @@ public class XMLFunctions : MonoBehaviour {
 			}
 		}
 		
-		// parent has no children and its parent name is not saved views 
+		// node has no children and its parent is Saved Views
 		if (node.childCount < 1 && node.parent.name == "Saved Views") {					
 			// Leaves under Saved Views get the next load index rather than the current one.
-			buildM(node, firstTime + 1);
+			buildM(node, loadIndex + 1);
 		} 
 		else if (node.childCount < 1) {
-			buildM(node, firstTime);
+			buildM(node, loadIndex);
 		}
 	}
 	
@@ -125,13 +123,13 @@ public class XMLFunctions : MonoBehaviour {
 		//add to gamObjHash so we can identify rootObject for further processing
 		addToGamObjHash ( rootObject.transform );
 		
-		buildChildren( rootObject.transform, firstTime, 0 ); //build components of model
+		buildChildren( rootObject.transform, loadIndex, 0 ); //build components of model
 		
 		// Collects renderers under this script's object, not only under rootObject.
 		mainScriptReference.allRenderers = gameObject.GetComponentsInChildren(typeof(Renderer));
 		
 		// Raised once per model so the next call passes a higher index down.
-		firstTime ++;
+		loadIndex ++;
 		chunkCount = -1;
 	}
 
@@ -142,11 +140,10 @@ public class XMLFunctions : MonoBehaviour {
 	/// </summary>
 	public virtual void chunkXMLCallback(string inValue)
 	{
-		string chunk = string.Empty;
 		chunkCount++;
 		// Substring throws once chunkCount * 14000 passes the string length, so calls must stop
 		// after the final chunk is sent.
-		chunk = xmlStr.Substring(chunkCount * 14000);
+		string chunk = xmlStr.Substring(chunkCount * 14000);
 		
 		// A remainder shorter than one chunk is the last piece, so the load state for the model's
 		// root id goes with it.
@@ -173,7 +170,7 @@ public class XMLFunctions : MonoBehaviour {
 	/// <summary>
 	/// Leaves are tagged xmlObject and given their own colour setup after being indexed.
 	/// </summary>
-	public virtual void buildM(Transform buildNow, int firstTime) {				
+	public virtual void buildM(Transform buildNow, int loadIndex) {				
 		addToGamObjHash(buildNow);
 		
 		buildNow.gameObject.tag = "xmlObject";					
@@ -182,9 +179,9 @@ public class XMLFunctions : MonoBehaviour {
 	}
 	
 	public virtual void buildXMLHead(Transform buildNow ){
-		string goalObjName = buildNow.name;
+		string nodeName = buildNow.name;
 	
-		if (goalObjName == "Anatomy") {
+		if (nodeName == "Anatomy") {
 			
 			xmlStr += "<g id=\"" + buildNow.GetInstanceID() + "\" active=\"false\" size=\"5660\" lo=\"1\">" + buildNow.name + "</g>";					
 			// Queues the message id,2 for this node, appended at the end of the array.
@@ -391,7 +388,6 @@ public class XMLFunctions : MonoBehaviour {
 					
 					shaderHash[  objectTransform.renderer.materials[ d ].name  ] = objectTransform.renderer.materials[ d ].shader;
 					
-					//function is here: selectModel.js
 					if(refMan){
 						// The swapper is asked to check every material of the object, textured
 						// here or not.

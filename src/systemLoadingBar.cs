@@ -62,8 +62,7 @@ public class systemLoadingBar : MonoBehaviour
         bg = GameObject.Find("systemLoadBarBg");
         fill = GameObject.Find("systemLoadBarFill");
         spinner = GameObject.Find("systemLoadSpinner");
-        GameObject body = null;
-        body = GameObject.Find("Body");
+        GameObject body = GameObject.Find("Body");
         refMan = (ReferenceManager)GameObject.Find("RefMan").GetComponent("ReferenceManager");
         timelineManagerFunctionsReference = (TimelineManagerFunctions)body.GetComponent("TimelineManagerFunctions");
         cannedAnimationFunctionsReference = (CannedAnimationFunctions)body.GetComponent("CannedAnimationFunctions");
@@ -93,7 +92,7 @@ public class systemLoadingBar : MonoBehaviour
                     if (currentAttributes != null) {
                         if (textReader.Read()) {
                             currentValue = textReader.Value;
-                            UnityScript.Lang.Array objectIdArray = (UnityScript.Lang.Array)currentAttributes.Split(("|")[0]);
+                            UnityScript.Lang.Array objectIdArray = (UnityScript.Lang.Array)currentAttributes.Split('|');
                             for (currentSplit = 0; currentSplit < objectIdArray.length; currentSplit++) {
                                 definitionsHash[objectIdArray[currentSplit]] = currentValue.Replace("[br]", "\n");
                             }
@@ -231,8 +230,6 @@ public class systemLoadingBar : MonoBehaviour
                 if (levelProgress > 1) {
                     levelProgress = 1;
                 }
-                float levelPercent;
-                int count = 0;
                 if (!async.isDone) {
                     // Layout is rebuilt only when the orientation pref changes. lastOrientation
                     // starts at -1, so the first loading frame always builds it.
@@ -261,7 +258,7 @@ public class systemLoadingBar : MonoBehaviour
                         textOffset.y = 0-Screen.height+70;
                         textObject.guiText.pixelOffset = textOffset;
                     }
-                    levelPercent = Mathf.Round(levelProgress*100);
+                    float levelPercent = Mathf.Round(levelProgress*100);
                     // The first two messages last only until the rounded percentage reaches 1 and
                     // then 2 (about 0.2 s and 0.4 s). The long message then stays until 100%.
                     if (levelPercent < 1) textObject.guiText.text = "Loading Skeletal System...";
@@ -290,7 +287,7 @@ public class systemLoadingBar : MonoBehaviour
                     spinner.guiTexture.enabled = false;
                     Destroy(spinner);
                     Destroy(bg);
-                    for (count = 0; count < 8; count++) {
+                    for (int count = 0; count < 8; count++) {
                         spinnerTextures[count] = null;
                     }
                     bgPortrait = null;
