@@ -794,67 +794,67 @@ public class PinManager : MonoBehaviour
 		float result;
 		if (selectedPinIndex >= 0)
 		{
-			float num = 0f;
-			float num2 = 0f;
+			float panelX = 0f;
+			float panelY = 0f;
 			// Vector2 is a struct, so this comparison is never true and the coordinate is always
 			// used.
 			if (!RuntimeServices.EqualityOperator(coordinate, null))
 			{
-				num = coordinate.x;
-				num2 = coordinate.y;
+				panelX = coordinate.x;
+				panelY = coordinate.y;
 			}
 			PinRelation pinRelation = pinRelations[selectedPinIndex];
 			if (pinRelation.type == Type_Insertion)
 			{
-				if (GUI.Button(new Rect(num, num2, 120f, 32f), "  Insertion", skinStyle.GetStyle("InsertionHeader")))
+				if (GUI.Button(new Rect(panelX, panelY, 120f, 32f), "  Insertion", skinStyle.GetStyle("InsertionHeader")))
 				{
 					zoomToPin(pinRelation.pin, idealZoomDistance, refMan.cameraFunctions().defaultDuration);
 				}
-				GUI.Box(new Rect(num, num2 + 30f, 120f, 170f), string.Empty, skinStyle.GetStyle("InsertionBox"));
-				GUI.Box(new Rect(num + 11f, num2 + 4f, 25f, 25f), string.Empty, skinStyle.GetStyle("InsertionPinSymbol"));
+				GUI.Box(new Rect(panelX, panelY + 30f, 120f, 170f), string.Empty, skinStyle.GetStyle("InsertionBox"));
+				GUI.Box(new Rect(panelX + 11f, panelY + 4f, 25f, 25f), string.Empty, skinStyle.GetStyle("InsertionPinSymbol"));
 			}
 			else
 			{
 				if (pinRelation.type == Type_Origin)
 				{
-					if (GUI.Button(new Rect(num, num2, 120f, 32f), " Origin", skinStyle.GetStyle("OriginHeader")))
+					if (GUI.Button(new Rect(panelX, panelY, 120f, 32f), " Origin", skinStyle.GetStyle("OriginHeader")))
 					{
 						zoomToPin(pinRelation.pin, idealZoomDistance, refMan.cameraFunctions().defaultDuration);
 					}
-					GUI.Box(new Rect(num, num2 + 30f, 120f, 170f), string.Empty, skinStyle.GetStyle("OriginBox"));
-					GUI.Box(new Rect(num + 13f, num2 + 4f, 25f, 25f), string.Empty, skinStyle.GetStyle("OriginPinSymbol"));
+					GUI.Box(new Rect(panelX, panelY + 30f, 120f, 170f), string.Empty, skinStyle.GetStyle("OriginBox"));
+					GUI.Box(new Rect(panelX + 13f, panelY + 4f, 25f, 25f), string.Empty, skinStyle.GetStyle("OriginPinSymbol"));
 				}
 			}
-			if (GUI.Button(new Rect(num + 6f, num2 + 30f + 2f, 108f, 32f), "Show Muscle") && pinRelation.object1 != null)
+			if (GUI.Button(new Rect(panelX + 6f, panelY + 30f + 2f, 108f, 32f), "Show Muscle") && pinRelation.object1 != null)
 			{
 				refMan.visibilityFunctions().showObjectByID(pinRelation.object1.transform.GetInstanceID().ToString());
 			}
-			if (GUI.Button(new Rect(num + 6f, num2 + 30f + 34f, 108f, 32f), "Fade Muscle") && pinRelation.object1 != null)
+			if (GUI.Button(new Rect(panelX + 6f, panelY + 30f + 34f, 108f, 32f), "Fade Muscle") && pinRelation.object1 != null)
 			{
 				refMan.visibilityFunctions().transparentObjectByID(pinRelation.object1.transform.GetInstanceID().ToString());
 			}
-			if (GUI.Button(new Rect(num + 6f, num2 + 30f + 66f, 108f, 32f), "Hide Muscle") && pinRelation.object1 != null)
+			if (GUI.Button(new Rect(panelX + 6f, panelY + 30f + 66f, 108f, 32f), "Hide Muscle") && pinRelation.object1 != null)
 			{
 				refMan.visibilityFunctions().hideObjectByID(pinRelation.object1.transform.GetInstanceID().ToString());
 			}
 			if (pinRelation.type == Type_Insertion)
 			{
-				GUI.Box(new Rect(num + 12f, num2 + 30f + 98f + 9f, 15f, 15f), string.Empty, skinStyle.GetStyle("OriginPinSymbol"));
+				GUI.Box(new Rect(panelX + 12f, panelY + 30f + 98f + 9f, 15f, 15f), string.Empty, skinStyle.GetStyle("OriginPinSymbol"));
 			}
 			else
 			{
 				if (pinRelation.type == Type_Origin)
 				{
-					GUI.Box(new Rect(num + 9f, num2 + 30f + 98f + 9f, 15f, 15f), string.Empty, skinStyle.GetStyle("InsertionPinSymbol"));
+					GUI.Box(new Rect(panelX + 9f, panelY + 30f + 98f + 9f, 15f, 15f), string.Empty, skinStyle.GetStyle("InsertionPinSymbol"));
 				}
 			}
-			if (GUI.Button(new Rect(num + 6f, num2 + 30f + 98f + 32f, 108f, 32f), "View Definition") && pinRelation.object1 != null)
+			if (GUI.Button(new Rect(panelX + 6f, panelY + 30f + 98f + 32f, 108f, 32f), "View Definition") && pinRelation.object1 != null)
 			{
 				refMan.selectionFunctions().selectObject(pinRelation.object1);
 			}
 			// Returns the y just below the 170 px panel so the caller can stack the next element
 			// under it.
-			result = num2 + 30f + 170f;
+			result = panelY + 30f + 170f;
 		}
 		else
 		{
