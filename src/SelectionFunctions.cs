@@ -668,33 +668,33 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
         if (this.refMan.guiController().checkTouch(false) == false && this.mobileControlFunctionsReference.totalTouches < 2 && this.refMan.pinManager().pickedAPin == false)
         {
             UnityEngine.GameObject tmpObj = null;
-            UnityEngine.GameObject boneObj = null;
+            UnityEngine.GameObject hitObj = null;
             if (this.refMan.animationMan().animationModeIsOn())
             {
-                boneObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.refMan.animationMan().colorsHash[this.keyboardMouseFunctionsReference.currentKey], typeof(UnityEngine.GameObject))));
+                hitObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.refMan.animationMan().colorsHash[this.keyboardMouseFunctionsReference.currentKey], typeof(UnityEngine.GameObject))));
             }
             else
             {
-                boneObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.colorHash[this.keyboardMouseFunctionsReference.currentKey], typeof(UnityEngine.GameObject))));
+                hitObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.colorHash[this.keyboardMouseFunctionsReference.currentKey], typeof(UnityEngine.GameObject))));
             }
-            tmpObj = boneObj;
+            tmpObj = hitObj;
             // An object with "Pin" anywhere in its name is routed to the pin manager instead of
             // the part selection.
-            if (boneObj != null && boneObj.name.IndexOf("Pin") != - 1)
+            if (hitObj != null && hitObj.name.IndexOf("Pin") != - 1)
             {
-                this.refMan.pinManager().selectPinEvent(boneObj);
+                this.refMan.pinManager().selectPinEvent(hitObj);
             }
             else
             {
                 this.refMan.pinManager().deselectPins();
-                if (boneObj != null)
+                if (hitObj != null)
                 {
                     string objName = default(string);
                     int iterations = default(int);
                     objName = tmpObj.transform.name;
                     // Each leading "^" in the name moves tmpObj one level up the hierarchy,
                     // stopping at the root. For example, "^^Femur" climbs two parents, and a name
-                    // with no "^" leaves tmpObj equal to boneObj.
+                    // with no "^" leaves tmpObj equal to hitObj.
                     for (iterations = 0; objName.IndexOf("^") == 0; objName = objName.Substring(1))
                     {
                         iterations++;
@@ -705,13 +705,13 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
                 }
                 if (this.mainScriptReference.mouseClickOverGUI == false && this.guiFunctionsReference.joystickClicked == false && this.guiFunctionsReference.wheelClicked == false)
                 {
-                    if (boneObj != null)
+                    if (hitObj != null)
                     {
-                        UnityEngine.GameObject go = boneObj;
+                        UnityEngine.GameObject go = hitObj;
                         // Holding P selects a group, but only for parts with no "^" prefix. When
                         // the great-grandparent is "Body", the grandparent is the group chosen.
                         // Otherwise the direct parent is. This needs at least three ancestors.
-                        if (this.mainScriptReference.pDown && tmpObj == boneObj)
+                        if (this.mainScriptReference.pDown && tmpObj == hitObj)
                         {
                             if (go.transform.parent.parent.parent.name == "Body")
                             {
@@ -791,9 +791,9 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     public virtual void selectEventOldSiblings()
     {
         UnityEngine.GameObject tmpObj = null;
-        UnityEngine.GameObject boneObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.colorHash[this.keyboardMouseFunctionsReference.currentKey], typeof(UnityEngine.GameObject))));
-        tmpObj = boneObj;
-        if (boneObj != null)
+        UnityEngine.GameObject hitObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.colorHash[this.keyboardMouseFunctionsReference.currentKey], typeof(UnityEngine.GameObject))));
+        tmpObj = hitObj;
+        if (hitObj != null)
         {
             string objName = default(string);
             int iterations = default(int);
@@ -806,16 +806,16 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
             {
             }
         }
-        // tmpObj differs from boneObj only when the name had a "^" prefix and the climb moved up
+        // tmpObj differs from hitObj only when the name had a "^" prefix and the climb moved up
         // at least one level.
-        if (tmpObj != boneObj)
+        if (tmpObj != hitObj)
         {
             UnityEngine.Color originalColor = default(UnityEngine.Color);
-            originalColor = boneObj.renderer.material.GetColor("_OrigColor");
-            originalColor.a = boneObj.renderer.material.color.a;
+            originalColor = hitObj.renderer.material.GetColor("_OrigColor");
+            originalColor.a = hitObj.renderer.material.color.a;
             // The highlighted state is still judged on the part that was hit, and a deselect with
             // shift held applies to the whole ancestor.
-            if (boneObj.renderer.material.color != originalColor)
+            if (hitObj.renderer.material.color != originalColor)
             {
                 if (this.mainScriptReference.shiftDown)
                 {
@@ -842,9 +842,9 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
         {
             if (this.mainScriptReference.mouseClickOverGUI == false && this.guiFunctionsReference.joystickClicked == false && this.guiFunctionsReference.wheelClicked == false)
             {
-                if (boneObj != null)
+                if (hitObj != null)
                 {
-                    UnityEngine.GameObject go = boneObj;
+                    UnityEngine.GameObject go = hitObj;
                     if (this.mainScriptReference.pDown)
                     {
                         if (go.transform.parent.parent.parent.name == "Body")
