@@ -77,13 +77,13 @@ public class GUIFunctions : MonoBehaviour{
 					}
 				}else{
 					rend.enabled= true;
-					for(int index2=0; index2< rend.materials.Length; index2++){
+					for(int matIndex=0; matIndex< rend.materials.Length; matIndex++){
 						// The original shader is looked up by material name, so every material
 						// name needs an entry in shaderHash or the cast yields null.
-						rend.materials[index2].shader= (Shader)xmlFunctionsReference.shaderHash[rend.materials[index2].name];
-						Color solidColor= rend.materials[index2].color;
+						rend.materials[matIndex].shader= (Shader)xmlFunctionsReference.shaderHash[rend.materials[matIndex].name];
+						Color solidColor= rend.materials[matIndex].color;
 						solidColor.a= 1;
-						rend.materials[index2].color= solidColor;
+						rend.materials[matIndex].color= solidColor;
 					}
 					timelineManagerFunctionsReference.visibilityHash[rend.gameObject.transform.GetInstanceID()]= 0;	//use this value if shaders were not already set to transparent.
 					rend.transform.tag= "solidObject";
@@ -93,25 +93,25 @@ public class GUIFunctions : MonoBehaviour{
 			
 			// This runs after the sweep above, so exception partners of selected objects are shown
 			// again even if the sweep changed them.
-			for(int index3=0; index3< selectionFunctionsReference.selectedObjects.length; index3++){
-				obj= selectionFunctionsReference.selectedObjects[index3] as GameObject;
-				if(obj ==null)obj= (selectionFunctionsReference.selectedObjects[index3] as Transform).gameObject;	//selectParent keeps Transforms
+			for(int selectedIndex=0; selectedIndex< selectionFunctionsReference.selectedObjects.length; selectedIndex++){
+				obj= selectionFunctionsReference.selectedObjects[selectedIndex] as GameObject;
+				if(obj ==null)obj= (selectionFunctionsReference.selectedObjects[selectedIndex] as Transform).gameObject;	//selectParent keeps Transforms
 				
-				for(int index4=0; index4<mainScriptReference.exceptionObjectGroups.Count; index4++){	//Exception Case A
-					exceptionObject= mainScriptReference.exceptionObjectGroups[index4];
+				for(int groupIndex=0; groupIndex<mainScriptReference.exceptionObjectGroups.Count; groupIndex++){	//Exception Case A
+					exceptionObject= mainScriptReference.exceptionObjectGroups[groupIndex];
 					// Case A: if a selected object's parent is an exception group root, the whole
 					// group is shown with it.
 					if(obj.transform.parent ==exceptionObject.transform)visibilityFunctionsReference.showObjectByID(""+exceptionObject.transform.GetInstanceID());
 				}
 				ExceptionList exceptionObjList;
-				for(int index4=0; index4<mainScriptReference.exceptionObjectLists.Count; index4++){	//Exception Case B
-					exceptionObjList= mainScriptReference.exceptionObjectLists[index4];
+				for(int listIndex=0; listIndex<mainScriptReference.exceptionObjectLists.Count; listIndex++){	//Exception Case B
+					exceptionObjList= mainScriptReference.exceptionObjectLists[listIndex];
 					// Case B: if a selected object appears in an exception list, every member of
 					// that list is shown, so linked parts behave as one.
-					for(int index5=0; index5<exceptionObjList.exceptions.Count;index5++){
-						if(obj.transform ==exceptionObjList.exceptions[index5].transform){
-							for(int index6=0; index6< exceptionObjList.exceptions.Count;index6++){
-								visibilityFunctionsReference.showObjectByID(""+exceptionObjList.exceptions[index6].transform.GetInstanceID());
+					for(int memberIndex=0; memberIndex<exceptionObjList.exceptions.Count;memberIndex++){
+						if(obj.transform ==exceptionObjList.exceptions[memberIndex].transform){
+							for(int partnerIndex=0; partnerIndex< exceptionObjList.exceptions.Count;partnerIndex++){
+								visibilityFunctionsReference.showObjectByID(""+exceptionObjList.exceptions[partnerIndex].transform.GetInstanceID());
 							}
 						}
 					}
@@ -120,18 +120,18 @@ public class GUIFunctions : MonoBehaviour{
 		}else{
 			// With no selection, every renderer turns transparent, whether or not it is currently
 			// enabled.
-			for(int rendIndex2= 0; rendIndex2 <mainScriptReference.allRenderers.Length; rendIndex2++){
-				Renderer rend2= mainScriptReference.allRenderers[rendIndex2] as Renderer;
-				timelineManagerFunctionsReference.visibilityHash[rend2.gameObject.transform.GetInstanceID()]= 1;
+			for(int rendIndex= 0; rendIndex <mainScriptReference.allRenderers.Length; rendIndex++){
+				Renderer rend= mainScriptReference.allRenderers[rendIndex] as Renderer;
+				timelineManagerFunctionsReference.visibilityHash[rend.gameObject.transform.GetInstanceID()]= 1;
 				
 				//set the material to transparent shader
-				for(int index7=0; index7< rend2.materials.Length; index7++){
-					rend2.materials[index7].shader= mainScriptReference.transSecretShader;
-					Color transColor2= rend2.materials[index7].color;
-					transColor2.a= mainScriptReference.transLevel;
-					rend2.materials[index7].color= transColor2;
+				for(int index=0; index< rend.materials.Length; index++){
+					rend.materials[index].shader= mainScriptReference.transSecretShader;
+					Color transColor= rend.materials[index].color;
+					transColor.a= mainScriptReference.transLevel;
+					rend.materials[index].color= transColor;
 				}
-				rend2.transform.tag= "transObject";
+				rend.transform.tag= "transObject";
 			}
 		}
 	}
@@ -158,11 +158,11 @@ public class GUIFunctions : MonoBehaviour{
 					rend.transform.tag= "solidObject";
 				}else{
 					rend.enabled= true;
-					for(int index2=0; index2< rend.materials.Length; index2++){
-						rend.materials[index2].shader= (Shader)xmlFunctionsReference.shaderHash[rend.materials[index2].name];
-						Color solidColor= rend.materials[index2].color;
+					for(int matIndex=0; matIndex< rend.materials.Length; matIndex++){
+						rend.materials[matIndex].shader= (Shader)xmlFunctionsReference.shaderHash[rend.materials[matIndex].name];
+						Color solidColor= rend.materials[matIndex].color;
 						solidColor.a= 1;
-						rend.materials[index2].color= solidColor;
+						rend.materials[matIndex].color= solidColor;
 					}
 					timelineManagerFunctionsReference.visibilityHash[rend.gameObject.transform.GetInstanceID()]= 0;	//use this value if shaders were not already set to transparent.
 					rend.transform.tag= "solidObject";
@@ -174,21 +174,21 @@ public class GUIFunctions : MonoBehaviour{
 			// selection nothing happens and no notification is sent.
 			Application.ExternalCall("unityHideOthers","placeholder");
 			
-			for(int index3=0; index3< selectionFunctionsReference.selectedObjects.length; index3++){
-				obj= selectionFunctionsReference.selectedObjects[index3] as GameObject;
-				if(obj ==null)obj= (selectionFunctionsReference.selectedObjects[index3] as Transform).gameObject;	//selectParent keeps Transforms
+			for(int selectedIndex=0; selectedIndex< selectionFunctionsReference.selectedObjects.length; selectedIndex++){
+				obj= selectionFunctionsReference.selectedObjects[selectedIndex] as GameObject;
+				if(obj ==null)obj= (selectionFunctionsReference.selectedObjects[selectedIndex] as Transform).gameObject;	//selectParent keeps Transforms
 				
-				for(int index4=0; index4<mainScriptReference.exceptionObjectGroups.Count; index4++){	//Exception Case A
-					exceptionObject= mainScriptReference.exceptionObjectGroups[index4];
+				for(int groupIndex=0; groupIndex<mainScriptReference.exceptionObjectGroups.Count; groupIndex++){	//Exception Case A
+					exceptionObject= mainScriptReference.exceptionObjectGroups[groupIndex];
 					if(obj.transform.parent ==exceptionObject.transform)visibilityFunctionsReference.showObjectByID(""+exceptionObject.transform.GetInstanceID());
 				}
 				ExceptionList exceptionObjList;
-				for(int index4=0; index4<mainScriptReference.exceptionObjectLists.Count; index4++){	//Exception Case B
-					exceptionObjList= mainScriptReference.exceptionObjectLists[index4];
-					for(int index5=0; index5<exceptionObjList.exceptions.Count;index5++){
-						if(obj.transform ==exceptionObjList.exceptions[index5].transform){
-							for(int index6=0; index6< exceptionObjList.exceptions.Count;index6++){
-								visibilityFunctionsReference.showObjectByID(""+exceptionObjList.exceptions[index6].transform.GetInstanceID());
+				for(int listIndex=0; listIndex<mainScriptReference.exceptionObjectLists.Count; listIndex++){	//Exception Case B
+					exceptionObjList= mainScriptReference.exceptionObjectLists[listIndex];
+					for(int memberIndex=0; memberIndex<exceptionObjList.exceptions.Count;memberIndex++){
+						if(obj.transform ==exceptionObjList.exceptions[memberIndex].transform){
+							for(int partnerIndex=0; partnerIndex< exceptionObjList.exceptions.Count;partnerIndex++){
+								visibilityFunctionsReference.showObjectByID(""+exceptionObjList.exceptions[partnerIndex].transform.GetInstanceID());
 							}
 						}
 					}
@@ -363,10 +363,10 @@ public class GUIFunctions : MonoBehaviour{
 			ExceptionList exceptionObjList;
 			for(int listIndex=0; listIndex<mainScriptReference.exceptionObjectLists.Count; listIndex++){	//Case B
 				exceptionObjList= mainScriptReference.exceptionObjectLists[listIndex];
-				for(int index2=0; index2<exceptionObjList.exceptions.Count;index2++){
-					if(obj.transform ==exceptionObjList.exceptions[index2].transform){
-						for(int index3=0; index3< exceptionObjList.exceptions.Count;index3++){
-							visibilityFunctionsReference.hideObjectByID(""+exceptionObjList.exceptions[index3].transform.GetInstanceID());
+				for(int memberIndex=0; memberIndex<exceptionObjList.exceptions.Count;memberIndex++){
+					if(obj.transform ==exceptionObjList.exceptions[memberIndex].transform){
+						for(int partnerIndex=0; partnerIndex< exceptionObjList.exceptions.Count;partnerIndex++){
+							visibilityFunctionsReference.hideObjectByID(""+exceptionObjList.exceptions[partnerIndex].transform.GetInstanceID());
 						}
 					}
 				}
@@ -413,10 +413,10 @@ public class GUIFunctions : MonoBehaviour{
 			ExceptionList exceptionObjList;
 			for(int listIndex=0; listIndex<mainScriptReference.exceptionObjectLists.Count; listIndex++){	//Case B
 				exceptionObjList= mainScriptReference.exceptionObjectLists[listIndex];
-				for(int index2=0; index2<exceptionObjList.exceptions.Count;index2++){
-					if(obj.transform ==exceptionObjList.exceptions[index2].transform){
-						for(int index3=0; index3< exceptionObjList.exceptions.Count;index3++){
-							visibilityFunctionsReference.showObjectByID(""+exceptionObjList.exceptions[index3].transform.GetInstanceID());
+				for(int memberIndex=0; memberIndex<exceptionObjList.exceptions.Count;memberIndex++){
+					if(obj.transform ==exceptionObjList.exceptions[memberIndex].transform){
+						for(int partnerIndex=0; partnerIndex< exceptionObjList.exceptions.Count;partnerIndex++){
+							visibilityFunctionsReference.showObjectByID(""+exceptionObjList.exceptions[partnerIndex].transform.GetInstanceID());
 						}
 					}
 				}
@@ -457,10 +457,10 @@ public class GUIFunctions : MonoBehaviour{
 			ExceptionList exceptionObjList;
 			for(int listIndex=0; listIndex<mainScriptReference.exceptionObjectLists.Count; listIndex++){	//Case B
 				exceptionObjList= mainScriptReference.exceptionObjectLists[listIndex];
-				for(int index2=0; index2<exceptionObjList.exceptions.Count;index2++){
-					if(obj.transform ==exceptionObjList.exceptions[index2].transform){
-						for(int index3=0; index3< exceptionObjList.exceptions.Count;index3++){
-							visibilityFunctionsReference.transparentObjectByID(""+exceptionObjList.exceptions[index3].transform.GetInstanceID());
+				for(int memberIndex=0; memberIndex<exceptionObjList.exceptions.Count;memberIndex++){
+					if(obj.transform ==exceptionObjList.exceptions[memberIndex].transform){
+						for(int partnerIndex=0; partnerIndex< exceptionObjList.exceptions.Count;partnerIndex++){
+							visibilityFunctionsReference.transparentObjectByID(""+exceptionObjList.exceptions[partnerIndex].transform.GetInstanceID());
 						}
 					}
 				}
@@ -504,10 +504,10 @@ public class GUIFunctions : MonoBehaviour{
 			ExceptionList exceptionObjList;
 			for(int listIndex=0; listIndex<mainScriptReference.exceptionObjectLists.Count; listIndex++){	//Case B
 				exceptionObjList= mainScriptReference.exceptionObjectLists[listIndex];
-				for(int index2=0; index2<exceptionObjList.exceptions.Count;index2++){
-					if(obj.transform ==exceptionObjList.exceptions[index2].transform){
-						for(int index3=0; index3< exceptionObjList.exceptions.Count;index3++){
-							visibilityFunctionsReference.showObjectByID(""+exceptionObjList.exceptions[index3].transform.GetInstanceID());
+				for(int memberIndex=0; memberIndex<exceptionObjList.exceptions.Count;memberIndex++){
+					if(obj.transform ==exceptionObjList.exceptions[memberIndex].transform){
+						for(int partnerIndex=0; partnerIndex< exceptionObjList.exceptions.Count;partnerIndex++){
+							visibilityFunctionsReference.showObjectByID(""+exceptionObjList.exceptions[partnerIndex].transform.GetInstanceID());
 						}
 					}
 				}
