@@ -23,8 +23,7 @@ public class GUIFunctions : MonoBehaviour{
 	public float initWheelDegrees= 0;
 	
 	public void Awake(){
-		GameObject camObj= null;
-		camObj= GameObject.Find("Main Camera");
+		GameObject camObj= GameObject.Find("Main Camera");
 		
 		refMan= GameObject.Find("RefMan").GetComponent("ReferenceManager") as ReferenceManager;
 		
