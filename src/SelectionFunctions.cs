@@ -82,21 +82,18 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual bool checkForMusclesInSelections()
     {
-        bool result = default(bool);
-        result = false;
+        bool result = false;
         int s = default(int);
         for (s = 0; s < this.selectedObjects.length; s++)
         {
-            int start = default(int);
             // Entries are read through dynamic property access because the list holds both
             // GameObjects and Transforms, and both expose "name".
-            start = RuntimeServices.UnboxInt32(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(this.selectedObjects[s], "name"), "IndexOf", new object[] {
+            int start = RuntimeServices.UnboxInt32(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(this.selectedObjects[s], "name"), "IndexOf", new object[] {
                         "~"
                     }, typeof(UnityEngine.MonoBehaviour)));
             if (start != - 1)
             {
-                string labelStr = default(string);
-                labelStr = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(this.selectedObjects[s], "name"), "Substring", new object[] {
+                string labelStr = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(this.selectedObjects[s], "name"), "Substring", new object[] {
                             start + 1,
                             RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(this.selectedObjects[s], "name"), "Length")) - (start + 1)
                         }, typeof(UnityEngine.MonoBehaviour)), typeof(string));
@@ -112,8 +109,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     
     public virtual void selectObject(UnityEngine.GameObject gameObj)
     {
-        float originalAlpha = default(float);
-        originalAlpha = 0;
+        float originalAlpha = 0;
         // The object is recorded before it is tinted, so the muscle check below already sees it.
         // Groups without a renderer are recorded here as well, and their children are then added
         // by highlightChildren.
@@ -150,8 +146,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     public virtual void selectObjectByID(string inValue)
     {
         UnityEngine.Debug.Log("SelectObjByID: " + inValue);
-        int inInt = default(int);
-        inInt = UnityBuiltins.parseInt(inValue);
+        int inInt = UnityBuiltins.parseInt(inValue);
         UnityEngine.GameObject sentObj = null;
         if (this.refMan.animationMan().animationModeIsOn())
         {
@@ -170,10 +165,9 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
             {
                 return;
             }
-            UnityEngine.GameObject tmpDup = default(UnityEngine.GameObject);
             // duplicateObjects is keyed by the same number. When a duplicate exists and its
             // renderer is enabled, the duplicate is selected instead of the original.
-            tmpDup = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.duplicateObjects[inInt], typeof(UnityEngine.GameObject))));
+            UnityEngine.GameObject tmpDup = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.duplicateObjects[inInt], typeof(UnityEngine.GameObject))));
             if (tmpDup != null && tmpDup.transform.renderer.enabled)
             {
                 sentObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.duplicateObjects[inInt], typeof(UnityEngine.GameObject))));
@@ -188,8 +182,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void selectObjectByAnatomyID(string inValue)
     {
-        int inInt = default(int);
-        inInt = UnityBuiltins.parseInt(inValue);
+        int inInt = UnityBuiltins.parseInt(inValue);
         UnityEngine.GameObject sentObj = null;
         if (this.refMan.animationMan().animationModeIsOn())
         {
@@ -205,8 +198,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
             {
                 return;
             }
-            UnityEngine.GameObject tmpDup = default(UnityEngine.GameObject);
-            tmpDup = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.duplicateObjects[inInt], typeof(UnityEngine.GameObject))));
+            UnityEngine.GameObject tmpDup = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.duplicateObjects[inInt], typeof(UnityEngine.GameObject))));
             if (tmpDup != null && tmpDup.transform.renderer.enabled)
             {
                 sentObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.duplicateObjects[inInt], typeof(UnityEngine.GameObject))));
@@ -223,8 +215,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     public virtual void highlightChildren(UnityEngine.Transform obj)
     {
         UnityEngine.GameObject tmpDup = null;
-        float originalAlpha = default(float);
-        originalAlpha = 0;
+        float originalAlpha = 0;
         UnityEngine.Transform trans = default(UnityEngine.Transform);
         if (obj.childCount != 0)
         {
@@ -283,8 +274,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void deselectChildren(UnityEngine.Transform obj)
     {
-        float originalAlpha = default(float);
-        originalAlpha = 0;
+        float originalAlpha = 0;
         UnityEngine.Transform trans = default(UnityEngine.Transform);
         if (obj.childCount != 0)
         {
@@ -336,14 +326,12 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void deselectAll(string inValue)
     {
-        float originalAlpha = default(float);
-        originalAlpha = 0;
+        float originalAlpha = 0;
         UnityEngine.GameObject tmpObj = null;
         this.refMan.pinManager().deselectPins();
         if (this.selectedObjects.length > 0)
         {
-            int i = default(int);
-            i = 0;
+            int i = 0;
             for (; i < this.selectedObjects.length; i++)
             {
                 // Entries are either GameObjects (from selectObject and highlightChildren) or
@@ -394,8 +382,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void deselectObject(UnityEngine.Transform obj)
     {
-        float originalAlpha = default(float);
-        originalAlpha = 0;
+        float originalAlpha = 0;
         if (obj.renderer != null)
         {
             foreach (UnityEngine.Material mat in obj.renderer.materials)
@@ -443,8 +430,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
             }
         }
         this.timelineManagerFunctionsReference.selectionHash[obj.transform.GetInstanceID()] = 0;
-        int arrLen = default(int);
-        arrLen = this.selectedObjects.length;
+        int arrLen = this.selectedObjects.length;
         // Walks back from the end of the list to the nearest entry with a renderer, so
         // lastSelectedObject is never a group. For example, with [leafA, groupB] it settles on
         // leafA.
@@ -472,13 +458,10 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void deselectObjectByID(string inValue)
     {
-        float originalAlpha = default(float);
-        originalAlpha = 0;
-        int inInt = default(int);
-        inInt = UnityBuiltins.parseInt(inValue);
+        float originalAlpha = 0;
+        int inInt = UnityBuiltins.parseInt(inValue);
         UnityEngine.GameObject sentObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.xmlFunctionsReference.gamObjHash[inInt], typeof(UnityEngine.GameObject))));
-        UnityEngine.GameObject tmpDup = default(UnityEngine.GameObject);
-        tmpDup = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.duplicateObjects[inInt], typeof(UnityEngine.GameObject))));
+        UnityEngine.GameObject tmpDup = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.duplicateObjects[inInt], typeof(UnityEngine.GameObject))));
         if (tmpDup != null && tmpDup.transform.renderer.enabled)
         {
             sentObj = tmpDup;
@@ -530,8 +513,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
                 i--;
             }
         }
-        int arrLen = default(int);
-        arrLen = this.selectedObjects.length;
+        int arrLen = this.selectedObjects.length;
         if (arrLen >= 1)
         {
             this.lastSelectedObject = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.selectedObjects[arrLen - 1], typeof(UnityEngine.GameObject))));
@@ -554,8 +536,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void selectParent(UnityEngine.Transform obj)
     {
-        bool alreadySelected = default(bool);
-        alreadySelected = false;
+        bool alreadySelected = false;
         int i = default(int);
         for (i = 0; i < this.selectedObjects.length; i++)
         {
@@ -689,9 +670,8 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
                 this.refMan.pinManager().deselectPins();
                 if (hitObj != null)
                 {
-                    string objName = default(string);
                     int iterations = default(int);
-                    objName = tmpObj.transform.name;
+                    string objName = tmpObj.transform.name;
                     // Each leading "^" in the name moves tmpObj one level up the hierarchy,
                     // stopping at the root. For example, "^^Femur" climbs two parents, and a name
                     // with no "^" leaves tmpObj equal to hitObj.
@@ -795,9 +775,8 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
         tmpObj = hitObj;
         if (hitObj != null)
         {
-            string objName = default(string);
             int iterations = default(int);
-            objName = tmpObj.transform.name;
+            string objName = tmpObj.transform.name;
             for (iterations = 0; objName.IndexOf("^") == 0; objName = objName.Substring(1))
             {
                 iterations++;
@@ -810,8 +789,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
         // at least one level.
         if (tmpObj != hitObj)
         {
-            UnityEngine.Color originalColor = default(UnityEngine.Color);
-            originalColor = hitObj.renderer.material.GetColor("_OrigColor");
+            UnityEngine.Color originalColor = hitObj.renderer.material.GetColor("_OrigColor");
             originalColor.a = hitObj.renderer.material.color.a;
             // The highlighted state is still judged on the part that was hit, and a deselect with
             // shift held applies to the whole ancestor.
@@ -858,8 +836,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
                     }
                     else
                     {
-                        UnityEngine.Color originalColor = default(UnityEngine.Color);
-                        originalColor = go.renderer.material.GetColor("_OrigColor");
+                        UnityEngine.Color originalColor = go.renderer.material.GetColor("_OrigColor");
                         originalColor.a = go.renderer.material.color.a;
                         if (go.renderer.material.color != originalColor)
                         {
