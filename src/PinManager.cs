@@ -502,7 +502,7 @@ public class PinManager : MonoBehaviour
 		float hitBoxSize = 25f;
 		// && short-circuits left to right, so the render-and-readback in isPinOnscreen only runs
 		// after a button press that checkTouch does not claim.
-		if (GUI.Button(new Rect(pinScreenPos.x - hitBoxSize / 2f, (float)Screen.height - (pinScreenPos.y + hitBoxSize / 2f), hitBoxSize, hitBoxSize), string.Empty, "noBG") && !refMan.guiController().checkTouch(false) && isPinOnscreen(pinToDraw.pin, pinScreenPos))
+		if (GUI.Button(new Rect(pinScreenPos.x - hitBoxSize / 2f, Screen.height - (pinScreenPos.y + hitBoxSize / 2f), hitBoxSize, hitBoxSize), string.Empty, "noBG") && !refMan.guiController().checkTouch(false) && isPinOnscreen(pinToDraw.pin, pinScreenPos))
 		{
 			pickedAPin = true;
 			selectPinEvent(pinToDraw.pin);
@@ -607,16 +607,16 @@ public class PinManager : MonoBehaviour
 		Vector2 labelSize = skinStyle.GetStyle("OriginLabel").CalcSize(new GUIContent(text));
 		Vector3 pinScreenPos = refMan.main_VB().mainCamera.camera.WorldToScreenPoint(pinToDraw.pin.transform.position);
 		float labelX = pinScreenPos.x;
-		float labelY = (float)Screen.height - pinScreenPos.y - (labelSize.y + 15f + 15f);
+		float labelY = Screen.height - pinScreenPos.y - (labelSize.y + 15f + 15f);
 		float arrowX = 0f;
-		if (pinScreenPos.x - labelSize.x / 2f > 0f && pinScreenPos.x + labelSize.x / 2f + 60f < (float)Screen.width)
+		if (pinScreenPos.x - labelSize.x / 2f > 0f && pinScreenPos.x + labelSize.x / 2f + 60f < Screen.width)
 		{
 			labelX -= labelSize.x / 2f;
 			arrowX = pinScreenPos.x - 10f;
 		}
 		else
 		{
-			if (pinScreenPos.x + labelSize.x < (float)Screen.width)
+			if (pinScreenPos.x + labelSize.x < Screen.width)
 			{
 				labelX = pinScreenPos.x - 15f;
 				arrowX = pinScreenPos.x - 10f;
@@ -683,7 +683,7 @@ public class PinManager : MonoBehaviour
 		if (pinToDraw.type == Type_Insertion)
 		{
 			GUI.Label(new Rect(labelX, labelY, labelSize.x + 15f, labelSize.y + 15f), text, skinStyle.GetStyle("InsertionLabel"));
-			GUI.Box(new Rect(arrowX, (float)Screen.height - (pinScreenPos.y + 17f), 20f, 20f), string.Empty, skinStyle.GetStyle("InsertionLabelArrow"));
+			GUI.Box(new Rect(arrowX, Screen.height - (pinScreenPos.y + 17f), 20f, 20f), string.Empty, skinStyle.GetStyle("InsertionLabelArrow"));
 			if (showGoTo)
 			{
 				if (!refMan.telestrater().telestraterIsActive() && !refMan.guiController().showViewlistMenu)
@@ -738,7 +738,7 @@ public class PinManager : MonoBehaviour
 			if (pinToDraw.type == Type_Origin)
 			{
 				GUI.Label(new Rect(labelX, labelY, labelSize.x + 15f, labelSize.y + 15f), text, skinStyle.GetStyle("OriginLabel"));
-				GUI.Box(new Rect(arrowX, (float)Screen.height - (pinScreenPos.y + 17f), 20f, 20f), string.Empty, skinStyle.GetStyle("OriginLabelArrow"));
+				GUI.Box(new Rect(arrowX, Screen.height - (pinScreenPos.y + 17f), 20f, 20f), string.Empty, skinStyle.GetStyle("OriginLabelArrow"));
 				if (showGoTo)
 				{
 					if (!refMan.telestrater().telestraterIsActive() && !refMan.guiController().showViewlistMenu)
