@@ -82,21 +82,18 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual bool checkForMusclesInSelections()
     {
-        bool result = default(bool);
-        result = false;
+        bool result = false;
         int s = default(int);
         for (s = 0; s < this.selectedObjects.length; s++)
         {
-            int start = default(int);
             // Entries are read through dynamic property access because the list holds both
             // GameObjects and Transforms, and both expose "name".
-            start = RuntimeServices.UnboxInt32(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(this.selectedObjects[s], "name"), "IndexOf", new object[] {
+            int start = RuntimeServices.UnboxInt32(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(this.selectedObjects[s], "name"), "IndexOf", new object[] {
                         "~"
                     }, typeof(UnityEngine.MonoBehaviour)));
             if (start != - 1)
             {
-                string labelStr = default(string);
-                labelStr = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(this.selectedObjects[s], "name"), "Substring", new object[] {
+                string labelStr = (string)Boo.Lang.Runtime.RuntimeServices.Coerce(UnityRuntimeServices.Invoke(UnityRuntimeServices.GetProperty(this.selectedObjects[s], "name"), "Substring", new object[] {
                             start + 1,
                             RuntimeServices.UnboxInt32(UnityRuntimeServices.GetProperty(UnityRuntimeServices.GetProperty(this.selectedObjects[s], "name"), "Length")) - (start + 1)
                         }, typeof(UnityEngine.MonoBehaviour)), typeof(string));
@@ -112,8 +109,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     
     public virtual void selectObject(UnityEngine.GameObject gameObj)
     {
-        float originalAlpha = default(float);
-        originalAlpha = 0;
+        float originalAlpha = 0;
         // The object is recorded before it is tinted, so the muscle check below already sees it.
         // Groups without a renderer are recorded here as well, and their children are then added
         // by highlightChildren.
@@ -150,8 +146,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     public virtual void selectObjectByID(string inValue)
     {
         UnityEngine.Debug.Log("SelectObjByID: " + inValue);
-        int inInt = default(int);
-        inInt = UnityBuiltins.parseInt(inValue);
+        int inInt = UnityBuiltins.parseInt(inValue);
         UnityEngine.GameObject sentObj = null;
         if (this.refMan.animationMan().animationModeIsOn())
         {
@@ -170,10 +165,9 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
             {
                 return;
             }
-            UnityEngine.GameObject tmpDup = default(UnityEngine.GameObject);
             // duplicateObjects is keyed by the same number. When a duplicate exists and its
             // renderer is enabled, the duplicate is selected instead of the original.
-            tmpDup = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.duplicateObjects[inInt], typeof(UnityEngine.GameObject))));
+            UnityEngine.GameObject tmpDup = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.duplicateObjects[inInt], typeof(UnityEngine.GameObject))));
             if (tmpDup != null && tmpDup.transform.renderer.enabled)
             {
                 sentObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.duplicateObjects[inInt], typeof(UnityEngine.GameObject))));
@@ -188,8 +182,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void selectObjectByAnatomyID(string inValue)
     {
-        int inInt = default(int);
-        inInt = UnityBuiltins.parseInt(inValue);
+        int inInt = UnityBuiltins.parseInt(inValue);
         UnityEngine.GameObject sentObj = null;
         if (this.refMan.animationMan().animationModeIsOn())
         {
@@ -205,8 +198,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
             {
                 return;
             }
-            UnityEngine.GameObject tmpDup = default(UnityEngine.GameObject);
-            tmpDup = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.duplicateObjects[inInt], typeof(UnityEngine.GameObject))));
+            UnityEngine.GameObject tmpDup = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.duplicateObjects[inInt], typeof(UnityEngine.GameObject))));
             if (tmpDup != null && tmpDup.transform.renderer.enabled)
             {
                 sentObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.duplicateObjects[inInt], typeof(UnityEngine.GameObject))));
@@ -223,8 +215,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     public virtual void highlightChildren(UnityEngine.Transform obj)
     {
         UnityEngine.GameObject tmpDup = null;
-        float originalAlpha = default(float);
-        originalAlpha = 0;
+        float originalAlpha = 0;
         UnityEngine.Transform trans = default(UnityEngine.Transform);
         if (obj.childCount != 0)
         {
@@ -283,8 +274,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void deselectChildren(UnityEngine.Transform obj)
     {
-        float originalAlpha = default(float);
-        originalAlpha = 0;
+        float originalAlpha = 0;
         UnityEngine.Transform trans = default(UnityEngine.Transform);
         if (obj.childCount != 0)
         {
@@ -336,14 +326,12 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void deselectAll(string inValue)
     {
-        float originalAlpha = default(float);
-        originalAlpha = 0;
+        float originalAlpha = 0;
         UnityEngine.GameObject tmpObj = null;
         this.refMan.pinManager().deselectPins();
         if (this.selectedObjects.length > 0)
         {
-            int i = default(int);
-            i = 0;
+            int i = 0;
             for (; i < this.selectedObjects.length; i++)
             {
                 // Entries are either GameObjects (from selectObject and highlightChildren) or
@@ -394,8 +382,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void deselectObject(UnityEngine.Transform obj)
     {
-        float originalAlpha = default(float);
-        originalAlpha = 0;
+        float originalAlpha = 0;
         if (obj.renderer != null)
         {
             foreach (UnityEngine.Material mat in obj.renderer.materials)
@@ -443,8 +430,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
             }
         }
         this.timelineManagerFunctionsReference.selectionHash[obj.transform.GetInstanceID()] = 0;
-        int arrLen = default(int);
-        arrLen = this.selectedObjects.length;
+        int arrLen = this.selectedObjects.length;
         // Walks back from the end of the list to the nearest entry with a renderer, so
         // lastSelectedObject is never a group. For example, with [leafA, groupB] it settles on
         // leafA.
@@ -472,13 +458,10 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void deselectObjectByID(string inValue)
     {
-        float originalAlpha = default(float);
-        originalAlpha = 0;
-        int inInt = default(int);
-        inInt = UnityBuiltins.parseInt(inValue);
+        float originalAlpha = 0;
+        int inInt = UnityBuiltins.parseInt(inValue);
         UnityEngine.GameObject sentObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.xmlFunctionsReference.gamObjHash[inInt], typeof(UnityEngine.GameObject))));
-        UnityEngine.GameObject tmpDup = default(UnityEngine.GameObject);
-        tmpDup = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.duplicateObjects[inInt], typeof(UnityEngine.GameObject))));
+        UnityEngine.GameObject tmpDup = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.duplicateObjects[inInt], typeof(UnityEngine.GameObject))));
         if (tmpDup != null && tmpDup.transform.renderer.enabled)
         {
             sentObj = tmpDup;
@@ -530,8 +513,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
                 i--;
             }
         }
-        int arrLen = default(int);
-        arrLen = this.selectedObjects.length;
+        int arrLen = this.selectedObjects.length;
         if (arrLen >= 1)
         {
             this.lastSelectedObject = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.selectedObjects[arrLen - 1], typeof(UnityEngine.GameObject))));
@@ -554,8 +536,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void selectParent(UnityEngine.Transform obj)
     {
-        bool alreadySelected = default(bool);
-        alreadySelected = false;
+        bool alreadySelected = false;
         int i = default(int);
         for (i = 0; i < this.selectedObjects.length; i++)
         {
@@ -668,33 +649,32 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
         if (this.refMan.guiController().checkTouch(false) == false && this.mobileControlFunctionsReference.totalTouches < 2 && this.refMan.pinManager().pickedAPin == false)
         {
             UnityEngine.GameObject tmpObj = null;
-            UnityEngine.GameObject boneObj = null;
+            UnityEngine.GameObject hitObj = null;
             if (this.refMan.animationMan().animationModeIsOn())
             {
-                boneObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.refMan.animationMan().colorsHash[this.keyboardMouseFunctionsReference.currentKey], typeof(UnityEngine.GameObject))));
+                hitObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.refMan.animationMan().colorsHash[this.keyboardMouseFunctionsReference.currentKey], typeof(UnityEngine.GameObject))));
             }
             else
             {
-                boneObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.colorHash[this.keyboardMouseFunctionsReference.currentKey], typeof(UnityEngine.GameObject))));
+                hitObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.colorHash[this.keyboardMouseFunctionsReference.currentKey], typeof(UnityEngine.GameObject))));
             }
-            tmpObj = boneObj;
+            tmpObj = hitObj;
             // An object with "Pin" anywhere in its name is routed to the pin manager instead of
             // the part selection.
-            if (boneObj != null && boneObj.name.IndexOf("Pin") != - 1)
+            if (hitObj != null && hitObj.name.IndexOf("Pin") != - 1)
             {
-                this.refMan.pinManager().selectPinEvent(boneObj);
+                this.refMan.pinManager().selectPinEvent(hitObj);
             }
             else
             {
                 this.refMan.pinManager().deselectPins();
-                if (boneObj != null)
+                if (hitObj != null)
                 {
-                    string objName = default(string);
                     int iterations = default(int);
-                    objName = tmpObj.transform.name;
+                    string objName = tmpObj.transform.name;
                     // Each leading "^" in the name moves tmpObj one level up the hierarchy,
                     // stopping at the root. For example, "^^Femur" climbs two parents, and a name
-                    // with no "^" leaves tmpObj equal to boneObj.
+                    // with no "^" leaves tmpObj equal to hitObj.
                     for (iterations = 0; objName.IndexOf("^") == 0; objName = objName.Substring(1))
                     {
                         iterations++;
@@ -705,13 +685,13 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
                 }
                 if (this.mainScriptReference.mouseClickOverGUI == false && this.guiFunctionsReference.joystickClicked == false && this.guiFunctionsReference.wheelClicked == false)
                 {
-                    if (boneObj != null)
+                    if (hitObj != null)
                     {
-                        UnityEngine.GameObject go = boneObj;
+                        UnityEngine.GameObject go = hitObj;
                         // Holding P selects a group, but only for parts with no "^" prefix. When
                         // the great-grandparent is "Body", the grandparent is the group chosen.
                         // Otherwise the direct parent is. This needs at least three ancestors.
-                        if (this.mainScriptReference.pDown && tmpObj == boneObj)
+                        if (this.mainScriptReference.pDown && tmpObj == hitObj)
                         {
                             if (go.transform.parent.parent.parent.name == "Body")
                             {
@@ -791,13 +771,12 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
     public virtual void selectEventOldSiblings()
     {
         UnityEngine.GameObject tmpObj = null;
-        UnityEngine.GameObject boneObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.colorHash[this.keyboardMouseFunctionsReference.currentKey], typeof(UnityEngine.GameObject))));
-        tmpObj = boneObj;
-        if (boneObj != null)
+        UnityEngine.GameObject hitObj = ((UnityEngine.GameObject)(Boo.Lang.Runtime.RuntimeServices.Coerce(this.mainScriptReference.colorHash[this.keyboardMouseFunctionsReference.currentKey], typeof(UnityEngine.GameObject))));
+        tmpObj = hitObj;
+        if (hitObj != null)
         {
-            string objName = default(string);
             int iterations = default(int);
-            objName = tmpObj.transform.name;
+            string objName = tmpObj.transform.name;
             for (iterations = 0; objName.IndexOf("^") == 0; objName = objName.Substring(1))
             {
                 iterations++;
@@ -806,16 +785,15 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
             {
             }
         }
-        // tmpObj differs from boneObj only when the name had a "^" prefix and the climb moved up
+        // tmpObj differs from hitObj only when the name had a "^" prefix and the climb moved up
         // at least one level.
-        if (tmpObj != boneObj)
+        if (tmpObj != hitObj)
         {
-            UnityEngine.Color originalColor = default(UnityEngine.Color);
-            originalColor = boneObj.renderer.material.GetColor("_OrigColor");
-            originalColor.a = boneObj.renderer.material.color.a;
+            UnityEngine.Color originalColor = hitObj.renderer.material.GetColor("_OrigColor");
+            originalColor.a = hitObj.renderer.material.color.a;
             // The highlighted state is still judged on the part that was hit, and a deselect with
             // shift held applies to the whole ancestor.
-            if (boneObj.renderer.material.color != originalColor)
+            if (hitObj.renderer.material.color != originalColor)
             {
                 if (this.mainScriptReference.shiftDown)
                 {
@@ -842,9 +820,9 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
         {
             if (this.mainScriptReference.mouseClickOverGUI == false && this.guiFunctionsReference.joystickClicked == false && this.guiFunctionsReference.wheelClicked == false)
             {
-                if (boneObj != null)
+                if (hitObj != null)
                 {
-                    UnityEngine.GameObject go = boneObj;
+                    UnityEngine.GameObject go = hitObj;
                     if (this.mainScriptReference.pDown)
                     {
                         if (go.transform.parent.parent.parent.name == "Body")
@@ -858,8 +836,7 @@ public class SelectionFunctions : UnityEngine.MonoBehaviour
                     }
                     else
                     {
-                        UnityEngine.Color originalColor = default(UnityEngine.Color);
-                        originalColor = go.renderer.material.GetColor("_OrigColor");
+                        UnityEngine.Color originalColor = go.renderer.material.GetColor("_OrigColor");
                         originalColor.a = go.renderer.material.color.a;
                         if (go.renderer.material.color != originalColor)
                         {
